@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class StateBase : MonoBehaviour
+{
+	public virtual void OnActivate( object param ) /* virtual public methodattributes */
+	{
+		if ( ! (removeUIafterSeconds > 0) )
+		{
+			removeUIafterSeconds = 1;
+		}
+        
+		isActive = true;
+		
+		lastSateUIremoved = false;
+		
+		gameObject.SetActiveRecursively( true );
+	}
+	
+	public virtual void OnDeactivate(  ) /* virtual public methodattributes */
+	{
+		isActive = false;
+        
+	    gameObject.SetActiveRecursively( false );
+		
+		gameObject.active = true;
+	}
+	
+	public virtual void OnUpdate(  ) /* virtual public methodattributes */
+	{
+		timer += Time.deltaTime;
+		
+		if ( ! lastSateUIremoved )
+		{
+			if ( !timerReset )
+			{
+				timerReset = true; 
+			
+				timer = 0;
+			}
+		
+			if ( timer > removeUIafterSeconds )
+			{
+				StateManager.instance.removeLastUI();
+				
+				lastSateUIremoved = true;
+				
+				((StateUI)gameObject.GetComponent( typeof(StateUI) )).enableInput();
+				
+				StateManager.instance.sendMessageTolast( "lateDeath" );
+			}
+		}
+		else
+		{
+			timerReset = false;
+		}
+	}
+	
+	public StateBase() /* public constructor */
+	{
+	}
+	
+	public bool isActive;
+	
+	public float removeUIafterSeconds;
+	
+	private bool lastSateUIremoved;
+	
+	private float timer;
+	
+	private bool timerReset;
+}

@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class DontGoThroughThings : MonoBehaviour
+{
+    public DontGoThroughThings()
+    {
+    }
+
+    public virtual void Main()
+    {
+    }
+}
