@@ -287,7 +287,7 @@ public class StoreState : StateBase
 
     }
 
-    public override void resetTimeout()
+    public virtual void resetTimeout()
     {
         this.timeout = this.maxtimeout;
     }
@@ -300,7 +300,7 @@ public class StoreState : StateBase
         hideErrorText();
     }
 
-    public override void showErrorText()
+    public virtual void showErrorText()
     {
         if(waitTextInstance)
             hideWaitText();
@@ -335,7 +335,7 @@ public class StoreState : StateBase
         
     }
 
-    public override void showErrorText(string text)
+    public virtual void showErrorText(string text)
     {
         if(waitTextInstance)
             hideWaitText();
@@ -370,7 +370,7 @@ public class StoreState : StateBase
         
     }
 
-    public override void purchaseAborted()
+    public virtual void purchaseAborted()
     {
         messageShowTimer = 3;
         waitingPurchase = false;
@@ -379,7 +379,7 @@ public class StoreState : StateBase
         showWaitingText("Purchase aborted...");
     }
 
-    public override void showWaitingText()
+    public virtual void showWaitingText()
     {
         if(errorTextInstance)
             this.hideErrorText();
@@ -414,7 +414,7 @@ public class StoreState : StateBase
         
     }
 
-    public override void showWaitingText(string text)
+    public virtual void showWaitingText(string text)
     {
         if(errorTextInstance)
             this.hideErrorText();
@@ -449,25 +449,25 @@ public class StoreState : StateBase
         
     }
 
-    public override void hideWaitText()
+    public virtual void hideWaitText()
     {
         if(waitTextInstance)
         GameObject.DestroyImmediate(waitTextInstance);
     }
 
-    public override void hideErrorText()
+    public virtual void hideErrorText()
     {
         if(errorTextInstance)
         GameObject.DestroyImmediate(errorTextInstance);
     }
 
-    public override void purchaseFailed()
+    public virtual void purchaseFailed()
     {
         purchaseSuccessed = false;
         gotPurchaseAnswer = true;
     }
 
-    public override void purchaseSuccess()
+    public virtual void purchaseSuccess()
     {
         purchaseSuccessed = true;
         gotPurchaseAnswer = true;
@@ -541,21 +541,21 @@ public class StoreState : StateBase
         }
     }
 
-    public override void setProductsSuccess()
+    public virtual void setProductsSuccess()
     {
         waitingAnswer = false;
         resetTimeout();
         gotProducts = true;
     }
 
-    public override void setProductsFailed()
+    public virtual void setProductsFailed()
     {
         waitingAnswer = false;
         resetTimeout();
         gotProducts = false;
     }
 
-    public override void setProducts(GoogleSkuInfo [] products)
+    public virtual void setProducts(GoogleSkuInfo [] products)
     {
         this.products = products;
     }

@@ -54,6 +54,18 @@ public class CoinText : MonoBehaviour
         this.endButtonsGiven = false;
     }
 
+    public virtual void SetCoinAmount(int amount, Transform spot)
+    {
+        this.theCoinAmount = amount;
+        this.currentSpot = new GameObject("CoinSpot").transform;
+        this.currentSpot.position = spot.position;
+        this.currentSpot.rotation = spot.rotation;
+        this.currentSpot.parent = this.transform;
+        this.coinTextMesh = (TextMesh)GetComponentInChildren(typeof(TextMesh));
+        this.printInTextFormat = amount > this.coinLimitForText && this.coinTextMesh;
+        this.startPrinting = true;
+    }
+
     public virtual void GoAway()
     {
         this.direction = false;

@@ -8,6 +8,7 @@ using UnityScript.Lang;
 [Serializable]
 public class GameState : StateBase
 {
+    public const int SOLO = 1;
     public float startDuration = 0.1f;
     
     [NonSerialized] public static BallSpawner ballSpawner;
@@ -132,7 +133,7 @@ public class GameState : StateBase
     
     private float tempfloat;
     
-    public override void MakeColorTextures()
+    public virtual void MakeColorTextures()
     {
         if (!greenPixel)
         {
@@ -148,7 +149,7 @@ public class GameState : StateBase
         }
     }
     
-    public override void Awake()
+    public virtual void Awake()
     {
         screenOverLay = (ScreenOverlay) Camera.mainCamera.GetComponent(typeof(ScreenOverlay));
         grayScaleEffect = (GrayscaleEffect) Camera.mainCamera.GetComponent(typeof(GrayscaleEffect));
@@ -162,13 +163,13 @@ public class GameState : StateBase
         MakeColorTextures();
     }
     
-    public override void ElevateMainGrid(bool direction)
+    public virtual void ElevateMainGrid(bool direction)
     {
         GridElevator grid = (GridElevator) GameObject.Find("grid").GetComponent(typeof(GridElevator));
         if (grid) grid.StartMoving(direction);
     }
     
-    public override void SetAIdifficulties()
+    public virtual void SetAIdifficulties()
     {
         aiDifficulties = new float[maxAIdifficulty + 1];
         for (int i = 0; i <= maxAIdifficulty; i++)
@@ -386,7 +387,7 @@ public class GameState : StateBase
         elements.BroadcastMessage("SetElementRunning", true, SendMessageOptions.DontRequireReceiver);
     }
     
-    public override void DestroyBalls()
+    public virtual void DestroyBalls()
     {
         BallLogic[] balls = (BallLogic[]) FindObjectsOfType(typeof(BallLogic));
         if (balls.Length > 0)
@@ -399,7 +400,7 @@ public class GameState : StateBase
         }
     }
     
-    public override void PauseGame(bool val)
+    public virtual void PauseGame(bool val)
     {
         BallLogic[] balls = (BallLogic[]) FindObjectsOfType(typeof(BallLogic));
         foreach (BallLogic ball in balls)
@@ -410,13 +411,13 @@ public class GameState : StateBase
         Time.timeScale = 1;
     }
     
-    public override IEnumerator DelayedCoolTextDestroy(float delayTime)
+    public virtual IEnumerator DelayedCoolTextDestroy(float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
         DestroyCoolTexts();
     }
     
-    public override void DestroyCoolTexts()
+    public virtual void DestroyCoolTexts()
     {
         CoolText[] coolTexts = (CoolText[]) FindObjectsOfType(typeof(CoolText));
         if (coolTexts.Length > 0)
@@ -436,7 +437,7 @@ public class GameState : StateBase
         }
     }
     
-    public override void DestroyStars()
+    public virtual void DestroyStars()
     {
         StarIcon[] starIcons = (StarIcon[]) FindObjectsOfType(typeof(StarIcon));
         if (starIcons.Length > 0)
@@ -448,7 +449,7 @@ public class GameState : StateBase
         }
     }
     
-    public override void BumpBalls()
+    public virtual void BumpBalls()
     {
         CameraTilting.Shake(0.75f, 10f, 5f);
         BallLogic[] balls = (BallLogic[]) FindObjectsOfType(typeof(BallLogic));
@@ -461,34 +462,34 @@ public class GameState : StateBase
         }
     }
     
-    public override void ShowBlackPlane(bool val)
+    public virtual void ShowBlackPlane(bool val)
     {
         FadeAway FA = (FadeAway) blackPlane.GetComponent(typeof(FadeAway));
         FA.FadeOutLamps(val);
     }
     
-    public override void FadeTheLamps(bool fDirection)
+    public virtual void FadeTheLamps(bool fDirection)
     {
     }
     
-    public override void GrayscaleTheScreen(bool really)
+    public virtual void GrayscaleTheScreen(bool really)
     {
         grayScaleEffect.enabled = really;
     }
     
-    public override void RemoveColorEffects()
+    public virtual void RemoveColorEffects()
     {
         grayScaleEffect.enabled = false;
         screenOverLay.enabled = false;
         sepiaToneEffect.enabled = false;
     }
     
-    public override void SepiazeTheScreen(bool really)
+    public virtual void SepiazeTheScreen(bool really)
     {
         sepiaToneEffect.enabled = really;
     }
     
-    public override void ColorizeTheScreen(bool really, bool isRed)
+    public virtual void ColorizeTheScreen(bool really, bool isRed)
     {
         if (isRed)
         {
@@ -677,7 +678,7 @@ public class GameState : StateBase
         UpdateUI();
     }
     
-    public override void GameIntro()
+    public virtual void GameIntro()
     {
         ShowBlackPlane(true);
         StateManager.instance.SwitchGrids(0, false);
@@ -703,7 +704,7 @@ public class GameState : StateBase
         }
     }
     
-    public override void UpdateUI()
+    public virtual void UpdateUI()
     {
         UnityScript.Lang.Array buttons = stateUI.OnUpdate();
         string command = null;
@@ -982,11 +983,11 @@ public class GameState : StateBase
         }
     }
     
-    public override void SpawnGlowPlane()
+    public virtual void SpawnGlowPlane()
     {
     }
     
-    public override void SpawnCoolText(string textP1, string textP2)
+    public virtual void SpawnCoolText(string textP1, string textP2)
     {
         GameObject newText = (GameObject) Instantiate(coolText, coolTextLocatorP1.position, coolTextLocatorP1.rotation);
         GameObject newText2 = (GameObject) Instantiate(coolText, coolTextLocatorP2.position, coolTextLocatorP2.rotation);
@@ -994,7 +995,7 @@ public class GameState : StateBase
         ((CoolText) newText2.GetComponent(typeof(CoolText))).TextToPrint(textP2);
     }
     
-    public override void SpawnCoolText(string textP1, string textP2, Color textColorA, Color textColorB)
+    public virtual void SpawnCoolText(string textP1, string textP2, Color textColorA, Color textColorB)
     {
         GameObject newText = (GameObject) Instantiate(coolText, coolTextLocatorP1.position, coolTextLocatorP1.rotation);
         GameObject newText2 = (GameObject) Instantiate(coolText, coolTextLocatorP2.position, coolTextLocatorP2.rotation);
@@ -1002,19 +1003,19 @@ public class GameState : StateBase
         ((CoolText) newText2.GetComponent(typeof(CoolText))).TextToPrint(textP2, textColorB);
     }
     
-    public override void SpawnCoolText(string text)
+    public virtual void SpawnCoolText(string text)
     {
         GameObject newText = (GameObject) Instantiate(coolText, coolTextLocatorSolo.position, coolTextLocatorSolo.rotation);
         ((CoolText) newText.GetComponent(typeof(CoolText))).TextToPrint(text);
     }
     
-    public override void SpawnCoolText(string text, Color textColor)
+    public virtual void SpawnCoolText(string text, Color textColor)
     {
         GameObject newText = (GameObject) Instantiate(coolText, coolTextLocatorSolo.position, coolTextLocatorSolo.rotation);
         ((CoolText) newText.GetComponent(typeof(CoolText))).TextToPrint(text, textColor);
     }
     
-    public override void SpawnCoinText(int theAmount, bool isPlayerOne)
+    public virtual void SpawnCoinText(int theAmount, bool isPlayerOne)
     {
         Transform coinTextLocator = null;
         if (getAI() == 0)
@@ -1036,34 +1037,34 @@ public class GameState : StateBase
         ((CoinText) newText.GetComponent(typeof(CoinText))).SetCoinAmount(theAmount, coinTextLocator);
     }
     
-    public override void SpawnStar()
+    public virtual void SpawnStar()
     {
         GameObject newStarIcon = (GameObject) Instantiate(starIcon, starLocatorA.position, starLocatorA.rotation);
         ((StarIcon) newStarIcon.GetComponent(typeof(StarIcon))).Settings(0);
     }
     
-    public override void stopSpawningCoins()
+    public virtual void stopSpawningCoins()
     {
         spawnCoins = false;
     }
     
-    public override void removeCoin()
+    public virtual void removeCoin()
     {
         coinsInGame--;
         collectedCoins++;
     }
     
-    public override MissionOptions getOptions()
+    public virtual MissionOptions getOptions()
     {
         return options;
     }
     
-    public override int coinsGained()
+    public virtual int coinsGained()
     {
         return collectedCoins;
     }
     
-    public override void CheckShake()
+    public virtual void CheckShake()
     {
         float accelerationMove = Mathf.Sqrt(Input.acceleration.sqrMagnitude);
         if (accelerationMove > 2)
@@ -1072,13 +1073,13 @@ public class GameState : StateBase
             BumpBalls();
     }
     
-    public override void showAnyText()
+    public virtual void showAnyText()
     {
         GameObject text1 = (GameObject) Instantiate(pressAnyText, Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.02f, 3)), Camera.mainCamera.transform.rotation);
         text1.transform.parent = Camera.mainCamera.transform;
     }
     
-    public override void showAnyText2()
+    public virtual void showAnyText2()
     {
         GameObject text1 = (GameObject) Instantiate(pressAnyText, Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.02f, 3)), Camera.mainCamera.transform.rotation);
         GameObject text2 = (GameObject) Instantiate(pressAnyText, Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.98f, 3)), Camera.mainCamera.transform.rotation);
@@ -1087,7 +1088,7 @@ public class GameState : StateBase
         text2.transform.Rotate(0, 0, 180);
     }
     
-    public override void hideAnyTexts()
+    public virtual void hideAnyTexts()
     {
         AnyButtonToContinue[] touches = (AnyButtonToContinue[]) FindObjectsOfType(typeof(AnyButtonToContinue));
         if (touches.Length > 0)
@@ -1108,7 +1109,7 @@ public class GameState : StateBase
         }
     }
     
-    public override int getAI()
+    public virtual int getAI()
     {
         if (isMission || isQuick)
         {
@@ -1128,7 +1129,7 @@ public class GameState : StateBase
         }
     }
     
-    public override int getMultiballs()
+    public virtual int getMultiballs()
     {
         if (isMission || isQuick)
         {
@@ -1148,7 +1149,7 @@ public class GameState : StateBase
         }
     }
     
-    public override int getP1Health()
+    public virtual int getP1Health()
     {
         if (isMission || isQuick)
         {
@@ -1168,7 +1169,7 @@ public class GameState : StateBase
         }
     }
     
-    public override int getPickups()
+    public virtual int getPickups()
     {
         if (isMission || isQuick)
         {
@@ -1188,7 +1189,7 @@ public class GameState : StateBase
         }
     }
     
-    public override int getP2Health()
+    public virtual int getP2Health()
     {
         if (isMission || isQuick)
         {

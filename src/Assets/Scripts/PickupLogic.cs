@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityScript.Lang;
 
 [System.Serializable]
 public class PickupLogic : MonoBehaviour {

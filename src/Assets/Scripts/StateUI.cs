@@ -275,10 +275,10 @@ public class StateUI : MonoBehaviour
 		        }
 		        if (this.buttons[counter].animate)
 		        {
-		            IEnumerator enumerator1 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(buttonInstance.transform);
-		            while (enumerator1.MoveNext())
+		            IEnumerator enumerator2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(buttonInstance.transform);
+		            while (enumerator2.MoveNext())
 		            {
-		                UnityEngine.Transform transform = (UnityEngine.Transform)enumerator1.Current;
+		                UnityEngine.Transform transform = (UnityEngine.Transform)enumerator2.Current;
 		                if (!(((UnityEngine.Component)transform).gameObject.animation.isPlaying))
 		                {
 		                    ((UnityEngine.Component)transform).gameObject.SendMessage("Wait", SendMessageOptions.DontRequireReceiver);

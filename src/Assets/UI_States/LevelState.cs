@@ -415,12 +415,12 @@ public class LevelState : StateBase
 		
 	}
 
-	public override void lateDeath() {
+	public virtual void lateDeath() {
 		if (StateManager.instance.GetCurrentStateType() != typeof(EditorState) && StateManager.instance.GetCurrentStateType() != typeof(GameState))
 			levelCarousel.DeinitLevels();
 	}		
 	
-	public override void changeToUserOrPremade(bool toUser) {
+	public virtual void changeToUserOrPremade(bool toUser) {
 		if(toUser && !this.user)
 		{
 			stateUI.playButtonSound(1);

@@ -132,7 +132,7 @@ public class MenuState : StateBase
 	}
 	
 	
-	public override void CloudButtonPressed(){
+	public virtual void CloudButtonPressed(){
 		GameObject _button = (GetComponent(typeof(StateUI)) as StateUI).getButton("Cloud");
 		(_button.GetComponentInChildren(typeof(CloudToggle)) as CloudToggle).ToggleCloud();
 	}

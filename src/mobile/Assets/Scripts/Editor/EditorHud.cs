@@ -125,7 +125,7 @@ public class EditorHud : MonoBehaviour{
 		for (var i  = 0; i < editorItems.Length; ++i)
 			editorItems[i] = itemNames.Shift() as string;
 		
-		p3dl = new Prank3DList(this.stateUI.cam,new Vector2(0.88f, 0.95f), false, level.getTheme(), editorItems, this.gameObject, ListActions, prank3dlistBackground);
+		p3dl = new Prank3DList(this.stateUI.cam,new Vector2(0.88f, 0.95f), false, level.getTheme(), editorItems, this.gameObject, new CallableAction(ListActions), prank3dlistBackground);
 		p3dl.createList();
 		
 		//unlocked themes and their names are fetched
@@ -175,7 +175,7 @@ public class EditorHud : MonoBehaviour{
 			unlockedThemes = availableThemesNames;
 		}
 		
-		themeList = new PrankList(new Rect(5,Screen.height*0.6f,Screen.width+6,Screen.height * 0.15f), new Vector2(Screen.height * 0.15f, Screen.height * 0.15f), unlockedThemes, ListPaint, ThemeListActions, true);
+		themeList = new PrankList(new Rect(5,Screen.height*0.6f,Screen.width+6,Screen.height * 0.15f), new Vector2(Screen.height * 0.15f, Screen.height * 0.15f), unlockedThemes, new CallableAction(ListPaint), new CallableAction(ThemeListActions), true);
 		
 		cameraStopped = false;
 		targetLocator = (TargetLocator)Camera.main.GetComponent(typeof(TargetLocator));
@@ -827,7 +827,7 @@ public class EditorHud : MonoBehaviour{
 		
 		//Recreate prankentry
 		p3dl.deactivate();
-		p3dl = new Prank3DList(this.stateUI.cam,new Vector2(0.88f, 0.95f), false, level.getTheme(), editorItems, this.gameObject, ListActions, prank3dlistBackground);
+		p3dl = new Prank3DList(this.stateUI.cam,new Vector2(0.88f, 0.95f), false, level.getTheme(), editorItems, this.gameObject, new CallableAction(ListActions), prank3dlistBackground);
 		p3dl.createListHidden();
 	}
 	

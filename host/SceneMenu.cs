@@ -1,0 +1,39 @@
+// The host's scene, part: the first screens (main menu, quick battle screen, About).
+using UnityEngine;
+
+public partial class Scene
+{
+	partial void MenuScreens()
+	{
+		var plain = Button("Button", "text");
+		var money = Button("MoneyButtonPrefab", "MoneyButtonPrefab/money");
+		var menu = State<MenuState>(
+			B("Play", "Play", 0.5f, 0.7f, plain), B("User", "User", 0.5f, 0.58f, plain), B("Quick", "Quick", 0.5f, 0.46f, plain),
+			B("Money", "Money", 0.5f, 0.34f, plain), B("Xp", "Money", 0.8f, 0.93f, money), B("logo", "logo", 0.2f, 0.93f, plain),
+			B("Facebook", "Facebook", 0.15f, 0.06f, plain), B("Twitter", "Twitter", 0.38f, 0.06f, plain),
+			B("Leaderboards", "Leaderboards", 0.62f, 0.06f, plain), B("Achievements", "Achievements", 0.85f, 0.06f, plain),
+			B("Audio", "audio", 0.15f, 0.2f, Toggle<AudioToggle>()), B("Performance", "performance", 0.38f, 0.2f, plain),
+			B("Cloud", "cloud", 0.62f, 0.2f, Toggle<CloudToggle>()), B("Reset", "reset", 0.85f, 0.2f, plain));
+		menu.cameraLocator = UI(menu).cam.transform;
+		stateManager.GetComponent<StateManager>().initialState = menu.gameObject;
+
+		State<QuickBattleState>(B("sp", "sp", 0.5f, 0.6f, plain), B("mp", "mp", 0.5f, 0.45f, plain),
+			B("Back", "back", 0.15f, 0.93f, plain), B("Xp", "Xp", 0.8f, 0.93f, money));
+	}
+
+	/// <summary>A button whose icon swaps between two materials (sound on/off, cloud on/off).</summary>
+	GameObject Toggle<T>() where T : MaterialToggle
+	{
+		string key = typeof(T).Name;
+		if (prefabs.TryGetValue(key, out var known)) return known;
+		var prefab = Button("Button", "text");
+		prefab = (GameObject)Object.Instantiate(prefab);
+		prefab.name = "Button";
+		var icon = Obj("icon", prefab.transform.GetChild(0));
+		Add<Renderer>(icon);
+		var toggle = Add<T>(icon);
+		toggle.mat1 = new Material { name = key + "On" };
+		toggle.mat2 = new Material { name = key + "Off" };
+		return prefabs[key] = Asset(prefab);
+	}
+}
