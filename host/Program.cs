@@ -90,6 +90,13 @@ public class Game
 		foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
 			if (!seen.Contains(mesh) && mesh.text != "" && (mesh.renderer == null || mesh.renderer.enabled))
 				text.AppendLine("  text " + mesh.name + "=\"" + mesh.text.Replace("\n", "\\n") + "\"");
+		if (state is GameState)
+		{
+			text.Append("  battle: health P1 " + Scoring.instance.P1_health + " P2 " + Scoring.instance.P2_health + ", balls");
+			foreach (BallLogic ball in UnityEngine.Object.FindObjectsOfType(typeof(BallLogic)))
+				text.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.0} {1:0.0})", ball.transform.position.x, ball.transform.position.z));
+			text.AppendLine();
+		}
 		text.AppendLine("coins: " + PlayerWrapper.getGoldCoins() + "  level: " + PlayerWrapper.getCurrentLevel());
 		return text.ToString();
 	}

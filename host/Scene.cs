@@ -19,6 +19,7 @@ public partial class Scene
 		scene.Core();
 		scene.MenuScreens();
 		scene.BattleScreens();
+		scene.BattleEndParts();
 		scene.MissionScreens();
 		scene.LevelScreens();
 		scene.EditorScreens();
@@ -30,6 +31,7 @@ public partial class Scene
 
 	partial void MenuScreens();
 	partial void BattleScreens();
+	partial void BattleEndParts();
 	partial void MissionScreens();
 	partial void LevelScreens();
 	partial void EditorScreens();
@@ -141,7 +143,7 @@ public partial class Scene
 		Plane("plane", floating.transform);
 		manager.floatingGrid = Asset(floating);
 		manager.gridGroup = new[] { Obj("GridGroup0"), Obj("GridGroup1"), Obj("GridGroup2") };
-		manager.adWall = new[] { Obj("AdWallLeft"), Obj("AdWallRight") };
+		manager.adWall = new[] { Obj("AdWallLeft"), Obj("AdWallMiddle"), Obj("AdWallRight") };
 		foreach (var wall in manager.adWall) { Add<ArenaScreen>(wall); Plane("screen", wall.transform); }
 		var notifier = Obj("iCloudUpdateNotifier");
 		Text("row1", notifier.transform);

@@ -1,12 +1,242 @@
-// The host's scene, part: the battle (GameState, its HUD, the level prefab and the table's themes).
+// The host's scene, part: the battle (GameState with its HUD and UI, the prefabs it spawns, the level prefab and the table theme).
 using UnityEngine;
 
 public partial class Scene
 {
+	public GameObject levelPrefab, ballPrefab;
+
 	partial void BattleScreens()
 	{
-		var game = State<GameState>();
+		var plain = Button("Button", "text");
+		var progress = ProgressBar();
+		var game = State<GameState>(
+			B("Tap1", "tap1", 0.15f, 0.12f, plain), B("Tap2", "tap2", 0.85f, 0.12f, plain),
+			B("Tap3", "tap3", 0.15f, 0.88f, plain), B("Tap4", "tap4", 0.85f, 0.88f, plain),
+			B("Pause", "pause", 0.93f, 0.5f, plain), B("PauseBar", "pausebar", 0.5f, 0.75f, plain),
+			B("Info", "info", 0.5f, 0.62f, plain), B("Description", "description", 0.5f, 0.55f, plain),
+			B("Quit", "Quit", 0.3f, 0.3f, plain), B("Continue", "continue", 0.7f, 0.3f, plain),
+			B("Restart", "restart", 0.7f, 0.18f, plain), B("Accept", "Accept", 0.5f, 0.42f, plain),
+			B("Audio", "audio", 0.5f, 0.18f, Toggle<AudioToggle>()), B("Bump", "Bump", 0.07f, 0.5f, plain),
+			B("Clock", "clock", 0.07f, 0.3f, plain), B("Stars", "stars", 0.07f, 0.7f, Button("Button", "text")),
+			B("TimeProgress", "time", 0.5f, 0.96f, progress), B("CoinProgress", "coins", 0.5f, 0.04f, progress),
+			B("CoinsProgress", "coins", 0.5f, 0.04f, progress),
+			B("Vs", "vs", 0.3f, 0.55f, Button("Button", "text")), B("Multiballs", "multiballs", 0.5f, 0.55f, Button("Button", "multiballs")),
+			B("Pickups", "pickups", 0.7f, 0.55f, Button("Button", "pickups")));
+		foreach (var button in UI(game).buttons) button.active = false;
+		UI(game).parent = mainCamera.transform;
+		var spot = UI(game).cam.transform;
+		spot.position = new Vector3(0, 5, 0);
 		Add<BallSpawner>(Obj("BallSpawner", game.transform));
-		mainCamera.GetComponent<CameraTilting>().cameraLocator = UI(game).cam.transform;
+		Add<PickupSpawnLogic>(game.gameObject).pickupPrefabs = new[] { Pickup<Bomb>("Bomb"), Pickup<MediPack>("MediPack"), Pickup<BallSplitter>("BallSplitter") };
+		var camera = mainCamera.GetComponent<CameraTilting>();
+		camera.cameraLocator = spot;
+
+		game.coolText = CoolText();
+		game.pressAnyText = Asset(Text("PressAnyText", null, "Tap to continue").gameObject);
+		game.coinText = CoinText();
+		game.starIcon = Asset(Add<StarIcon>(Plane("StarIcon", null).gameObject).gameObject);
+		var black = Plane("BlackPlane", null);
+		Add<FadeAway>(black.gameObject);
+		game.blackPlane = Asset(black.gameObject);
+		game.ballDestroyEffect = Asset(Add<ParticleRenderer>(Obj("BallDestroyEffect")));
+		Transform at(string name, float x, float z) { return Obj(name, game.transform, x, 1, z).transform; }
+		game.coolTextLocatorSolo = at("CoolTextSolo", 0, 0);
+		game.coolTextLocatorP1 = at("CoolTextP1", 0, -1);
+		game.coolTextLocatorP2 = at("CoolTextP2", 0, 1);
+		game.starLocatorA = at("StarA", -0.6f, 0);
+		game.starLocatorB = at("StarB", 0, 0);
+		game.starLocatorC = at("StarC", 0.6f, 0);
+		game.coinTextLocatorP1 = at("CoinTextP1", 0, -0.5f);
+		game.coinTextLocatorP2 = at("CoinTextP2", 0, 0.5f);
+
+		var scoring = Add<Scoring>(game.gameObject);
+		var goal = Obj("GoalPlane");
+		Add<GoalEffect>(goal);
+		Add<Renderer>(goal);
+		scoring.goalPlane = Asset(goal);
+		scoring.goalPlaneLocator = Obj("GoalPlaneLocator", mainCamera.transform, 0, 0, 1).transform;
+
+		var hud = Add<GameHud>(Obj("GameHud", game.transform));
+		hud.P1_ENERGY_LOCATOR = at("EnergyP1", -1.3f, -2.7f);
+		hud.P2_ENERGY_LOCATOR = at("EnergyP2", 1.3f, 2.7f);
+		hud.cameraLocator = spot;
+		var light = Add<EnergyLight>(Plane("EnergyLight", null).gameObject);
+		Plane("GlowPlane", light.transform);
+		light.orangeGlow = new Material { name = "orangeGlow" };
+		light.greenGlow = new Material { name = "greenGlow" };
+		light.turnedOffColor = new Color(0.2f, 0.2f, 0.2f, 1);
+		hud.energyLight = Asset(light.gameObject);
+		hud.energyBallgoldMat = new Material { name = "gold" };
+		hud.energyBallsilverMat = new Material { name = "silver" };
+		hud.energyBallbronzeMat = new Material { name = "bronze" };
+
+		Resources.Register("themes/table/default/griddytexture-glow", new Material { name = "griddytexture-glow" });
+		Resources.Register("themes/table/default/griddytexture-final", new Material { name = "griddytexture-final" });
+		Resources.Register("themes/table/default/P1E", new Material { name = "P1E" });
+		Resources.Register("themes/table/default/P2E", new Material { name = "P2E" });
+		var colours = Add<info>(Obj("info"));
+		colours.P1Cross = new Color(0, 1, 0, 1);
+		colours.P2Cross = new Color(1, 0.5f, 0, 1);
+		Resources.Register("themes/table/default/info", colours.gameObject);
+		Resources.Register("themes/default", Theme());
+		levelPrefab = LevelPrefab();
+		stateManager.transform.Find("QuickBattleState").GetComponent<QuickBattleState>().levelPrefab = levelPrefab.transform;
+	}
+
+	GameObject ProgressBar()
+	{
+		var prefab = (GameObject)Object.Instantiate(Button("Button", "text"));
+		prefab.name = "Button";
+		var bar = Add<ProgressBarLogic>(Obj("progress", prefab.transform.GetChild(0)));
+		bar.bar = Plane("bar", bar.transform).transform;
+		return Asset(prefab);
+	}
+
+	GameObject CoolText()
+	{
+		var text = Text("CoolText", null);
+		var bg = Text("bg", text.transform);
+		var cool = Add<CoolText>(text.gameObject);
+		cool.bg = bg.gameObject;
+		cool.descriptionPlane = Asset(Plane("DescriptionPlane", null).gameObject);
+		return Asset(text.gameObject);
+	}
+
+	GameObject CoinText()
+	{
+		var coin = Add<CoinText>(Obj("CoinText"));
+		Text("amount", coin.transform);
+		coin.coinPlane = Asset(Plane("CoinPlane", null).gameObject);
+		return Asset(coin.gameObject);
+	}
+
+	GameObject Pickup<T>(string name) where T : Component
+	{
+		var pickup = Obj(name);
+		pickup.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
+		Add<PickupLogic>(pickup);
+		Add<T>(pickup);
+		var sphere = Add<SphereCollider>(pickup);
+		sphere.isTrigger = true;
+		Plane("GUIplane", pickup.transform);
+		return Asset(pickup);
+	}
+
+	/// <summary>The table theme "default": one child per element type the level files name, each with Object (its logic) and EditorCollision (EditorElement).</summary>
+	GameObject Theme()
+	{
+		var theme = Obj("default");
+		var ball = Obj("Ball");
+		ball.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+		Add<Renderer>(ball);
+		Add<SphereCollider>(ball);
+		Add<Rigidbody>(ball);
+		var logic = Add<BallLogic>(ball);
+		logic.shadow = Plane("shadow", ball.transform).transform;
+		var spark = Obj("spark", ball.transform);
+		Add<ParticleEmitter>(spark);
+		logic.sparkParticle = spark;
+		ballPrefab = Asset(ball);
+
+		foreach (var side in new[] { "P1", "P2" })
+		{
+			var hole = Element(theme, "BallHole" + side, 0.4f);
+			var holeLogic = Add<BallHoleLogic>(hole);
+			holeLogic.ballPrefab = ballPrefab;
+			holeLogic.spawnPoint = Obj("SpawnPoint", hole.transform, 0, 0.1f, 0.3f).transform;
+
+			var flipper = Element(theme, "Flipper" + side, 0.5f);
+			var joint = Obj("Joint", flipper.transform);
+			Add<Renderer>(joint);
+			Box(joint, 0.6f, 0.2f, 0.15f);
+			Add<Rigidbody>(joint).isKinematic = true;
+			Add<HingeJoint>(joint);
+			Add<FlipperLogic>(joint).flipperRenderer = joint.GetComponent<Renderer>();
+			var range = Obj("AIrange", joint.transform);
+			var trigger = Add<SphereCollider>(range);
+			trigger.isTrigger = true;
+			trigger.radius = 0.6f;
+			Add<AILogic>(range);
+		}
+		var bumper = Element(theme, "Bumper", 0.3f);
+		Add<SphereCollider>(bumper);
+		Add<RigidbodyCreator>(bumper);
+		var bumperLogic = Add<BumperLogic>(bumper);
+		bumperLogic.force = 2;
+		bumperLogic.flashRenderer = Plane("glow", bumper.transform);
+
+		var wall = Element(theme, "BreakableWall", 0.6f);
+		Box(wall, 1, 0.3f, 0.2f);
+		var breakable = Add<BreakableLogic>(wall);
+		breakable.fixedRenderer = Plane("fixed", wall.transform);
+		breakable.brokenRenderer = Plane("broken", wall.transform);
+		breakable.glowPlanes = new[] { Plane("glow", wall.transform) };
+		breakable.particleEffect = new GameObject[0];
+
+		var spawner = Obj("CoinSpawner", theme.transform);
+		spawner.tag = "CoinSpawner";
+		Plane("Object", spawner.transform);
+		var editor = Obj("EditorCollision", spawner.transform);
+		Box(editor, 0.3f, 0.3f, 0.3f);
+		editor.layer = LayerMask.NameToLayer("EditorCollisions");
+		Add<EditorElement>(editor);
+		var coins = Add<CoinSpawnLogic>(spawner);
+		coins.orb = Coin("Orb");
+		coins.coin = Coin("Coin");
+		return Asset(theme);
+	}
+
+	Transform Coin(string name)
+	{
+		var coin = Obj(name);
+		coin.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
+		Add<Renderer>(coin);
+		Add<SphereCollider>(coin).isTrigger = true;
+		Add<Coin>(coin);
+		return Asset(coin).transform;
+	}
+
+	/// <summary>An element type of the theme: the root named after it, Object with a renderer (returned) and EditorCollision with EditorElement.</summary>
+	static GameObject Element(GameObject theme, string name, float size)
+	{
+		var root = Obj(name, theme.transform);
+		var obj = Obj("Object", root.transform);
+		Add<Renderer>(obj);
+		obj.transform.localScale = new Vector3(size, size, size);
+		var editor = Obj("EditorCollision", root.transform);
+		Box(editor, size, 0.3f, size);
+		editor.layer = LayerMask.NameToLayer("EditorCollisions");
+		Add<EditorElement>(editor);
+		return obj;
+	}
+
+	/// <summary>The level prefab: Elements, the table (layer Table), the table outside, glow combiner and fences, LevelWakeup; its collider tagged Level.</summary>
+	GameObject LevelPrefab()
+	{
+		var root = Obj("Level");
+		root.tag = "Level";
+		Box(root, 3, 0.2f, 5).isTrigger = true;
+		var level = Add<Level>(root);
+		Obj("Elements", root.transform);
+		var table = Obj("table", root.transform);
+		table.layer = LayerMask.NameToLayer("Table");
+		Box(table, 3, 0.1f, 5);
+		Add<Renderer>(table);
+		level.table = table;
+		Plane("table-outside", root.transform);
+		level.glowCombinator = Add<GlowCombiner>(Obj("GlowCombiner", root.transform));
+		level.glowFences = Obj("fences", root.transform);
+		Plane("fence", level.glowFences.transform);
+		level.availableThemes = new[] { "default" };
+		var theme = (GameObject)Resources.Load("themes/default");
+		var data = new System.Collections.Generic.List<elementData>();
+		foreach (Transform part in theme.transform)
+			if (part.name != "Ball") data.Add(new elementData { elementObject = part.gameObject, inEditor = !part.name.EndsWith("P2") });
+		level.data = data.ToArray();
+		var wakeup = Add<LevelWakeup>(root);
+		wakeup.griddySurface = Plane("griddySurface", root.transform).gameObject;
+		wakeup.fadingSurface = Plane("fadingSurface", root.transform).gameObject;
+		wakeup.finalSurface = Plane("finalSurface", root.transform).gameObject;
+		return Asset(root);
 	}
 }
