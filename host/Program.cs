@@ -94,7 +94,7 @@ public class Game
 		{
 			text.Append("  battle: health P1 " + Scoring.instance.P1_health + " P2 " + Scoring.instance.P2_health + ", balls");
 			foreach (BallLogic ball in UnityEngine.Object.FindObjectsOfType(typeof(BallLogic)))
-				text.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.0} {1:0.0})", ball.transform.position.x, ball.transform.position.z));
+				text.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.0} {1:0.0} moving {2:0.0} {3:0.0})", ball.transform.position.x, ball.transform.position.z, ball.rigidbody.velocity.x, ball.rigidbody.velocity.z));
 			text.AppendLine();
 		}
 		text.AppendLine("coins: " + PlayerWrapper.getGoldCoins() + "  level: " + PlayerWrapper.getCurrentLevel());

@@ -158,11 +158,13 @@ public partial class Scene
 			trigger.radius = 0.6f;
 			Add<AILogic>(range);
 		}
+		var sparks = Asset(Add<ParticleEmitter>(Obj("Sparks")).gameObject);
 		var bumper = Element(theme, "Bumper", 0.3f);
 		Add<SphereCollider>(bumper);
 		Add<RigidbodyCreator>(bumper);
 		var bumperLogic = Add<BumperLogic>(bumper);
 		bumperLogic.force = 2;
+		bumperLogic.particleEffect = sparks;
 		bumperLogic.flashRenderer = Plane("glow", bumper.transform);
 
 		var wall = Element(theme, "BreakableWall", 0.6f);
@@ -171,7 +173,7 @@ public partial class Scene
 		breakable.fixedRenderer = Plane("fixed", wall.transform);
 		breakable.brokenRenderer = Plane("broken", wall.transform);
 		breakable.glowPlanes = new[] { Plane("glow", wall.transform) };
-		breakable.particleEffect = new GameObject[0];
+		breakable.particleEffect = new[] { sparks, sparks };
 
 		var spawner = Obj("CoinSpawner", theme.transform);
 		spawner.tag = "CoinSpawner";
@@ -220,7 +222,8 @@ public partial class Scene
 		Obj("Elements", root.transform);
 		var table = Obj("table", root.transform);
 		table.layer = LayerMask.NameToLayer("Table");
-		Box(table, 3, 0.1f, 5);
+		table.transform.localScale = new Vector3(3, 0.1f, 5);
+		Box(table);
 		Add<Renderer>(table);
 		level.table = table;
 		Plane("table-outside", root.transform);

@@ -6,7 +6,7 @@ public partial class Scene
 	partial void MenuScreens()
 	{
 		var plain = Button("Button", "text");
-		var money = Button("MoneyButtonPrefab", "MoneyButtonPrefab/money");
+		var money = Button("MoneyButtonPrefab", "money");
 		var menu = State<MenuState>(
 			B("Play", "Play", 0.5f, 0.7f, plain), B("User", "User", 0.5f, 0.58f, plain), B("Quick", "Quick", 0.5f, 0.46f, plain),
 			B("Money", "Money", 0.5f, 0.34f, plain), B("Xp", "Money", 0.8f, 0.93f, money), B("logo", "logo", 0.2f, 0.93f, plain),
@@ -19,6 +19,10 @@ public partial class Scene
 
 		State<QuickBattleState>(B("sp", "sp", 0.5f, 0.6f, plain), B("mp", "mp", 0.5f, 0.45f, plain),
 			B("Back", "back", 0.15f, 0.93f, plain), B("Xp", "Xp", 0.8f, 0.93f, money));
+
+		var about = State<AboutState>(B("Credits", "credits", 0.5f, 0.75f, plain), B("Back", "back", 0.15f, 0.93f, plain));
+		var page = Obj("AboutPage", about.transform, UI(about).cam.transform.position.x, 10, 0).transform;
+		foreach (var name in new[] { "PrankNames", "BulkyNames", "LegalTitle", "LegalDisc", "LegalNames", "WebSites" }) Text(name, page);
 	}
 
 	/// <summary>A button whose icon swaps between two materials (sound on/off, cloud on/off).</summary>
@@ -30,9 +34,9 @@ public partial class Scene
 		prefab = (GameObject)Object.Instantiate(prefab);
 		prefab.name = "Button";
 		var icon = Obj("icon", prefab.transform.GetChild(0));
-		Add<Renderer>(icon);
+		var look = Add<Renderer>(icon);
 		var toggle = Add<T>(icon);
-		toggle.mat1 = new Material { name = key + "On" };
+		look.sharedMaterial = toggle.mat1 = new Material { name = key + "On" };
 		toggle.mat2 = new Material { name = key + "Off" };
 		return prefabs[key] = Asset(prefab);
 	}

@@ -28,6 +28,7 @@ namespace UnityEngine
 		/// <summary>A new program start: empty scene, no assets, time 0, no input, prefs read again from dataPath.</summary>
 		public static void Reset(string dataPath)
 		{
+			foreach (var go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); awake.Clear(); started.Clear();
 			Resources.registry.Clear();
 			loadRequested = false; fixedTimeLeft = 0; errors = 0;

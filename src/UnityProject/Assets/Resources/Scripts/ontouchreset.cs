@@ -8,7 +8,7 @@ public class TextureShiftingTint : MonoBehaviour {
 		
 		float dl = Time.deltaTime * 5;
 		
-		if(StateManager.instance.GetCurrentState().GetType() == typeof(GameState) || StateManager.instance.GetCurrentState().GetType() == typeof(EditorState) ) {			
+		if(StateManager.instance.GetCurrentStateType() == typeof(GameState) || StateManager.instance.GetCurrentStateType() == typeof(EditorState) ) {			
 			waterObject.renderer.material.SetColor("_TintColor", Color.Lerp(waterObject.renderer.material.GetColor("_TintColor"),Color.black,  dl ) );
 			
 		} else {
