@@ -25,9 +25,35 @@ public class Game
 	public Game(string dataPath)
 	{
 		Engine.Reset(dataPath ?? Environment.GetEnvironmentVariable("PINWAR_DATA"));
+		ResetStatics(typeof(GameState).Assembly);
 		UnityEngine.Random.InitState(int.TryParse(Environment.GetEnvironmentVariable("PINWAR_SEED"), out var seed) ? seed : 1);
 		Engine.sceneBuilder = () => scene = Scene.Build();
 		scene = Scene.Build();
+	}
+
+	/// <summary>A program start begins with the game's static fields as the program loads them (tests start several games in one process).</summary>
+	static Dictionary<System.Reflection.FieldInfo, object> loaded;
+	static void ResetStatics(System.Reflection.Assembly game)
+	{
+		if (loaded == null)
+		{
+			loaded = new Dictionary<System.Reflection.FieldInfo, object>();
+			foreach (var type in game.GetTypes())
+			{
+				if (type.IsGenericTypeDefinition) continue;
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (var field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					if (!field.IsLiteral && !field.IsInitOnly) loaded[field] = field.GetValue(null);
+			}
+		}
+		foreach (var pair in loaded)
+		{
+			object value = pair.Value;
+			if (value is Array array) value = array.Clone();
+			else if (value is ICloneable cloneable && !(value is string)) value = cloneable.Clone();
+			else if (value is System.Collections.ICollection) value = Activator.CreateInstance(value.GetType());
+			pair.Key.SetValue(null, value);
+		}
 	}
 
 	public void Frame() { Engine.Frame(FrameTime); }

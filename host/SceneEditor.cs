@@ -13,7 +13,9 @@ public partial class Scene
 			B("Text", "text", 0.5f, 0.62f, plain), B("Xp", "xp", 0.8f, 0.93f, Button("MoneyButtonPrefab", "money")),
 			B("Audio", "audio", 0.15f, 0.1f, Toggle<AudioToggle>()), B("Name", "Name", 0.5f, 0.75f, NameButton()),
 			B("OK", "OK", 0.85f, 0.1f, plain));
-		foreach (var button in UI(editor).buttons) button.active = false;
+		foreach (var button in UI(editor).buttons) { button.active = false; button.scale *= 8.7f; }
+		// the element list (Prank3DList) is sized for a near plane 3 units tall: buttons and list sit there, in front of the table
+		UI(editor).cam.nearClipPlane = 2.6f;
 		var spot = UI(editor).cam.transform;
 		spot.position = new Vector3(0, 6, 0);
 

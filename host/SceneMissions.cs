@@ -39,6 +39,16 @@ public partial class Scene
 		icon.myGlows = new[] { Plane("glow1", icon.transform), Plane("glow2", icon.transform) };
 		icon.transformationParticle = Asset(Add<ParticleRenderer>(Obj("StarTransformation")));
 		game.starIcon = Asset(icon.gameObject);
+
+		// coin missions: Level.spawnCoins looks for the spawner's logic on its "Object"; the coins show an effect as they come and go
+		var spawner = ((GameObject)Resources.Load("themes/default")).transform.Find("CoinSpawner");
+		var logic = spawner.GetComponent<CoinSpawnLogic>();
+		var moved = Add<CoinSpawnLogic>(spawner.Find("Object").gameObject);
+		moved.orb = logic.orb;
+		moved.coin = logic.coin;
+		Object.DestroyImmediate(logic);
+		var effect = Asset(Add<ParticleRenderer>(Obj("CoinEffect")));
+		foreach (var coin in new[] { moved.orb, moved.coin }) { coin.GetComponent<Coin>().awakeEffect = effect; coin.GetComponent<Coin>().disappearEffect = effect; }
 	}
 
 	static Mission M(int id, string name, string level, MissionType type, RSystemType ranking, int stars2, int stars3, int time, bool ai, string info, int coins = 0)

@@ -25,6 +25,7 @@ public class OtherScriptsTests
 		Assert.True(water.GetColor("_TintColor").a < 0.31f && water.GetColor("_TintColor").r < 0.51f);
 		Near(Time.time * 0.5f, GameObject.Find("Background/shifting").renderer.sharedMaterial.mainTextureOffset.y);
 		Near(Mathf.PingPong(Time.time * 0.2f, 1), GameObject.Find("Background/pulse").renderer.material.GetColor("_TintColor").g);
+		Near(0.5f, GameObject.Find("SingleGrids").transform.GetChild(0).Find("plane").renderer.material.GetColor("_TintColor").r);
 		Assert.Equal(new Vector2(0.25f, 0.375f), GameObject.Find("Background/sprite").GetComponent<MeshFilter>().mesh.uv[0]);
 		Assert.Equal(0, Engine.errors);
 
