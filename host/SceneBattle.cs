@@ -27,7 +27,7 @@ public partial class Scene
 		var spot = UI(game).cam.transform;
 		spot.position = new Vector3(0, 5, 0);
 		Add<BallSpawner>(Obj("BallSpawner", game.transform));
-		Add<PickupSpawnLogic>(game.gameObject).pickupPrefabs = new[] { Pickup<Bomb>("Bomb"), Pickup<MediPack>("MediPack"), Pickup<BallSplitter>("BallSplitter") };
+		var pickups = Add<PickupSpawnLogic>(game.gameObject);
 		var camera = mainCamera.GetComponent<CameraTilting>();
 		camera.cameraLocator = spot;
 
@@ -35,9 +35,10 @@ public partial class Scene
 		game.pressAnyText = Asset(Text("PressAnyText", null, "Tap to continue").gameObject);
 		game.coinText = CoinText();
 		game.starIcon = Asset(Add<StarIcon>(Plane("StarIcon", null).gameObject).gameObject);
-		var black = Plane("BlackPlane", null);
+		var black = Plane("BlackPlane", mainCamera.transform);
+		black.transform.localPosition = new Vector3(0, 0, 0.35f);
 		Add<FadeAway>(black.gameObject);
-		game.blackPlane = Asset(black.gameObject);
+		game.blackPlane = black.gameObject;
 		game.ballDestroyEffect = Asset(Add<ParticleRenderer>(Obj("BallDestroyEffect")));
 		Transform at(string name, float x, float z) { return Obj(name, game.transform, x, 1, z).transform; }
 		game.coolTextLocatorSolo = at("CoolTextSolo", 0, 0);
@@ -80,6 +81,8 @@ public partial class Scene
 		Resources.Register("themes/table/default/info", colours.gameObject);
 		Resources.Register("themes/default", Theme());
 		levelPrefab = LevelPrefab();
+		pickups.pickupPrefabs = new[] { Pickup<Bomb>("BombTop", b => { b.playerID = 0; b.healthAmount = 1; }), Pickup<MediPack>("MediPack", m => m.healthAmount = 0),
+			Pickup<BallSplitter>("BallSplitter", b => { b.ballPrefab = ballPrefab; b.ballAmount = 1; }), Pickup<Bomb>("BombBottom", b => { b.playerID = 1; b.healthAmount = 1; }) };
 		stateManager.transform.Find("QuickBattleState").GetComponent<QuickBattleState>().levelPrefab = levelPrefab.transform;
 	}
 
@@ -110,12 +113,12 @@ public partial class Scene
 		return Asset(coin.gameObject);
 	}
 
-	GameObject Pickup<T>(string name) where T : Component
+	GameObject Pickup<T>(string name, System.Action<T> setup) where T : Component
 	{
 		var pickup = Obj(name);
 		pickup.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
 		Add<PickupLogic>(pickup);
-		Add<T>(pickup);
+		setup(Add<T>(pickup));
 		var sphere = Add<SphereCollider>(pickup);
 		sphere.isTrigger = true;
 		Plane("GUIplane", pickup.transform);
@@ -135,6 +138,7 @@ public partial class Scene
 		logic.shadow = Plane("shadow", ball.transform).transform;
 		var spark = Obj("spark", ball.transform);
 		Add<ParticleEmitter>(spark);
+		Add<SparkScript>(spark);
 		logic.sparkParticle = spark;
 		ballPrefab = Asset(ball);
 
@@ -169,6 +173,7 @@ public partial class Scene
 
 		var wall = Element(theme, "BreakableWall", 0.6f);
 		Box(wall, 1, 0.3f, 0.2f);
+		Add<RigidbodyCreator>(wall);
 		var breakable = Add<BreakableLogic>(wall);
 		breakable.fixedRenderer = Plane("fixed", wall.transform);
 		breakable.brokenRenderer = Plane("broken", wall.transform);
