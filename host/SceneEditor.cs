@@ -16,8 +16,9 @@ public partial class Scene
 		foreach (var button in UI(editor).buttons) { button.active = false; button.scale *= 8.7f; }
 		// the element list (Prank3DList) is sized for a near plane 3 units tall: buttons and list sit there, in front of the table
 		UI(editor).cam.nearClipPlane = 2.6f;
+		UI(editor).parent = mainCamera.transform;
 		var spot = UI(editor).cam.transform;
-		spot.position = new Vector3(0, 6, 0);
+		spot.position = new Vector3(0, 5, 0);
 
 		var hud = Add<EditorHud>(Obj("EditorHud", editor.transform));
 		hud.gameObject.active = false;
@@ -26,7 +27,7 @@ public partial class Scene
 		hud.mirrorTextures = new[] { new Texture(), new Texture(), new Texture(), new Texture(), new Texture() };
 		hud.levelPrefab = levelPrefab;
 		hud.cameraLocator = spot;
-		hud.cameraCloseLocator = Obj("EditorCloseCamera", null, 0, 3, 0).transform;
+		hud.cameraCloseLocator = Obj("EditorCloseCamera", null, 0, 3.5f, 0).transform;
 		hud.cameraCloseLocator.rotation = spot.rotation;
 		var beam = Obj("Beam");
 		Add<LineRenderer>(beam);
@@ -34,6 +35,9 @@ public partial class Scene
 		hud.prank3dlistBackground = Asset(Plane("ListBackground", null).gameObject).transform;
 		Resources.Register("menutextures/defaultmenu", new Texture2D(1, 1, TextureFormat.ARGB32, false));
 		EditorFlipper();
+		// the test play's pause offers Vs with its human/computer planes
+		foreach (var button in UI(stateManager.transform.Find("GameState")).buttons)
+			if (button.name == "Vs") button.prefab = Variant(Button("Button"), false, "GUIPlaneHuman", "GUIPlaneComp").transform;
 	}
 
 	/// <summary>The editor's flipper entry: the list offers "Flipper" (it shows the theme's FlipperP1), places a "Flipper" and swaps in FlipperP1/P2 by side.</summary>
