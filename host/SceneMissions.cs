@@ -20,12 +20,12 @@ public partial class Scene
 		// solo missions against the A.I., two-player missions, and the jackpots (gather coins until the time runs out)
 		missions.SPmissions = new[] {
 			M(100, "Hold the Line", "Bastion", MissionType.SurviveTimeLimit2P, RSystemType.HealthLeft, 2, 3, 20, true, "Survive 20 seconds"),
-			M(101, "Blitz", "Duel", MissionType.DefeatP2BeforeTimeRunsOut, RSystemType.TimeLeft, 10, 20, 30, true, "Defeat the A.I.::before the time runs out"),
+			M(101, "Blitz", "Duel", MissionType.DefeatP2BeforeTimeRunsOut, RSystemType.TimeLeft, 10, 20, 30, true, "Defeat the A.I. in time"),
 			M(102, "Gold Rush", "Vault", MissionType.CoinsBeforeTimeRunsOut, RSystemType.TimeLeft, 10, 20, 30, true, "Collect 3 coins", 3) };
 		missions.MPmissions = new[] {
 			M(200, "Side by Side", "Bastion", MissionType.SurviveTimeLimit2P, RSystemType.TotalHealthLeft, 4, 6, 20, false, "Both survive 20 seconds"),
-			M(201, "Showdown", "Duel", MissionType.DefeatP2BeforeTimeRunsOut, RSystemType.TimeLeft, 10, 20, 30, false, "Defeat each other::before the time runs out"),
-			M(202, "Coin Brawl", "Vault", MissionType.CoinsBeforeDefeat, RSystemType.TotalHealthLeft, 4, 6, 0, false, "Collect 3 coins::before you fall", 3) };
+			M(201, "Showdown", "Duel", MissionType.DefeatP2BeforeTimeRunsOut, RSystemType.TimeLeft, 10, 20, 30, false, "Defeat each other in time"),
+			M(202, "Coin Brawl", "Vault", MissionType.CoinsBeforeDefeat, RSystemType.TotalHealthLeft, 4, 6, 0, false, "Collect 3 coins before you fall", 3) };
 		missions.SPJPmissions = new[] { M(300, "Jackpot", "Vault", MissionType.CoinsBeforeTimeRunsOut, RSystemType.TimeLeft, 0, 0, 20, true, "Jackpot! Collect all you can", 999) };
 		missions.MPJPmissions = new[] { M(301, "Jackpot Duel", "Vault", MissionType.CoinsBeforeTimeRunsOut, RSystemType.TimeLeft, 0, 0, 20, false, "Jackpot! Collect all you can", 999) };
 
@@ -39,6 +39,9 @@ public partial class Scene
 		icon.myGlows = new[] { Plane("glow1", icon.transform), Plane("glow2", icon.transform) };
 		icon.transformationParticle = Asset(Add<ParticleRenderer>(Obj("StarTransformation")));
 		game.starIcon = Asset(icon.gameObject);
+		// the medals appear in front of the camera (they ride on it to the missions screen, see StarIcon.Awake)
+		var locators = new[] { game.starLocatorA, game.starLocatorB, game.starLocatorC };
+		for (int i = 0; i < 3; i++) { locators[i].parent = mainCamera.transform; locators[i].localPosition = new Vector3(0.6f * (i - 1), 0, 2); }
 
 		// coin missions: Level.spawnCoins looks for the spawner's logic on its "Object"; the coins show an effect as they come and go
 		var spawner = ((GameObject)Resources.Load("themes/default")).transform.Find("CoinSpawner");
