@@ -86,6 +86,19 @@ public partial class Scene
 		}
 		return prefabs[key] = Asset(root);
 	}
+	/// <summary>A copy of a button prefab whose first child gets extra planes (and a renderer of its own when faceRenderer).</summary>
+	GameObject Variant(GameObject prefab, bool faceRenderer, params string[] planes)
+	{
+		string key = "variant|" + prefab.GetHashCode() + "|" + faceRenderer + "|" + string.Join("|", planes);
+		if (prefabs.TryGetValue(key, out var known)) return known;
+		var copy = (GameObject)UnityEngine.Object.Instantiate(prefab);
+		copy.name = "Button";
+		var face = copy.transform.GetChild(0);
+		if (faceRenderer) Add<Renderer>(face.gameObject);
+		foreach (var plane in planes) Plane(plane, face);
+		return prefabs[key] = Asset(copy);
+	}
+
 	public static UIbuttoninfo B(string name, string command, float x, float y, GameObject prefab, float scale = 0.03f)
 	{
 		return new UIbuttoninfo { name = name, command = command, x = x, y = y, prefab = prefab.transform, scale = new Vector3(scale, scale, scale) };

@@ -20,7 +20,7 @@ public partial class Scene
 			B("Clock", "clock", 0.07f, 0.3f, plain), B("Stars", "stars", 0.07f, 0.7f, Button("Button", "text")),
 			B("TimeProgress", "time", 0.5f, 0.96f, progress), B("CoinProgress", "coins", 0.5f, 0.04f, progress),
 			B("CoinsProgress", "coins", 0.5f, 0.04f, progress),
-			B("Vs", "vs", 0.3f, 0.55f, Button("Button", "text")), B("Multiballs", "multiballs", 0.5f, 0.55f, Button("Button", "multiballs")),
+			B("Vs", "vs", 0.3f, 0.55f, Variant(Button("Button"), false, "GUIPlaneHuman", "GUIPlaneComp")), B("Multiballs", "multiballs", 0.5f, 0.55f, Button("Button", "multiballs")),
 			B("Pickups", "pickups", 0.7f, 0.55f, Button("Button", "pickups")));
 		foreach (var button in UI(game).buttons) button.active = false;
 		UI(game).parent = mainCamera.transform;
@@ -34,7 +34,13 @@ public partial class Scene
 		game.coolText = CoolText();
 		game.pressAnyText = Asset(Text("PressAnyText", null, "Tap to continue").gameObject);
 		game.coinText = CoinText();
-		game.starIcon = Asset(Add<StarIcon>(Plane("StarIcon", null).gameObject).gameObject);
+		var icon = Add<StarIcon>(Plane("StarIcon", null).gameObject);
+		icon.appearEffects = new ParticleSystem[0];
+		icon.legacyAppearEffects = new ParticleRenderer[0];
+		icon.failMaterial = new Material { name = "starFail", color = new Color(1, 1, 1, 0.5f) };
+		icon.myGlows = new[] { Plane("glow1", icon.transform), Plane("glow2", icon.transform) };
+		icon.transformationParticle = Asset(Add<ParticleRenderer>(Obj("StarTransformation")));
+		game.starIcon = Asset(icon.gameObject);
 		var black = Plane("BlackPlane", mainCamera.transform);
 		black.transform.localPosition = new Vector3(0, 0, 0.35f);
 		Add<FadeAway>(black.gameObject);
@@ -44,9 +50,10 @@ public partial class Scene
 		game.coolTextLocatorSolo = at("CoolTextSolo", 0, 0);
 		game.coolTextLocatorP1 = at("CoolTextP1", 0, -1);
 		game.coolTextLocatorP2 = at("CoolTextP2", 0, 1);
-		game.starLocatorA = at("StarA", -0.6f, 0);
-		game.starLocatorB = at("StarB", 0, 0);
-		game.starLocatorC = at("StarC", 0.6f, 0);
+		// the medals appear in front of the camera (they ride on it to the missions screen, see StarIcon.Awake)
+		game.starLocatorA = Obj("StarA", mainCamera.transform, -0.6f, 0, 2).transform;
+		game.starLocatorB = Obj("StarB", mainCamera.transform, 0, 0, 2).transform;
+		game.starLocatorC = Obj("StarC", mainCamera.transform, 0.6f, 0, 2).transform;
 		game.coinTextLocatorP1 = at("CoinTextP1", 0, -0.5f);
 		game.coinTextLocatorP2 = at("CoinTextP2", 0, 0.5f);
 
@@ -187,19 +194,25 @@ public partial class Scene
 		Box(editor, 0.3f, 0.3f, 0.3f);
 		editor.layer = LayerMask.NameToLayer("EditorCollisions");
 		Add<EditorElement>(editor);
-		var coins = Add<CoinSpawnLogic>(spawner);
-		coins.orb = Coin("Orb");
-		coins.coin = Coin("Coin");
+		var coins = Add<CoinSpawnLogic>(spawner.transform.Find("Object").gameObject);
+		var effect = Asset(Add<ParticleRenderer>(Obj("CoinEffect")));
+		coins.orb = Coin("Orb", effect);
+		coins.coin = Coin("Coin", effect);
+		// the editor's list offers "Flipper" (showing FlipperP1); a placed one takes FlipperP1 or P2 by side
+		var editorFlipper = (GameObject)Object.Instantiate(theme.transform.Find("FlipperP1").gameObject);
+		editorFlipper.name = "Flipper";
+		editorFlipper.transform.parent = theme.transform;
 		return Asset(theme);
 	}
 
-	Transform Coin(string name)
+	Transform Coin(string name, ParticleRenderer effect)
 	{
 		var coin = Obj(name);
 		coin.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
 		Add<Renderer>(coin);
 		Add<SphereCollider>(coin).isTrigger = true;
-		Add<Coin>(coin);
+		var logic = Add<Coin>(coin);
+		logic.awakeEffect = logic.disappearEffect = effect;
 		return Asset(coin).transform;
 	}
 
@@ -239,7 +252,7 @@ public partial class Scene
 		var theme = (GameObject)Resources.Load("themes/default");
 		var data = new System.Collections.Generic.List<elementData>();
 		foreach (Transform part in theme.transform)
-			if (part.name != "Ball") data.Add(new elementData { elementObject = part.gameObject, inEditor = !part.name.EndsWith("P2") });
+			if (part.name != "Ball") data.Add(new elementData { elementObject = part.gameObject, inEditor = part.name.StartsWith("Flipper") ? part.name == "Flipper" : !part.name.EndsWith("P2") });
 		level.data = data.ToArray();
 		var wakeup = Add<LevelWakeup>(root);
 		wakeup.griddySurface = Plane("griddySurface", root.transform).gameObject;

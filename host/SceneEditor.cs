@@ -34,23 +34,6 @@ public partial class Scene
 		hud.beamPrefab = Asset(beam).transform;
 		hud.prank3dlistBackground = Asset(Plane("ListBackground", null).gameObject).transform;
 		Resources.Register("menutextures/defaultmenu", new Texture2D(1, 1, TextureFormat.ARGB32, false));
-		EditorFlipper();
-		// the test play's pause offers Vs with its human/computer planes
-		foreach (var button in UI(stateManager.transform.Find("GameState")).buttons)
-			if (button.name == "Vs") button.prefab = Variant(Button("Button"), false, "GUIPlaneHuman", "GUIPlaneComp").transform;
-	}
-
-	/// <summary>The editor's flipper entry: the list offers "Flipper" (it shows the theme's FlipperP1), places a "Flipper" and swaps in FlipperP1/P2 by side.</summary>
-	void EditorFlipper()
-	{
-		var theme = ((GameObject)Resources.Load("themes/default")).transform;
-		var flipper = (GameObject)Object.Instantiate(theme.Find("FlipperP1").gameObject);
-		flipper.name = "Flipper";
-		flipper.transform.parent = theme;
-		Asset(flipper);
-		var level = levelPrefab.GetComponent<Level>();
-		foreach (var entry in level.data) if (entry.elementObject.name == "FlipperP1") entry.inEditor = false;
-		level.data = new System.Collections.Generic.List<elementData>(level.data) { new elementData { elementObject = flipper } }.ToArray();
 	}
 
 	/// <summary>The Name button: its face is the LevelNameButton whose colour marks typing.</summary>

@@ -37,17 +37,4 @@ public partial class Scene
 	}
 
 	static UIbuttoninfo Hidden(UIbuttoninfo button) { button.active = false; return button; }
-
-	/// <summary>A copy of a button prefab whose first child gets extra planes (and a renderer of its own when faceRenderer).</summary>
-	GameObject Variant(GameObject prefab, bool faceRenderer, params string[] planes)
-	{
-		string key = "variant|" + faceRenderer + "|" + string.Join("|", planes);
-		if (prefabs.TryGetValue(key, out var known)) return known;
-		var copy = (GameObject)Object.Instantiate(prefab);
-		copy.name = "Button";
-		var face = copy.transform.GetChild(0);
-		if (faceRenderer) Add<Renderer>(face.gameObject);
-		foreach (var plane in planes) Plane(plane, face);
-		return prefabs[key] = Asset(copy);
-	}
 }

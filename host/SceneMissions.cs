@@ -1,4 +1,4 @@
-// The host's scene, part: the missions (MissionState with its missions and UI, the star meter, the battle's star prefab).
+// The host's scene, part: the missions (MissionState with its missions and UI, the star meter).
 using UnityEngine;
 
 public partial class Scene
@@ -29,29 +29,9 @@ public partial class Scene
 		missions.SPJPmissions = new[] { M(300, "Jackpot", "Vault", MissionType.CoinsBeforeTimeRunsOut, RSystemType.TimeLeft, 0, 0, 20, true, "Jackpot! Collect all you can", 999) };
 		missions.MPJPmissions = new[] { M(301, "Jackpot Duel", "Vault", MissionType.CoinsBeforeTimeRunsOut, RSystemType.TimeLeft, 0, 0, 20, false, "Jackpot! Collect all you can", 999) };
 
-		// the battle shows the stars to win on its Stars button; the medals it spawns fly to the meter on the missions screen
+		// the battle shows the stars to win on its Stars button
 		var game = stateManager.transform.Find("GameState").GetComponent<GameState>();
 		foreach (var button in UI(game).buttons) if (button.name == "Stars") button.prefab = stars.transform;
-		var icon = Add<StarIcon>(Plane("StarIcon", null).gameObject);
-		icon.appearEffects = new ParticleSystem[0];
-		icon.legacyAppearEffects = new ParticleRenderer[0];
-		icon.failMaterial = new Material { name = "starFail", color = new Color(1, 1, 1, 0.5f) };
-		icon.myGlows = new[] { Plane("glow1", icon.transform), Plane("glow2", icon.transform) };
-		icon.transformationParticle = Asset(Add<ParticleRenderer>(Obj("StarTransformation")));
-		game.starIcon = Asset(icon.gameObject);
-		// the medals appear in front of the camera (they ride on it to the missions screen, see StarIcon.Awake)
-		var locators = new[] { game.starLocatorA, game.starLocatorB, game.starLocatorC };
-		for (int i = 0; i < 3; i++) { locators[i].parent = mainCamera.transform; locators[i].localPosition = new Vector3(0.6f * (i - 1), 0, 2); }
-
-		// coin missions: Level.spawnCoins looks for the spawner's logic on its "Object"; the coins show an effect as they come and go
-		var spawner = ((GameObject)Resources.Load("themes/default")).transform.Find("CoinSpawner");
-		var logic = spawner.GetComponent<CoinSpawnLogic>();
-		var moved = Add<CoinSpawnLogic>(spawner.Find("Object").gameObject);
-		moved.orb = logic.orb;
-		moved.coin = logic.coin;
-		Object.DestroyImmediate(logic);
-		var effect = Asset(Add<ParticleRenderer>(Obj("CoinEffect")));
-		foreach (var coin in new[] { moved.orb, moved.coin }) { coin.GetComponent<Coin>().awakeEffect = effect; coin.GetComponent<Coin>().disappearEffect = effect; }
 	}
 
 	static Mission M(int id, string name, string level, MissionType type, RSystemType ranking, int stars2, int stars3, int time, bool ai, string info, int coins = 0)
