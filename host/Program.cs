@@ -60,7 +60,7 @@ public class Game
 	public void Wait(float seconds) { for (float t = 0; t < seconds - 1e-4f; t += FrameTime) Frame(); }
 	public void Press(float x, float y) { Input.SetMouse(x * Screen.width, y * Screen.height, true); Frame(); }
 	public void Release() { Input.SetMouseButton(false); Frame(); }
-	public void Tap(float x, float y) { Press(x, y); Release(); }
+	public void Tap(float x, float y) { Press(x, y); Frame(); Frame(); Release(); }
 	public void Key(string key) { Input.SetKey(key, true); Frame(); Input.SetKey(key, false); }
 
 	/// <summary>Runs one input step: wait S, tap X Y, hold X Y, release, key K, keydown K, keyup K, type TEXT, show.</summary>
