@@ -183,7 +183,6 @@ namespace UnityEngine
 				coroutines.Clear();
 				sceneBuilder?.Invoke();
 			}
-			Input.EndFrame();
 		}
 
 		internal static void RequestLoad() { loadRequested = true; }
@@ -360,7 +359,6 @@ namespace UnityEngine
 			keysBefore = new HashSet<string>(keys);
 			typed = typedNext; typedNext = "";
 		}
-		internal static void EndFrame() { }
 	}
 
 	public static class Screen
@@ -436,8 +434,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
 		public static void SetString(string key, string value) { Set(key, "s:" + value); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Set("", ""); }
-		public static void DeleteAll() { Values.Clear(); Set("", ""); }
 		public static void Save() { }
 	}
 

@@ -19,7 +19,7 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name; }
-		internal Object Clone() { var o = (Object)MemberwiseClone(); return o; }
+		internal Object Clone() { return (Object)MemberwiseClone(); }
 
 		public static void Destroy(Object obj) { if (obj) Engine.destroyQueue.Add(obj); }
 		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
@@ -213,7 +213,6 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -281,7 +280,6 @@ namespace UnityEngine
 		public void Translate(Vector3 v) { position = position + rotation * v; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void LookAt(Transform target, Vector3 worldUp) { rotation = Quaternion.LookRotation(target.position - position, worldUp); }
-		public void LookAt(Transform target) { LookAt(target, new Vector3(0, 1, 0)); }
 
 		public int childCount { get { return children.Count; } }
 		public int GetChildCount() { return children.Count; }

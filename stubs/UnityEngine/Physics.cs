@@ -74,7 +74,7 @@ namespace UnityEngine
 	public sealed class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public bool isKinematic, useGravity = true;
+		public bool isKinematic;
 		public float mass = 1, maxAngularVelocity = 7;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }

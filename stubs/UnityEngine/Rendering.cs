@@ -46,12 +46,12 @@ namespace UnityEngine
 		public Material sharedMaterial { get { return sharedMaterials[0]; } set { sharedMaterials[0] = value; } }
 		public Material material
 		{
-			get { if (!instanced) materials = Instances(); return sharedMaterials[0]; }
+			get { return materials[0]; }
 			set { sharedMaterials[0] = value; instanced = true; }
 		}
 		public Material[] materials
 		{
-			get { if (!instanced) { sharedMaterials = Instances(); instanced = true; } return sharedMaterials; }
+			get { if (!instanced) sharedMaterials = Instances(); return sharedMaterials; }
 			set { sharedMaterials = value; instanced = true; }
 		}
 		Material[] Instances()
@@ -108,7 +108,6 @@ namespace UnityEngine
 		Color[] pixels;
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void Apply(bool updateMipmaps) { }
 	}
 
