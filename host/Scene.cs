@@ -91,12 +91,19 @@ public partial class Scene
 	{
 		string key = "variant|" + prefab.GetHashCode() + "|" + faceRenderer + "|" + string.Join("|", planes);
 		if (prefabs.TryGetValue(key, out var known)) return known;
-		var copy = (GameObject)UnityEngine.Object.Instantiate(prefab);
-		copy.name = "Button";
+		var copy = CopyOf(prefab);
 		var face = copy.transform.GetChild(0);
 		if (faceRenderer) Add<Renderer>(face.gameObject);
 		foreach (var plane in planes) Plane(plane, face);
 		return prefabs[key] = Asset(copy);
+	}
+
+	/// <summary>A copy of a button prefab to build on (an asset once Asset is called on it); its first child is the face.</summary>
+	static GameObject CopyOf(GameObject prefab)
+	{
+		var copy = (GameObject)UnityEngine.Object.Instantiate(prefab);
+		copy.name = "Button";
+		return copy;
 	}
 
 	public static UIbuttoninfo B(string name, string command, float x, float y, GameObject prefab, float scale = 0.03f)

@@ -95,8 +95,7 @@ public partial class Scene
 
 	GameObject ProgressBar()
 	{
-		var prefab = (GameObject)Object.Instantiate(Button("Button", "text"));
-		prefab.name = "Button";
+		var prefab = CopyOf(Button("Button", "text"));
 		var bar = Add<ProgressBarLogic>(Obj("progress", prefab.transform.GetChild(0)));
 		bar.bar = Plane("bar", bar.transform).transform;
 		return Asset(prefab);

@@ -39,8 +39,7 @@ public partial class Scene
 	/// <summary>The Name button: its face is the LevelNameButton whose colour marks typing.</summary>
 	GameObject NameButton()
 	{
-		var prefab = (GameObject)Object.Instantiate(Button("LevelNameButton", "text"));
-		prefab.name = "Button";
+		var prefab = CopyOf(Button("LevelNameButton", "text"));
 		Add<Renderer>(prefab.transform.GetChild(0).gameObject);
 		return Asset(prefab);
 	}

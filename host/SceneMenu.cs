@@ -30,9 +30,7 @@ public partial class Scene
 	{
 		string key = typeof(T).Name;
 		if (prefabs.TryGetValue(key, out var known)) return known;
-		var prefab = Button("Button", "text");
-		prefab = (GameObject)Object.Instantiate(prefab);
-		prefab.name = "Button";
+		var prefab = CopyOf(Button("Button", "text"));
 		var icon = Obj("icon", prefab.transform.GetChild(0));
 		var look = Add<Renderer>(icon);
 		var toggle = Add<T>(icon);

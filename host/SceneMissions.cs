@@ -44,8 +44,7 @@ public partial class Scene
 	/// <summary>A button holding the star meter: child "starbar" with six star renderers and the gold bar.</summary>
 	GameObject StarBar()
 	{
-		var prefab = (GameObject)Object.Instantiate(Button("Button", "text"));
-		prefab.name = "Button";
+		var prefab = CopyOf(Button("Button", "text"));
 		var bar = Add<starbar>(Obj("starbar", prefab.transform.GetChild(0)));
 		bar.starmax = 6;
 		bar.stars = new Renderer[bar.starmax];

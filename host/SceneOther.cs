@@ -34,9 +34,8 @@ public partial class Scene
 		bar.levelTextMesh = Add<DelayedTextPrint>(Text("levelText", levelbar.transform).gameObject);
 		levelbar.SetActiveRecursively(false);
 
-		// the play-credit battery on the table-selection screen (the menu while there is none)
-		var levels = stateManager.transform.Find("LevelState") ?? menu;
-		var battery = Add<BatteryController>(Plane("Battery", levels).gameObject);
+		// the play-credit battery on the table-selection screen
+		var battery = Add<BatteryController>(Plane("Battery", stateManager.transform.Find("LevelState")).gameObject);
 		battery.transform.position = at + new Vector3(0.8f, 0, 1.2f);
 		battery.userMenuText = Text("userMenuText", battery.transform).gameObject;
 		battery.removalLocator = Obj("removalLocator", battery.transform).transform;
@@ -44,7 +43,7 @@ public partial class Scene
 		battery.gameObject.SetActiveRecursively(false);
 
 		// the battle's touch-to-continue text fades in and out (GameState.hideAnyTexts removes the parent of each)
-		var game = stateManager.transform.Find("GameState")?.GetComponent<GameState>();
-		if (game && game.pressAnyText) Asset(Add<AnyButtonToContinue>(Plane("fade", game.pressAnyText.transform).gameObject));
+		var game = stateManager.transform.Find("GameState").GetComponent<GameState>();
+		Asset(Add<AnyButtonToContinue>(Plane("fade", game.pressAnyText.transform).gameObject));
 	}
 }

@@ -46,9 +46,9 @@ public class BattleRuleTests
 	}
 
 	[Theory]
-	[InlineData(0.8f, 2.2f)]  // the bottom player taps last: the ball comes from P1's hole
-	[InlineData(0.8f, -2.2f)] // the top player taps last: from P2's hole
-	public void TheLastStartTapDecidesWhichHoleServes(float lastX, float holeZ)
+	[InlineData(2.2f)]  // the bottom player taps last: the ball comes from P1's hole
+	[InlineData(-2.2f)] // the top player taps last: from P2's hole
+	public void TheLastStartTapDecidesWhichHoleServes(float holeZ)
 	{
 		var game = NewGame();
 		foreach (var step in new[] { "wait 12", "tap 0.5 0.45", "wait 4" }) game.Run(step);
