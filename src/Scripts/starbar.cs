@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // The star meter. Its stars are renderers, left to right; a lit star is an enabled renderer.
-// In the mission menu it shows the stars gathered so far (TempData "starstoshow", at most starmax) and gives
+// In the mission menu it shows the stars gathered so far (TempData "starstoshow", else the saved stars; at most starmax) and gives
 // the flying medals (StarIcon) the places of the next stars; during a mission it shows how many stars can
 // still be won (starsToGet, updateStarsToGain).
 [System.Serializable]
@@ -17,7 +17,8 @@ public class starbar : MonoBehaviour {
 	private float flashTimer;
 
 	public virtual void CreateStars() {
-		shownStars = Mathf.Min(Mathf.Max(System.Convert.ToInt32(TempData.getItem("starstoshow")), 0), starmax);
+		object toShow = TempData.getItem("starstoshow");
+		shownStars = Mathf.Min(Mathf.Max(toShow == null ? PlayerWrapper.getCurrentStars() : System.Convert.ToInt32(toShow), 0), starmax);
 		LightStars(shownStars);
 	}
 
