@@ -80,7 +80,7 @@ public class Game
 			case "key": Key(arg); break;
 			case "keydown": Input.SetKey(arg, true); Frame(); break;
 			case "keyup": Input.SetKey(arg, false); Frame(); break;
-			case "type": Input.Type(arg + "\n"); Frame(); break;
+			case "type": Input.Type(arg); Frame(); Input.Type("\n"); Frame(); break;
 			case "show": Engine.Out.Write(Show()); break;
 			default: Engine.Out.WriteLine("unknown step: " + line); break;
 		}
@@ -123,6 +123,9 @@ public class Game
 				text.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.0} {1:0.0} moving {2:0.0} {3:0.0})", ball.transform.position.x, ball.transform.position.z, ball.rigidbody.velocity.x, ball.rigidbody.velocity.z));
 			text.AppendLine();
 		}
+		if (state is MissionState)
+			foreach (starbar meter in UnityEngine.Object.FindObjectsOfType(typeof(starbar)))
+				text.AppendLine("  star meter: " + Array.FindAll(meter.stars, star => star.enabled).Length + " of " + meter.stars.Length + " lit");
 		text.AppendLine("coins: " + PlayerWrapper.getGoldCoins() + "  level: " + PlayerWrapper.getCurrentLevel());
 		return text.ToString();
 	}

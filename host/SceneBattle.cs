@@ -78,15 +78,16 @@ public partial class Scene
 		hud.energyBallsilverMat = new Material { name = "silver" };
 		hud.energyBallbronzeMat = new Material { name = "bronze" };
 
-		Resources.Register("themes/table/default/griddytexture-glow", new Material { name = "griddytexture-glow" });
-		Resources.Register("themes/table/default/griddytexture-final", new Material { name = "griddytexture-final" });
-		Resources.Register("themes/table/default/P1E", new Material { name = "P1E" });
-		Resources.Register("themes/table/default/P2E", new Material { name = "P2E" });
 		var colours = Add<info>(Obj("info"));
 		colours.P1Cross = new Color(0, 1, 0, 1);
 		colours.P2Cross = new Color(1, 0.5f, 0, 1);
-		Resources.Register("themes/table/default/info", colours.gameObject);
-		Resources.Register("themes/default", Theme());
+		foreach (var name in new[] { "default", "night" })
+		{
+			foreach (var material in new[] { "griddytexture-glow", "griddytexture-final", "P1E", "P2E" })
+				Resources.Register("themes/table/" + name + "/" + material, new Material { name = material });
+			Resources.Register("themes/table/" + name + "/info", colours.gameObject);
+			Resources.Register("themes/" + name, Theme(name)); // "night", locked for a new player, is a copy of the default theme
+		}
 		levelPrefab = LevelPrefab();
 		pickups.pickupPrefabs = new[] { Pickup<Bomb>("BombTop", b => { b.playerID = 0; b.healthAmount = 1; }), Pickup<MediPack>("MediPack", m => m.healthAmount = 0),
 			Pickup<BallSplitter>("BallSplitter", b => { b.ballPrefab = ballPrefab; b.ballAmount = 1; }), Pickup<Bomb>("BombBottom", b => { b.playerID = 1; b.healthAmount = 1; }) };
@@ -131,10 +132,10 @@ public partial class Scene
 		return Asset(pickup);
 	}
 
-	/// <summary>The table theme "default": one child per element type the level files name, each with Object (its logic) and EditorCollision (EditorElement).</summary>
-	GameObject Theme()
+	/// <summary>A table theme: one child per element type the level files name, each with Object (its logic) and EditorCollision (EditorElement).</summary>
+	GameObject Theme(string name)
 	{
-		var theme = Obj("default");
+		var theme = Obj(name);
 		var ball = Obj("Ball");
 		ball.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 		Add<Renderer>(ball);
@@ -176,6 +177,20 @@ public partial class Scene
 		bumperLogic.force = 2;
 		bumperLogic.particleEffect = sparks;
 		bumperLogic.flashRenderer = Plane("glow", bumper.transform);
+		var triangle = Element(theme, "BumperTriangle", 0.4f);
+		Box(triangle, 1, 0.3f, 1);
+		Add<RigidbodyCreator>(triangle);
+		var triangleLogic = Add<BumperTriangleLogic>(triangle);
+		triangleLogic.force = 2;
+		triangleLogic.particleEffect = sparks;
+		triangleLogic.flashRenderer = Plane("glow", triangle.transform);
+		var bumperWall = Element(theme, "BumperWall", 0.6f);
+		Box(bumperWall, 1, 0.3f, 0.2f);
+		Add<RigidbodyCreator>(bumperWall);
+		var bumperWallLogic = Add<BumperWallLogic>(bumperWall);
+		bumperWallLogic.force = 2;
+		bumperWallLogic.particleEffect = sparks;
+		bumperWallLogic.flashRenderer = Plane("glow", bumperWall.transform);
 
 		var wall = Element(theme, "BreakableWall", 0.6f);
 		Box(wall, 1, 0.3f, 0.2f);
@@ -247,7 +262,21 @@ public partial class Scene
 		level.glowCombinator = Add<GlowCombiner>(Obj("GlowCombiner", root.transform));
 		level.glowFences = Obj("fences", root.transform);
 		Plane("fence", level.glowFences.transform);
-		level.availableThemes = new[] { "default" };
+		// each player's goal: the stand-in physics has no fences, so it takes every ball that leaves that player's half, over the end or a side
+		foreach (var player in new[] { PlayerType.P1, PlayerType.P2 })
+		{
+			var goal = Obj("Goal" + player, root.transform);
+			goal.layer = LayerMask.NameToLayer("Ignore Raycast");
+			Add<GoalLogic>(goal).player = player;
+			float end = player == PlayerType.P1 ? -1 : 1;
+			foreach (var (x, z, width, length) in new[] { (0f, 3.5f, 7f, 2f), (-2.5f, 1.25f, 2f, 2.5f), (2.5f, 1.25f, 2f, 2.5f) })
+			{
+				var box = Box(goal, width, 1, length);
+				box.center = new Vector3(x, 0, z * end);
+				box.isTrigger = true;
+			}
+		}
+		level.availableThemes = new[] { "default", "night" };
 		var theme = (GameObject)Resources.Load("themes/default");
 		var data = new System.Collections.Generic.List<elementData>();
 		foreach (Transform part in theme.transform)

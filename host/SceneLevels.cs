@@ -15,7 +15,7 @@ public partial class Scene
 			B("Lives", "Lives", 0.15f, 0.19f, Button("Button", "lives")), B("Vs", "Vs", 0.38f, 0.19f, Variant(Button("Button"), false, "GUIPlaneHuman", "GUIPlaneComp")),
 			B("Multiballs", "Multiballs", 0.62f, 0.19f, Button("Button", "multiballs")), B("Pickups", "Pickups", 0.85f, 0.19f, Button("Button", "pickups")),
 			Hidden(B("Edit", "Edit", 0.15f, 0.07f, plain)), Hidden(B("Remove", "Remove", 0.38f, 0.07f, plain)),
-			Hidden(B("Create", "Create", 0.62f, 0.07f, plain)), B("Play", "Play", 0.85f, 0.07f, plain),
+			Hidden(B("Create", "Create", 0.62f, 0.07f, plain)), Hidden(B("Play", "Play", 0.85f, 0.07f, plain)),
 			Hidden(B("eraseText", "eraseText", 0.5f, 0.55f, plain)), Hidden(B("eraseOK", "eraseOK", 0.3f, 0.45f, plain)),
 			Hidden(B("eraseCancel", "eraseCancel", 0.7f, 0.45f, plain)));
 		var spot = UI(levels).cam.transform;

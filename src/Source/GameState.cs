@@ -395,7 +395,7 @@ public class GameState : StateBase
             foreach (BallLogic ball in balls)
             {
                 Instantiate(ballDestroyEffect, ball.gameObject.transform.position, Quaternion.identity);
-                Destroy(ball.gameObject);
+                ballSpawner.BallOut(ball.gameObject);
             }
         }
     }

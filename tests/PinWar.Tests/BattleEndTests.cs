@@ -13,14 +13,14 @@ public class BattleEndTests
 	}
 
 	[Fact]
-	public void ASideLosesTheCoinsAndStatisticsAreSavedAndRestartAndQuitAreShown()
+	public void ABattlePlayedToItsEndThroughGoalsShowsTheWinnerSavesCoinsAndStatisticsAndOffersRestartAndQuit()
 	{
 		var dir = HostRun.NewDataFolder();
 		var game = SoloBattle(dir);
 		int reward = GameHud.instance.CountBattleReward();
-		for (int i = 0; i < 5; i++) { Scoring.instance.TakeDamage(PlayerType.P2, Vector3.zero); game.Wait(0.3f); } // the A.I. hit five times, as by Bombs
-		game.Wait(10);
+		game.Wait(40); // each serve gets past the A.I.'s flippers into its goal
 		var shown = game.Show();
+		Assert.Contains("battle: health P1 5 P2 0", shown);
 		Assert.Contains("text CoolText(Clone)=\"You won!\"", shown);
 		Assert.Contains("text LevelText=\"Level 1\"", shown);
 		Assert.Contains("button Restart [restart]", shown);

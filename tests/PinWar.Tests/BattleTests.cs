@@ -60,6 +60,30 @@ public class BattleRuleTests
 		Assert.InRange(ball.transform.position.z * Mathf.Sign(holeZ), 1.5f, 2.2f);
 	}
 
+	[Fact]
+	public void AGoalCostsTheSideScoredOnOneHealthTakesTheBallOutAndServesThatSideUntilTheGameIsOver()
+	{
+		var game = NewGame();
+		foreach (var step in new[] { "wait 12", "tap 0.5 0.6", "wait 4", "tap 0.2 0.2", "tap 0.8 0.2", "wait 2.5" }) game.Run(step);
+		Transform InPlay() { return ((BallLogic)Object.FindObjectsOfType(typeof(BallLogic)).Single()).transform; }
+		var spawner = GameState.ballSpawner;
+		InPlay().position = new Vector3(-2, 0.1f, -1); // off the table over the side of P1's half
+		game.Frame();
+		Assert.Equal((4, 5), (Scoring.instance.P1_health, Scoring.instance.P2_health));
+		Assert.Empty(Object.FindObjectsOfType(typeof(BallLogic)));
+		Assert.Equal((1, 0, 0), (spawner.ballsInPlay, spawner.ballsOnSideOfP1, spawner.ballsOnSideOfP2)); // the next serve already counts
+		game.Wait(2.5f);
+		Assert.True(InPlay().position.z > 1.5f); // P1's side is served from the hole that faces it
+		Assert.Equal((1, 0, 1), (spawner.ballsInPlay, spawner.ballsOnSideOfP1, spawner.ballsOnSideOfP2));
+		Scoring.instance.P2_health = 1;
+		InPlay().position = new Vector3(0, 0.1f, 3); // past the A.I.'s flippers: its last health
+		game.Frame();
+		Assert.True(GameHud.instance.gameOver);
+		game.Wait(3);
+		Assert.Empty(Object.FindObjectsOfType(typeof(BallLogic)));
+		Assert.Equal((0, 0, 0), (spawner.ballsInPlay, spawner.ballsOnSideOfP1, spawner.ballsOnSideOfP2));
+	}
+
 	static Rigidbody Ball(Vector3 at, Vector3 velocity)
 	{
 		var ball = new GameObject("ball");

@@ -28,6 +28,7 @@ public class EditorTests
 		output = HostRun.Run(dir, Steps(UserTables, "show"));
 		Assert.Contains("button LevelName [name] at 0.50 0.79 text=\"My Table\"", output);
 		Assert.Contains("button Edit [Edit]", output);
+		Assert.Contains("text userMenuText=\"Battery not\\nneeded in\\nuser tables!\"", output);
 		new Game(dir);
 		string table = PlayerWrapper.loadLevel(PlayerWrapper.getLevelsKeyArray()[0]);
 		Assert.Matches(@"^name My Table\nid 2101\ntheme default\nprice 0\nelement Bumper -0\.6\d* -1\.1\d* 0 0\n$", table);

@@ -13,16 +13,16 @@ public class MissionTests
 		HostRun.Run(dir, "wait 10");
 		var shows = HostRun.Run(dir, "wait 12", "tap 0.5 0.7", "wait 5", "show", "tap 0.3 0.4", "wait 4", "tap 0.2 0.2", "tap 0.8 0.2",
 			"wait 36", "show", "tap 0.5 0.42", "wait 8", "show").Split("> show");
-		// every solo mission ends when its time runs out here: the survive mission is won with full health (3 stars, 3 coins each), the others are lost (1 coin)
+		// the survive mission is won at the time-out with one health left after two goals (1 star, 3 coins); a lost mission gives 1 coin
 		string played = Regex.Match(shows[1], "type2 \\[stype2\\].* text=\"(.*)\"").Groups[1].Value;
 		bool survived = played == "Hold the Line";
 		Assert.Contains(survived ? "Mission Accomplished" : "Mission Failed", shows[2]);
 		Assert.Contains("button Accept", shows[2]);
 		Assert.Contains("state: MissionState", shows[3]);
 		Assert.Contains(survived ? "Count=\"Mission  2\"" : "Count=\"Mission  1\"", shows[3]);
-		Assert.Contains(survived ? "coins: 9" : "coins: 1", shows[3]);
+		Assert.Contains(survived ? "coins: 3" : "coins: 1", shows[3]);
 		Engine.Reset(dir);
-		Assert.Equal(survived ? 3 : 0, PlayerWrapper.getCurrentStars());
+		Assert.Equal(survived ? 1 : 0, PlayerWrapper.getCurrentStars());
 	}
 
 	/// <summary>A second program start on a new player's data folder, on the missions screen (something may be set first).</summary>
@@ -76,6 +76,7 @@ public class MissionTests
 		var (game, missions) = OnMissionsScreen(() => PlayerWrapper.setCurrentStars(99));
 		game.Tap(0.3f, 0.52f);
 		Assert.True(Scoring.instance.jackpot);
+		Assert.All(((starbar)Object.FindObjectsOfType(typeof(starbar))[0]).stars, star => Assert.True(star.enabled)); // the saved full meter, on the first visit after a start
 		var jackpot = missions.SPJPmissions.Single(m => m.options == GameState.instance.getOptions());
 		missions.rankMission(false, 0, 3, 3);
 		Assert.Equal(3, jackpot.options.played);

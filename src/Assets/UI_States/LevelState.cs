@@ -78,6 +78,7 @@ public class LevelState : StateBase
 			this.user = true;
 			premade = false;
 		}
+		(GetComponentInChildren(typeof(BatteryController)) as BatteryController).IsUserLevels(this.user);
 		
 		if (premade)
 			StateManager.instance.LogFlurry("Orig Battle Menu ENTERED", false);
