@@ -170,27 +170,17 @@ public partial class Scene
 			Add<AILogic>(range);
 		}
 		var sparks = Asset(Add<ParticleEmitter>(Obj("Sparks")).gameObject);
-		var bumper = Element(theme, "Bumper", 0.3f);
-		Add<SphereCollider>(bumper);
-		Add<RigidbodyCreator>(bumper);
-		var bumperLogic = Add<BumperLogic>(bumper);
-		bumperLogic.force = 2;
-		bumperLogic.particleEffect = sparks;
-		bumperLogic.flashRenderer = Plane("glow", bumper.transform);
-		var triangle = Element(theme, "BumperTriangle", 0.4f);
-		Box(triangle, 1, 0.3f, 1);
-		Add<RigidbodyCreator>(triangle);
-		var triangleLogic = Add<BumperTriangleLogic>(triangle);
-		triangleLogic.force = 2;
-		triangleLogic.particleEffect = sparks;
-		triangleLogic.flashRenderer = Plane("glow", triangle.transform);
-		var bumperWall = Element(theme, "BumperWall", 0.6f);
-		Box(bumperWall, 1, 0.3f, 0.2f);
-		Add<RigidbodyCreator>(bumperWall);
-		var bumperWallLogic = Add<BumperWallLogic>(bumperWall);
-		bumperWallLogic.force = 2;
-		bumperWallLogic.particleEffect = sparks;
-		bumperWallLogic.flashRenderer = Plane("glow", bumperWall.transform);
+		// the three bumpers: each pushes a ball that hits it (force 2), with sparks and a flashing glow
+		GameObject Pusher<T>(string name, float size, System.Action<T, Renderer> set) where T : Component
+		{
+			var obj = Element(theme, name, size);
+			Add<RigidbodyCreator>(obj);
+			set(Add<T>(obj), Plane("glow", obj.transform));
+			return obj;
+		}
+		Add<SphereCollider>(Pusher<BumperLogic>("Bumper", 0.3f, (logic, glow) => { logic.force = 2; logic.particleEffect = sparks; logic.flashRenderer = glow; }));
+		Box(Pusher<BumperTriangleLogic>("BumperTriangle", 0.4f, (logic, glow) => { logic.force = 2; logic.particleEffect = sparks; logic.flashRenderer = glow; }), 1, 0.3f, 1);
+		Box(Pusher<BumperWallLogic>("BumperWall", 0.6f, (logic, glow) => { logic.force = 2; logic.particleEffect = sparks; logic.flashRenderer = glow; }), 1, 0.3f, 0.2f);
 
 		var wall = Element(theme, "BreakableWall", 0.6f);
 		Box(wall, 1, 0.3f, 0.2f);
