@@ -71,6 +71,24 @@ public class LevelSelectionTests
 		PlayerWrapper.addUnlockedLevel(12);
 		Assert.Equal(new[] { "Arena", "Fortress", "Twins" }, Unlocked());
 		Assert.Empty((string[])Call(carousel, "listLockedLevels", Unlocked()));
+		carousel.levelList = new[] { "Arena", "Fortress" }; // Twins is bundled but not on the list
+		Assert.Equal(new[] { "Arena", "Fortress" }, Unlocked());
+	}
+
+	[Fact]
+	public void RemoveTakesTheShownTableWhenThereAreMoreTablesThanTheCarouselHolds()
+	{
+		var game = Tables();
+		for (int i = 0; i < 22; i++) PlayerWrapper.saveLevel((2100 + i).ToString(), "name T" + i + "\nid " + (2100 + i) + "\ntheme default\nprice 0\n");
+		game.Tap(0.7f, 0.85f); // the user tables
+		game.Wait(5);
+		foreach (var step in NextTable) game.Run(step);
+		for (int n = 0; n < 2; n++)
+		{
+			string shown = (2100 + int.Parse(Label("LevelName").Substring(1))).ToString(); // the id of the table in the middle
+			foreach (var step in new[] { "hold 0.38 0.07", "wait 0.1", "release", "wait 1", "tap 0.3 0.45", "wait 4" }) game.Run(step); // Remove, OK
+			Assert.DoesNotContain(shown, PlayerWrapper.getLevelsKeyArray());
+		}
 	}
 
 	static object Call(object target, string method, object arg)

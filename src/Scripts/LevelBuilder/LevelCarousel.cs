@@ -230,7 +230,7 @@ public class LevelCarousel : MonoBehaviour
 				}
 				
 				
-				int len = Mathf.Min(maxLevels, levelIDs.Length);
+				int len = Mathf.Min(maxLevels, levelIDs.Length - ((!reset ? Mathf.Max(currentLevelIndex - 1, 0) : 0)));
 				levels = new Level[len];
 				levelIndices = new int[len];
 				
@@ -614,13 +614,13 @@ public class LevelCarousel : MonoBehaviour
 					
 					if(removeActive )
 					{
-						stateUI.DeactivateButton("Create");
+						stateUI.DeactivateButton("Remove");
 						removeActive = !removeActive;
 					}
 					
 					if ( createActive )
 					{
-						stateUI.DeactivateButton("Remove");
+						stateUI.DeactivateButton("Create");
 						createActive = !createActive;
 					}
 					
@@ -691,7 +691,7 @@ public class LevelCarousel : MonoBehaviour
 		}
 		
 		//if this there is a locked level show the price
-		if( levelLocked && levelIndices[i] == 0)
+		if( levelLocked && i < levelIndices.Length && levelIndices[i] == 0)
 		{
 			GameObject lockObject = (stateUI.getButton("Locked") as GameObject);
 			int priceInt = levels[i].getPrice();
@@ -909,7 +909,7 @@ public class LevelCarousel : MonoBehaviour
 						if(!isDownloaded  )
 						{
 							//both arrays dont match so skip it
-							continue;
+							break;
 						}
 						
 					}
@@ -1032,7 +1032,7 @@ public class LevelCarousel : MonoBehaviour
 
 	public void loadAndInitLevels(bool reset)
 	{
-		while(f < levelIDs.Length)
+		while(f < levels.Length)
 			{
 				//assign id
 				levels[f].fileName = levelIDs[ f + ((!reset ? Mathf.Max(currentLevelIndex - 1, 0) : 0)) ];

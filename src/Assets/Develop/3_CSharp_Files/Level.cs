@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.IO;
+using System.Globalization;
 
 [Serializable]
 public class Level : MonoBehaviour
@@ -111,6 +112,7 @@ public class Level : MonoBehaviour
 		Transform elements = transform.Find("Elements");
 		foreach(Transform elem in elements)
 		{
+			elem.gameObject.active = false;
 			Destroy(elem.gameObject);
 		}
 		if (coinSpawners != null)
@@ -128,6 +130,7 @@ public class Level : MonoBehaviour
 		
 		Transform elementsRoot = transform.Find("Elements");		
 		string type = null;
+		string prefab = null;
 		Vector3 newpos = new Vector3();
 		Transform instance = null;
 		EditorElement editor = null;
@@ -136,30 +139,31 @@ public class Level : MonoBehaviour
 		foreach(Element x in elements)
 		{
 			type = x.type.ToString();
+			prefab = type;
 			newpos = new Vector3(x.position.x, 0, x.position.y) + elementsRoot.position;
 			if (x.type.Contains("BallHole"))
 			{
 				if (newpos.z<0)
 				{
-					x.type = "BallHoleP1";
+					prefab = "BallHoleP1";
 				}
 				else
 				{
-					x.type = "BallHoleP2";
+					prefab = "BallHoleP2";
 				}
 			}			
 			else if (x.type.Contains("Flipper"))
 			{
 				if (newpos.z<0)
 				{
-					x.type = x.type + "P1";
+					prefab = type + "P1";
 				}
 				else
 				{
-					x.type = x.type + "P2";
+					prefab = type + "P2";
 				}
 			}				
-			instance = ((Instantiate(FindPrefab(x.type), newpos, Quaternion.identity)) as GameObject).transform;
+			instance = ((Instantiate(FindPrefab(prefab), newpos, Quaternion.identity)) as GameObject).transform;
 			editor = (EditorElement)instance.GetComponentInChildren(typeof(EditorElement));
 			editor.level = this;
 			instance.name = type;
@@ -312,8 +316,8 @@ public class Level : MonoBehaviour
 				if (levelTheme == null) levelTheme = "default";
 				Element x = new Element();
 				x.type = segments[1];
-				x.position = new Vector2(float.Parse(segments[2]), float.Parse(segments[3]));
-				x.rotation = float.Parse(segments[4]);
+				x.position = new Vector2(float.Parse(segments[2], CultureInfo.InvariantCulture), float.Parse(segments[3], CultureInfo.InvariantCulture));
+				x.rotation = float.Parse(segments[4], CultureInfo.InvariantCulture);
 				x.mirror = (segments.Length > 5 ? int.Parse(segments[5] ) : 0);
 				elements.Add(x);
 				break;
@@ -348,7 +352,7 @@ public class Level : MonoBehaviour
 		
 		foreach (Element e in elements)
 		{
-			data += "element " + e.type + " " + e.position.x + " " + e.position.y + " " + e.rotation + " " + e.mirror + "\n";
+			data += "element " + e.type + " " + e.position.x.ToString(CultureInfo.InvariantCulture) + " " + e.position.y.ToString(CultureInfo.InvariantCulture) + " " + e.rotation.ToString(CultureInfo.InvariantCulture) + " " + e.mirror + "\n";
 		}
 		PlayerWrapper.saveLevel(uid.ToString(),data);
 	}
@@ -688,7 +692,7 @@ public class Level : MonoBehaviour
 	}
 	public virtual void getCoinSpawners()
 	{		
-		coinSpawners = GameObject.FindGameObjectsWithTag("CoinSpawner");
+		coinSpawners = Array.FindAll(GameObject.FindGameObjectsWithTag("CoinSpawner"), s => s.transform.parent == transform.Find("Elements"));
 		if (coinSpawners!=null)
 		{
 			coinSpawnCount = 0;
@@ -733,7 +737,7 @@ public class Level : MonoBehaviour
 					}
 				}
 			} 
-			else
+			else if (max > 0)
 			{
 				UnityScript.Lang.Array tempArray = new UnityScript.Lang.Array();
 				
