@@ -34,8 +34,8 @@ public partial class Scene
 		var icon = Obj("icon", prefab.transform.GetChild(0));
 		var look = Add<Renderer>(icon);
 		var toggle = Add<T>(icon);
-		look.sharedMaterial = toggle.mat1 = new Material { name = key + "On" };
-		toggle.mat2 = new Material { name = key + "Off" };
+		look.sharedMaterial = toggle.mat1 = new Material(Shader.Find("Diffuse")) { name = key + "On" };
+		toggle.mat2 = new Material(Shader.Find("Diffuse")) { name = key + "Off" };
 		return prefabs[key] = Asset(prefab);
 	}
 }

@@ -361,10 +361,10 @@ public partial class PlayerWrapper
 		if (options == null)
 		{
 			options = new Hashtable();
-			options.Add(GameOptions.AGAINSTAI, 1);
-			options.Add(GameOptions.HEALTH, 3);
-			options.Add(GameOptions.MULTIBALLS, 1);
-			options.Add(GameOptions.PICKUPS, 3);
+			options.Add(GameOptions.AGAINSTAI.ToString(), 1);
+			options.Add(GameOptions.HEALTH.ToString(), 3);
+			options.Add(GameOptions.MULTIBALLS.ToString(), 1);
+			options.Add(GameOptions.PICKUPS.ToString(), 3);
 			P31Prefs.setDictionary("options", options);
 		}
 	}
@@ -592,6 +592,11 @@ public partial class PlayerWrapper
 		if (customLevels.Contains(levelID.ToString()))
 		{
 			customLevels.Remove(levelID.ToString());
+			levelsArray.Clear();
+			foreach (object val in customLevels.Keys)
+			{
+				levelsArray.Add(customLevels[val]);
+			}
 			PlayerWrapper.setCustomLevels();
 		}
 	}

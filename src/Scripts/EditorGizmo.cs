@@ -119,7 +119,7 @@ public class EditorGizmo
     {
         int halfSize = 25 * multiplyer;
         int offset = 15 * multiplyer;
-        return !(px >= x + halfSize) && !(px <= x - halfSize) && !(py >= y - outerRadius - offset * multiplyer + halfSize * multiplyer) && !(py <= y - outerRadius - offset - halfSize * multiplyer);
+        return !(px >= x + halfSize) && !(px <= x - halfSize) && !(py >= y - outerRadius - offset + halfSize) && !(py <= y - outerRadius - offset - halfSize);
     }
 
     public virtual bool IsHitMirror(float px, float py)

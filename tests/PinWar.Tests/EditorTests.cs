@@ -66,6 +66,9 @@ public class EditorTests
 		var flipper = (Element)again.elements[1];
 		Assert.Equal(("Bumper", 0.5f, -1f, 90f, 0), (bumper.type, bumper.position.x, bumper.position.y, Mathf.Round(bumper.rotation), bumper.mirror));
 		Assert.Equal(("Flipper", -0.6f, -1.8f, 30f, 1), (flipper.type, Round(flipper.position.x), Round(flipper.position.y), Mathf.Round(flipper.rotation), flipper.mirror));
+
+		again.Delete(); // removed from the user tables
+		Assert.Equal(0, PlayerWrapper.getLevels().length);
 	}
 
 	static float Round(float f) { return Mathf.Round(f * 100) / 100; }
@@ -124,6 +127,34 @@ public class EditorTests
 		Assert.Equal(GizmoModeType.NONE, Press(275, 400));
 		Assert.Equal(GizmoModeType.NONE, Press(200, 275));
 		Assert.Equal(GizmoModeType.NONE, Press(200, 525));
+	}
+
+	[Fact]
+	public void ElementListOfOneItemIsCreatedAndShown()
+	{
+		new Game(HostRun.NewDataFolder());
+		var list = new Prank3DList(Camera.main, new Vector2(0.88f, 0.95f), false, (GameObject)Resources.Load("themes/default"), new[] { "Bumper" },
+			new GameObject("owner"), null, new GameObject("background").transform);
+		list.createList();
+		list.show();
+		Assert.True(GameObject.Find("3DList/Bumper(Clone)").active);
+	}
+
+	[Fact]
+	public void ThemeChangedTwiceGoesBackToTheFirstOnNo()
+	{
+		var dir = HostRun.NewDataFolder();
+		new Game(dir).Wait(10); // a new player
+		PlayerWrapper.addUnlockedTheme("night");
+		var game = new Game(dir);
+		foreach (var step in Steps(UserTables, "hold 0.62 0.07", "wait 0.1", "release", "wait 3")) game.Run(step); // Create on the Template: the settings
+		var walls = new GameObject("griddywalls-final"); // the table's walls take the theme's material
+		walls.transform.parent = EditorHud.level.transform.Find("table-outside");
+		var look = (Renderer)walls.AddComponent(typeof(Renderer));
+		foreach (var step in new[] { "tap 0.4 0.325", "tap 0.135 0.325", "tap 0.85 0.1", "wait 1", "tap 0.12 0.05", "wait 1", "tap 0.5 0.5", "wait 1" })
+			game.Run(step); // the themes night, then default again; OK, Back, No
+		Assert.IsType<LevelState>(StateManager.instance.GetCurrentState());
+		Assert.Same(Resources.Load("themes/table/default/griddytexture-final"), look.sharedMaterial);
 	}
 
 	[Fact]

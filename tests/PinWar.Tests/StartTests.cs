@@ -1,6 +1,7 @@
 using System.IO;
 using Xunit;
 
+[Collection("engine")]
 public class StartTests
 {
 	[Fact]
@@ -21,5 +22,13 @@ public class StartTests
 		Assert.Contains("state: MenuState", second);
 		Assert.Contains("coins: 0  level: 1", second);
 		Assert.DoesNotContain("Exception", first + second);
+	}
+
+	[Fact]
+	public void NewPlayersOptionsAreTheDefaults()
+	{
+		new Game(HostRun.NewDataFolder()); // a program start on a new player's data: no options saved yet
+		Assert.Equal(new[] { 1, 3, 1, 3 }, new[] { PlayerWrapper.getOption(GameOptions.AGAINSTAI), PlayerWrapper.getOption(GameOptions.HEALTH),
+			PlayerWrapper.getOption(GameOptions.MULTIBALLS), PlayerWrapper.getOption(GameOptions.PICKUPS) });
 	}
 }

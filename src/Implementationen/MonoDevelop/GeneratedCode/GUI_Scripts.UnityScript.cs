@@ -27,10 +27,10 @@ public class PrankGUI : MonoBehaviour{
         float hw = texture.width * 0.5f;
         float hh = texture.height * 0.5f;
         Vector2 c = new Vector2(x, y);
-        Vector2 vertex1 = c + RotatePoint(new Vector2((-hw * size) * 0.5f, (-hh * size) * 0.5f), angle);
-        Vector2 vertex2 = c + RotatePoint(new Vector2((hw * size) * 0.5f, (-hh * size) * 0.5f), angle);
-        Vector2 vertex3 = c + RotatePoint(new Vector2((hw * size) * 0.5f, (hh * size) * 0.5f), angle);
-        Vector2 vertex4 = c + RotatePoint(new Vector2((-hw * size) * 0.5f, (hh * size) * 0.5f), angle);
+        Vector2 vertex1 = c + RotatePoint(new Vector2(-hw * size, -hh * size), angle);
+        Vector2 vertex2 = c + RotatePoint(new Vector2(hw * size, -hh * size), angle);
+        Vector2 vertex3 = c + RotatePoint(new Vector2(hw * size, hh * size), angle);
+        Vector2 vertex4 = c + RotatePoint(new Vector2(-hw * size, hh * size), angle);
         GL.Begin(GL.QUADS);
         GL.TexCoord2(0, 0);
         GL.Vertex3(vertex1.x, vertex1.y, 0);

@@ -367,7 +367,9 @@ public class Prank3DList
 			}
 		}
 		
-		if (horizontal)
+		if (gameObjectList.Length == 1)
+			lengthBetweenItems = 0;
+		else if (horizontal)
 			lengthBetweenItems = Mathf.Abs(gameObjectList[0].transform.position.x - gameObjectList[1].transform.position.x);
 		else
 			lengthBetweenItems = Mathf.Abs(gameObjectList[0].transform.position.z - gameObjectList[1].transform.position.z);

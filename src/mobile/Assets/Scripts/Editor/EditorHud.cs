@@ -187,6 +187,7 @@ public class EditorHud : MonoBehaviour{
 		
 		showSettings = false;
 		showExitQuestion = false;
+		unsavedTheme = string.Empty;
 		
 		EditorHud.editorEnabled = true;
 	}
@@ -819,7 +820,8 @@ public class EditorHud : MonoBehaviour{
 	private void ThemeListActions(int index, string item) {
 		SfxClips.instance.PlaySfx(SoundEffect.changeTheme);
 		
-		unsavedTheme = level.levelTheme;
+		if(unsavedTheme == string.Empty)
+			unsavedTheme = level.levelTheme;
 		level.levelTheme = item;
 		level.UpdateTheme();
 		level.InitFromScene();

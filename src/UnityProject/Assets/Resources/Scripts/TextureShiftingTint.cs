@@ -28,14 +28,3 @@ public class TextureShiftingTint : MonoBehaviour {
 		scrollSpeedy = 0.5f;
 	}
 }
-
-
-[System.Serializable]
-public class TextureToScreenRatioScaler : MonoBehaviour {
-
-
-public TextureToScreenRatioScaler() {
-}
-	public virtual void Main () {
-	}
-}

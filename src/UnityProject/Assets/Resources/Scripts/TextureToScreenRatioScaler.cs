@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TextureToScreenRatioScaler : MonoBehaviour {
+
+
+public TextureToScreenRatioScaler() {
+}
+	public virtual void Main () {
+	}
+}
