@@ -305,7 +305,7 @@ public class Scoring : MonoBehaviour
 	public virtual string CreateNumberDisplay(int number, int length)
 	{
 		string result = null;
-		int i = 0;
+		int i = 1;
 		for (; i < length; i++)
 		{
 			if (false == (number >= Mathf.Pow(10, i)))

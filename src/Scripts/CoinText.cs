@@ -128,7 +128,7 @@ public class CoinText : MonoBehaviour
                     GameHud.instance.ShowEndButtons();
                     SfxClips.instance.PlayLightningRoller(false);
                     this.endButtonsGiven = true;
-                    PlayerWrapper.setLevelProgression(Mathf.Min(PlayerWrapper.getLevelProgression() + 1, PlayerWrapper.getLevelUpStep() - 2));
+                    PlayerWrapper.setLevelProgression(Mathf.Max(PlayerWrapper.getLevelProgression(), Mathf.Min(PlayerWrapper.getLevelProgression() + 1, PlayerWrapper.getLevelUpStep() - 2)));
                 }
             }
         }

@@ -494,12 +494,12 @@ public class GameState : StateBase
         if (isRed)
         {
             screenOverLay.texture = redPixel;
-            screenOverLay.enabled = true;
+            screenOverLay.enabled = really;
         }
         else
         {
             screenOverLay.texture = greenPixel;
-            screenOverLay.enabled = true;
+            screenOverLay.enabled = really;
         }
     }
     
@@ -533,7 +533,7 @@ public class GameState : StateBase
         {
             stateUI.DeactivateButton("Stars");
         }
-        stateUI.DeactivateButton("CoinsProgress");
+        stateUI.DeactivateButton("CoinProgress");
         stateUI.DeactivateButton("TimeProgress");
         stateUI.exitUI();
         Time.fixedDeltaTime = 0.0165f;
@@ -783,6 +783,7 @@ public class GameState : StateBase
             {
                 if (isEditor) stateUI.playButtonSound(1);
                 if (aiChanged) resetAI();
+                aiChanged = false;
                 ShowBlackPlane(false);
                 AudioListener.pause = false;
                 stateUI.DeactivateButtonWithAnim("Audio");
@@ -1022,16 +1023,16 @@ public class GameState : StateBase
         {
             if (isPlayerOne)
             {
-                coinTextLocator = coolTextLocatorP1;
+                coinTextLocator = coinTextLocatorP1;
             }
             else
             {
-                coinTextLocator = coolTextLocatorP2;
+                coinTextLocator = coinTextLocatorP2;
             }
         }
         else
         {
-            coinTextLocator = coolTextLocatorP1;
+            coinTextLocator = coinTextLocatorP1;
         }
         GameObject newText = (GameObject) Instantiate(coinText, coinTextLocator.position, coinTextLocator.rotation);
         ((CoinText) newText.GetComponent(typeof(CoinText))).SetCoinAmount(theAmount, coinTextLocator);

@@ -17,21 +17,41 @@ public class BattleEndTests
 	{
 		var dir = HostRun.NewDataFolder();
 		var game = SoloBattle(dir);
-		int reward = GameHud.instance.CountBattleReward();
-		game.Wait(40); // each serve gets past the A.I.'s flippers into its goal
+		game.Wait(55); // on the first table the serves get past one side's flippers and then the other's, the player's first
 		var shown = game.Show();
-		Assert.Contains("battle: health P1 5 P2 0", shown);
-		Assert.Contains("text CoolText(Clone)=\"You won!\"", shown);
+		Assert.Contains("battle: health P1 0 P2 1", shown);
+		Assert.Contains("text CoolText(Clone)=\"You lost\"", shown);
 		Assert.Contains("text LevelText=\"Level 1\"", shown);
 		Assert.Contains("button Restart [restart]", shown);
 		Assert.Contains("button Quit [Quit]", shown);
 		Assert.Equal(0, Engine.errors);
 
 		new Game(dir); // the program starts again on the same data
-		Assert.Equal(reward, PlayerWrapper.getGoldCoins());
+		Assert.Equal(1, PlayerWrapper.getGoldCoins()); // a battle lost to the A.I. gives 1 coin
 		Assert.Equal(10, PlayerWrapper.getLevelProgression());
-		Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { GameStatistics.GAMES_PLAYED, GameStatistics.BATTLES_PLAYED, GameStatistics.SP_BATTLES_PLAYED,
+		Assert.Equal(new[] { 1, 1, 1, 0, 0 }, new[] { GameStatistics.GAMES_PLAYED, GameStatistics.BATTLES_PLAYED, GameStatistics.SP_BATTLES_PLAYED,
 			GameStatistics.SP_BATTLES_WON, GameStatistics.MP_BATTLES_PLAYED }.Select(PlayerWrapper.getStatistic));
+	}
+
+	[Fact]
+	public void AMissionsEnergyLightsTakeTheirMedalColoursAndARefillGivesEachSideItsOwnFullHealth()
+	{
+		var dir = HostRun.NewDataFolder();
+		new Game(dir).Wait(10);
+		var game = new Game(dir);
+		foreach (var step in new[] { "wait 12", "tap 0.5 0.7", "wait 5" }) game.Run(step);
+		var missions = (MissionState)GameObject.Find("MissionState").GetComponent(typeof(MissionState));
+		var hold = missions.SPmissions.Single(m => m.name == "Hold the Line").options; // health left: bronze, silver, gold
+		hold.P2_health = 5;
+		foreach (var mission in missions.SPmissions) mission.options = hold;
+		foreach (var step in new[] { "tap 0.3 0.4", "wait 4", "tap 0.2 0.2", "tap 0.8 0.2", "wait 3" }) game.Run(step);
+		var hud = GameHud.instance;
+		var light = hud.energyBarP1[0];
+		Assert.Equal(new[] { light.bronzeColor, light.silverColor, light.goldColor }.Select(c => c.ToString()),
+			hud.energyBarP1.Take(3).Select(l => l.renderer.material.color.ToString()));
+		Scoring.instance.P2_health = 1;
+		hud.RefillEnergy(1);
+		Assert.Equal(5, Scoring.instance.P2_health);
 	}
 
 	[Theory]

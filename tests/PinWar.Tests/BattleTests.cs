@@ -33,9 +33,12 @@ public class BattleRuleTests
 		TempData.setItem("firsttime", true);
 		quick.RandomizeLevelSettings();
 		Assert.Equal(new object[] { 2, 5, 5, 3 }, new[] { "multiballs", "p1health", "p2health", "pickups" }.Select(TempData.getItem));
+		PlayerWrapper.addUnlockedLevel(13); // a saved table that no table file has
+		Assert.Equal("Arena", quick.RandomizeLevel()); // the first unlocked table
 		TempData.setItem("firsttime", false);
 		for (int i = 0; i < 50; i++)
 		{
+			Assert.Contains(quick.RandomizeLevel(), new[] { "Arena", "Twins" });
 			quick.RandomizeLevelSettings();
 			int balls = (int)TempData.getItem("multiballs"), health = (int)TempData.getItem("p1health"), pickups = (int)TempData.getItem("pickups");
 			Assert.Equal(health, (int)TempData.getItem("p2health"));
@@ -82,6 +85,28 @@ public class BattleRuleTests
 		game.Wait(3);
 		Assert.Empty(Object.FindObjectsOfType(typeof(BallLogic)));
 		Assert.Equal((0, 0, 0), (spawner.ballsInPlay, spawner.ballsOnSideOfP1, spawner.ballsOnSideOfP2));
+	}
+
+	[Fact]
+	public void APickupsSlowMotionLastsItsSecondWhenAnEarlierPickupFadesOut()
+	{
+		var game = NewGame();
+		foreach (var step in new[] { "wait 12", "tap 0.5 0.6", "wait 4", "tap 0.2 0.2", "tap 0.8 0.2", "wait 1" }) game.Run(step);
+		PickupLogic Pickup() // one the ball does not reach
+		{
+			var pickup = (PickupLogic)((GameObject)Object.Instantiate(PickupSpawnLogic.instance.pickupPrefabs[1], new Vector3(1.2f, 0.5f, 0.3f), Quaternion.identity)).GetComponent(typeof(PickupLogic));
+			pickup.PickupInit(2, 1, 1);
+			return pickup;
+		}
+		var first = Pickup();
+		game.Wait(2.5f);
+		first.OnTriggerEnter();
+		game.Wait(1.5f);
+		var second = Pickup();
+		game.Wait(4.7f);
+		second.OnTriggerEnter(); // while the first still fades
+		while (first) game.Frame();
+		Assert.True(Time.timeScale < 1);
 	}
 
 	static Rigidbody Ball(Vector3 at, Vector3 velocity)

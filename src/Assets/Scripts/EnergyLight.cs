@@ -50,11 +50,11 @@ public class EnergyLight : MonoBehaviour {
                 targetColor = greenColor;
                 glowPlane.material = greenGlow;
             }
-            lightsStarted = true;
-            changingColor = true;
-            if (StateManager.instance.crappyDevice)
-                myMaterial.color = targetColor;
         }
+        lightsStarted = true;
+        changingColor = true;
+        if (StateManager.instance.crappyDevice)
+            myMaterial.color = targetColor;
     }
 
 

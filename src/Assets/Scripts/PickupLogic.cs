@@ -128,7 +128,9 @@ public class PickupLogic : MonoBehaviour {
 	}
 
 	public virtual void OnDestroy () {
-		ExitBulletTime ();
+		if (bulletTime) {
+			ExitBulletTime ();
+		}
 
 		if (isPickedUp) {
 			SyncPickupAchievements ();

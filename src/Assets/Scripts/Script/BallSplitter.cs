@@ -21,9 +21,8 @@ public class BallSplitter : MonoBehaviour {
 			
 			//give force to colliding object, give clone object random xposition force
 			collidingObject.rigidbody.AddForce( new Vector3( Random.Range(-1f,1f), 0,0 ) * ballPushForce , ForceMode.Impulse );
+			ball.rigidbody.AddForce( new Vector3( Random.Range(-1f,1f), 0,0 ) * ballPushForce , ForceMode.Impulse );
 			GameState.ballSpawner.ballsInPlay++;
 		}
-		
-		ball.rigidbody.AddForce( new Vector3( Random.Range(-1f,1f), 0,0 ) * ballPushForce , ForceMode.Impulse );
 	}
 }

@@ -273,13 +273,13 @@ public class QuickBattleState : StateBase
 		
 		if ( object.Equals( TempData.getItem( "firsttime" ), false ) )
 		{
-			deployLevel = levelrandomizerList[UnityEngine.Random.Range( 0, ((System.Array)(levelrandomizerList)).Length )];
+			deployLevel = levelrandomizerList[UnityEngine.Random.Range( 0, howManyAdded )];
 		}
 		else
 		{
 			TempData.setItem( "firsttime", false );
 			
-			deployLevel = levelrandomizerList[1];
+			deployLevel = levelrandomizerList[0];
 		}
 		return deployLevel;
 	}

@@ -687,7 +687,7 @@ public class GameHud : MonoBehaviour {
         for(i = 0; i < p2_health; i++){
           if(player != 0){
             energyBarP2[i].StartLight(1);
-            Scoring.instance.P2_health = GameState.instance.getP1Health();
+            Scoring.instance.P2_health = GameState.instance.getP2Health();
           }
         }
       }
