@@ -39,6 +39,19 @@ public class MissionTests
 	}
 
 	[Fact]
+	public void WithoutJackpotsTheScreenStillOffersItsMissions()
+	{
+		var (game, _) = OnMissionsScreen(() =>
+		{
+			var missions = GameObject.Find("MissionState").GetComponent<MissionState>();
+			missions.SPJPmissions = new Mission[0];
+			missions.MPJPmissions = new Mission[0];
+		});
+		Assert.Contains("button type1 [stype1]", game.Show());
+		Assert.Equal(0, Engine.errors);
+	}
+
+	[Fact]
 	public void RankMissionGivesStarsByTheThresholdsOfEachRankingSystem()
 	{
 		var (game, missions) = OnMissionsScreen();

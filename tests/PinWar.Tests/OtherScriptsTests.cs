@@ -46,11 +46,11 @@ public class OtherScriptsTests
 		Near(0.909f, offset.mainTextureOffset.y);
 		Near(0.5485682f, battery.removalLocator.localPosition.y);
 
-		PlayerWrapper.setPlayCredits(9); // a credit spent: the cell drops away, the locator stays
+		PlayerWrapper.setPlayCredits(9); // a credit spent: the cell drops away, the locator moves to the next cell
 		Engine.Frame(Game.FrameTime);
 		Near(0.8181f, offset.mainTextureOffset.y);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(BatteryRemovalEffect)));
-		Near(0.5485682f, battery.removalLocator.localPosition.y);
+		Near(0.5485682f - 0.1238863f, battery.removalLocator.localPosition.y);
 
 		GameHud.instance.isRematch = true; // spent on a rematch: no drop, the locator follows
 		PlayerWrapper.setPlayCredits(8);

@@ -253,10 +253,10 @@ public class MissionState : StateBase
 			randomizingDone = true;
 		}
 		
-		int minSP = SPmissions[0].options.played;
-		int minMP = MPmissions[0].options.played;
-		int minSPJP = SPJPmissions[0].options.played;
-		int minMPJP = MPJPmissions[0].options.played;
+		int minSP = nosinglemissionsavailable ? 0 : SPmissions[0].options.played;
+		int minMP = nomultiemissionsavailable ? 0 : MPmissions[0].options.played;
+		int minSPJP = ((SPJPmissions == null) || (SPJPmissions.Length == 0)) ? 0 : SPJPmissions[0].options.played;
+		int minMPJP = ((MPJPmissions == null) || (MPJPmissions.Length == 0)) ? 0 : MPJPmissions[0].options.played;
 		
 		Array lowestSPIndices = new Array();
 		Array lowestMPIndices = new Array();
@@ -1073,7 +1073,7 @@ public class MissionState : StateBase
 		{
 			PlayerWrapper.setMissionsDone(PlayerWrapper.getMissionsDone() + 1);
 			
-			if(playedSingle || (Scoring.instance.jackpot && playedSingleJP))
+			if((playedSingle && !Scoring.instance.jackpot) || (Scoring.instance.jackpot && playedSingleJP))
 				PlayerWrapper.setStatistic(GameStatistics.SP_MISSIONS_DONE, PlayerWrapper.getStatistic(GameStatistics.SP_MISSIONS_DONE) + 1);
 			else
 				PlayerWrapper.setStatistic(GameStatistics.MP_MISSIONS_DONE, PlayerWrapper.getStatistic(GameStatistics.MP_MISSIONS_DONE) + 1);
@@ -1281,7 +1281,7 @@ public class MissionState : StateBase
 				if(table.ContainsKey(SPmissions[counter].id.ToString()))
 				{
 					tempInt = RuntimeServices.UnboxInt32(table[SPmissions[counter].id.ToString()]);
-					if(tempInt < SPmissions[counter].options.played)
+					if((tempInt < SPmissions[counter].options.played) || SPmissions[counter].options.notForCrappy)
 					{
 						if(!SPmissions[counter].options.notForCrappy)
 							table[SPmissions[counter].id.ToString()] = SPmissions[counter].options.played;
@@ -1303,7 +1303,7 @@ public class MissionState : StateBase
 				if(table.ContainsKey(MPmissions[counter].id.ToString()))
 				{
 					tempInt = RuntimeServices.UnboxInt32(table[MPmissions[counter].id.ToString()]);
-					if(tempInt < MPmissions[counter].options.played)
+					if((tempInt < MPmissions[counter].options.played) || MPmissions[counter].options.notForCrappy)
 					{
 						if(!MPmissions[counter].options.notForCrappy)
 							table[MPmissions[counter].id.ToString()] = MPmissions[counter].options.played;
@@ -1325,7 +1325,7 @@ public class MissionState : StateBase
 				if(table.ContainsKey(SPJPmissions[counter].id.ToString()))
 				{
 					tempInt = RuntimeServices.UnboxInt32(table[SPJPmissions[counter].id.ToString()]);
-					if(tempInt < SPJPmissions[counter].options.played)
+					if((tempInt < SPJPmissions[counter].options.played) || SPJPmissions[counter].options.notForCrappy)
 					{
 						if(!SPJPmissions[counter].options.notForCrappy)
 							table[SPJPmissions[counter].id.ToString()] = SPJPmissions[counter].options.played;
@@ -1347,7 +1347,7 @@ public class MissionState : StateBase
 				if(table.ContainsKey(MPJPmissions[counter].id.ToString()))
 				{
 					tempInt = RuntimeServices.UnboxInt32(table[MPJPmissions[counter].id.ToString()]);
-					if(tempInt < MPJPmissions[counter].options.played)
+					if((tempInt < MPJPmissions[counter].options.played) || MPJPmissions[counter].options.notForCrappy)
 					{
 						if(!MPJPmissions[counter].options.notForCrappy)
 							table[MPJPmissions[counter].id.ToString()] = MPJPmissions[counter].options.played;
