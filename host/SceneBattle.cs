@@ -19,7 +19,6 @@ public partial class Scene
 			B("Audio", "audio", 0.5f, 0.18f, Toggle<AudioToggle>()), B("Bump", "Bump", 0.07f, 0.5f, plain),
 			B("Clock", "clock", 0.07f, 0.3f, plain), B("Stars", "stars", 0.07f, 0.7f, Button("Button", "text")),
 			B("TimeProgress", "time", 0.5f, 0.96f, progress), B("CoinProgress", "coins", 0.5f, 0.04f, progress),
-			B("CoinsProgress", "coins", 0.5f, 0.04f, progress),
 			B("Vs", "vs", 0.3f, 0.55f, Variant(Button("Button"), false, "GUIPlaneHuman", "GUIPlaneComp")), B("Multiballs", "multiballs", 0.5f, 0.55f, Button("Button", "multiballs")),
 			B("Pickups", "pickups", 0.7f, 0.55f, Button("Button", "pickups")));
 		foreach (var button in UI(game).buttons) button.active = false;
@@ -37,7 +36,7 @@ public partial class Scene
 		var icon = Add<StarIcon>(Plane("StarIcon", null).gameObject);
 		icon.appearEffects = new ParticleSystem[0];
 		icon.legacyAppearEffects = new ParticleRenderer[0];
-		icon.failMaterial = new Material { name = "starFail", color = new Color(1, 1, 1, 0.5f) };
+		icon.failMaterial = new Material(Shader.Find("Diffuse")) { name = "starFail", color = new Color(1, 1, 1, 0.5f) };
 		icon.myGlows = new[] { Plane("glow1", icon.transform), Plane("glow2", icon.transform) };
 		icon.transformationParticle = Asset(Add<ParticleRenderer>(Obj("StarTransformation")));
 		game.starIcon = Asset(icon.gameObject);
@@ -70,13 +69,13 @@ public partial class Scene
 		hud.cameraLocator = spot;
 		var light = Add<EnergyLight>(Plane("EnergyLight", null).gameObject);
 		Plane("GlowPlane", light.transform);
-		light.orangeGlow = new Material { name = "orangeGlow" };
-		light.greenGlow = new Material { name = "greenGlow" };
+		light.orangeGlow = new Material(Shader.Find("Diffuse")) { name = "orangeGlow" };
+		light.greenGlow = new Material(Shader.Find("Diffuse")) { name = "greenGlow" };
 		light.turnedOffColor = new Color(0.2f, 0.2f, 0.2f, 1);
 		hud.energyLight = Asset(light.gameObject);
-		hud.energyBallgoldMat = new Material { name = "gold" };
-		hud.energyBallsilverMat = new Material { name = "silver" };
-		hud.energyBallbronzeMat = new Material { name = "bronze" };
+		hud.energyBallgoldMat = new Material(Shader.Find("Diffuse")) { name = "gold" };
+		hud.energyBallsilverMat = new Material(Shader.Find("Diffuse")) { name = "silver" };
+		hud.energyBallbronzeMat = new Material(Shader.Find("Diffuse")) { name = "bronze" };
 
 		var colours = Add<info>(Obj("info"));
 		colours.P1Cross = new Color(0, 1, 0, 1);
@@ -84,7 +83,7 @@ public partial class Scene
 		foreach (var name in new[] { "default", "night" })
 		{
 			foreach (var material in new[] { "griddytexture-glow", "griddytexture-final", "P1E", "P2E" })
-				Resources.Register("themes/table/" + name + "/" + material, new Material { name = material });
+				Resources.Register("themes/table/" + name + "/" + material, new Material(Shader.Find("Diffuse")) { name = material });
 			Resources.Register("themes/table/" + name + "/info", colours.gameObject);
 			Resources.Register("themes/" + name, Theme(name)); // "night", locked for a new player, is a copy of the default theme
 		}

@@ -78,7 +78,7 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset;
 		public Vector2 mainTextureScale = new Vector2(1, 1);
 
-		public Material() { name = "blank"; }
+		internal Material() { name = "blank"; }
 		public Material(Shader shader) { this.shader = shader; name = "blank"; }
 		public Material(Material source)
 		{
