@@ -592,11 +592,7 @@ public partial class PlayerWrapper
 		if (customLevels.Contains(levelID.ToString()))
 		{
 			customLevels.Remove(levelID.ToString());
-			levelsArray.Clear();
-			foreach (object val in customLevels.Keys)
-			{
-				levelsArray.Add(customLevels[val]);
-			}
+			PlayerWrapper.getCustomLevels();
 			PlayerWrapper.setCustomLevels();
 		}
 	}

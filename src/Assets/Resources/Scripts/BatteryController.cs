@@ -32,19 +32,14 @@ public class BatteryController : MonoBehaviour {
 			if(previousCredits > PlayerWrapper.getPlayCredits() && !GameHud.instance.isRematch) {//if you press menu button when losing for example
 				previousCredits =  PlayerWrapper.getPlayCredits();
 				DropEffect();
-				
-				float stepmove = 0.5485682f - moveStep * (10 -PlayerWrapper.getPlayCredits());
-				Vector3 locatorPosition = removalLocator.localPosition;
-				locatorPosition.y = stepmove;
-				removalLocator.localPosition = locatorPosition;
 			} else {
 				previousCredits =  PlayerWrapper.getPlayCredits();
-				
-				float stepmove = 0.5485682f - moveStep * (10 -PlayerWrapper.getPlayCredits());
-				Vector3 locatorPosition = removalLocator.localPosition;
-				locatorPosition.y = stepmove;
-				removalLocator.localPosition = locatorPosition;
 			}
+			
+			float stepmove = 0.5485682f - moveStep * (10 -PlayerWrapper.getPlayCredits());
+			Vector3 locatorPosition = removalLocator.localPosition;
+			locatorPosition.y = stepmove;
+			removalLocator.localPosition = locatorPosition;
 			
 		}
 		
