@@ -226,7 +226,7 @@ public class GameState : StateBase
         missionWon = false;
         gameHasStarted = false;
         firstCoinSpawn = true;
-        MusicClips.instance.PlayMusic(1);
+        MusicClips.instance.PlayMusic(EMusicTrack.BATTLE);
         if (RuntimeServices.ToBool(param))
         {
             GameStateInitializer gsi = param as GameStateInitializer;
@@ -265,7 +265,7 @@ public class GameState : StateBase
             bNe.transform.localEulerAngles = new Vector3(180, 180, 0);
             stateUI.ActivateButton("Tap1");
             stateUI.ActivateButton("Tap2");
-            if (getAI() == 1)
+            if (getAI() == SOLO)
             {
                 stateUI.DeactivateButton("Tap3");
                 stateUI.DeactivateButton("Tap4");
@@ -288,19 +288,19 @@ public class GameState : StateBase
             options = startedLevel.getMissionOptions();
             ((TextMesh) info.GetComponentInChildren(typeof(TextMesh))).text = options.info.Replace("::", Environment.NewLine);
             RankingSystem ranking = options.rankingSystem;
-            GameObject clock = null;
-            clock = stateUI.getButton("Stars");
+            GameObject starsButton = null;
+            starsButton = stateUI.getButton("Stars");
             if (ranking.rsystem == RSystemType.TimeLeft)
             {
-                clock.transform.position = stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.05f, Screen.height * 0.1f, stateUI.cam.nearClipPlane));
+                starsButton.transform.position = stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.05f, Screen.height * 0.1f, stateUI.cam.nearClipPlane));
             }
             else if (ranking.rsystem == RSystemType.HealthLeft)
             {
-                clock.transform.position = stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.95f, Screen.height * 0.25f, stateUI.cam.nearClipPlane));
+                starsButton.transform.position = stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.95f, Screen.height * 0.25f, stateUI.cam.nearClipPlane));
             }
             else if (ranking.rsystem == RSystemType.TotalHealthLeft)
             {
-                clock.transform.position = stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.95f, Screen.height * 0.25f, stateUI.cam.nearClipPlane));
+                starsButton.transform.position = stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.95f, Screen.height * 0.25f, stateUI.cam.nearClipPlane));
             }
             gameTimer = options.Time_limit;
             GameHud.instance.time = gameTimer;
@@ -329,7 +329,7 @@ public class GameState : StateBase
             }
             else
             {
-                if (getAI() == 1)
+                if (getAI() == SOLO)
                 {
                     ((TextMesh) info.GetComponentInChildren(typeof(TextMesh))).text = "Defeat AI";
                 }
@@ -370,7 +370,7 @@ public class GameState : StateBase
         stateUI.DeactivateButton("Info");
         if (!isMission)
         {
-            if (getAI() == 1)
+            if (getAI() == SOLO)
             {
                 SfxClips.instance.PlaySfx(SoundEffect.battleStartSinglePlayer);
             }
@@ -527,7 +527,7 @@ public class GameState : StateBase
             startedLevel.gameObject.BroadcastMessage("RemoveRigidbody", SendMessageOptions.DontRequireReceiver);
             isQuick = false;
             isMission = false;
-            MusicClips.instance.PlayMusic(0);
+            MusicClips.instance.PlayMusic(EMusicTrack.MENU);
         }
         if (!Scoring.instance.jackpot)
         {
@@ -685,7 +685,7 @@ public class GameState : StateBase
         StateManager.instance.SwitchGrids(1, false);
         StateManager.instance.SwitchGrids(2, false);
         string introText = "Beat your opponent!";
-        if (getAI() == 1) introText = "Beat the A.I.";
+        if (getAI() == SOLO) introText = "Beat the A.I.";
         if (isMission)
         {
             introText = options.info;
@@ -694,7 +694,7 @@ public class GameState : StateBase
         {
             if (getAI() == 0) StartCoroutine(DelayedCoolTextDestroy(1f));
         }
-        if (getAI() == 1)
+        if (getAI() == SOLO)
         {
             SpawnCoolText(introText);
         }
@@ -820,7 +820,7 @@ public class GameState : StateBase
                 if (isMission) {
                     pauseText = options.info;
                 }
-                if (getAI() == 1 || isEditor)
+                if (getAI() == SOLO || isEditor)
                 {
                     SpawnCoolText(pauseText);
                 }
@@ -880,7 +880,7 @@ public class GameState : StateBase
                     tempButton = stateUI.getButton("Pickups");
                     ((TextMesh) tempButton.transform.GetChild(0).FindChild("pickups").GetComponent(typeof(TextMesh))).text = pickupText;
                     tempButton = stateUI.getButton("Vs");
-                    if (getAI() == 1)
+                    if (getAI() == SOLO)
                     {
                         tempButton.transform.GetChild(0).FindChild("GUIPlaneHuman").renderer.enabled = false;
                     }
@@ -898,7 +898,7 @@ public class GameState : StateBase
             }
             else if (command == "restart")
             {
-                if (getAI() == 1)
+                if (getAI() == SOLO)
                 {
                     StateManager.instance.LogFlurry("Solo Battle RESTARTED", false);
                 }
@@ -967,7 +967,7 @@ public class GameState : StateBase
                     stateUI.playButtonSound(2);
                     GameObject tempObj = stateUI.getButton("Vs");
                     tempObj = tempObj.transform.GetChild(0).gameObject;
-                    if (getAI() == 1)
+                    if (getAI() == SOLO)
                     {
                         PlayerWrapper.setOption(GameOptions.AGAINSTAI, 0);
                         tempObj.transform.FindChild("GUIPlaneComp").renderer.enabled = false;
@@ -1116,8 +1116,7 @@ public class GameState : StateBase
         {
             if (!RuntimeServices.EqualityOperator(TempData.getItem("ai"), null))
             {
-                int tempvar = RuntimeServices.UnboxInt32(TempData.getItem("ai"));
-                return tempvar;
+                return RuntimeServices.UnboxInt32(TempData.getItem("ai"));
             }
             else
             {
@@ -1136,8 +1135,7 @@ public class GameState : StateBase
         {
             if (!RuntimeServices.EqualityOperator(TempData.getItem("multiballs"), null))
             {
-                int tempvar = RuntimeServices.UnboxInt32(TempData.getItem("multiballs"));
-                return tempvar;
+                return RuntimeServices.UnboxInt32(TempData.getItem("multiballs"));
             }
             else
             {
@@ -1156,8 +1154,7 @@ public class GameState : StateBase
         {
             if (!RuntimeServices.EqualityOperator(TempData.getItem("p1health"), null))
             {
-                int tempvar = RuntimeServices.UnboxInt32(TempData.getItem("p1health"));
-                return tempvar;
+                return RuntimeServices.UnboxInt32(TempData.getItem("p1health"));
             }
             else
             {
@@ -1176,8 +1173,7 @@ public class GameState : StateBase
         {
             if (!RuntimeServices.EqualityOperator(TempData.getItem("pickups"), null))
             {
-                int tempvar = RuntimeServices.UnboxInt32(TempData.getItem("pickups"));
-                return tempvar;
+                return RuntimeServices.UnboxInt32(TempData.getItem("pickups"));
             }
             else
             {
@@ -1196,8 +1192,7 @@ public class GameState : StateBase
         {
             if (!RuntimeServices.EqualityOperator(TempData.getItem("p2health"), null))
             {
-                int tempvar = RuntimeServices.UnboxInt32(TempData.getItem("p2health"));
-                return tempvar;
+                return RuntimeServices.UnboxInt32(TempData.getItem("p2health"));
             }
             else
             {

@@ -7,7 +7,7 @@ using Boo.Lang.Runtime;
 public class MissionState : StateBase
 {
 	
-	private int castingInt = -1;
+	private int starsToShow = -1;
 	
 	private string missionsDoneLeaderboardID = "LEADERBOARD_ID_MISSIONS_DONE";
 	private string biggestOverdriveLeaderboardID = "LEADERBOARD_ID_BIGGEST_OVERDRIVE";
@@ -82,7 +82,7 @@ public class MissionState : StateBase
 	public virtual void TakeTheStars() {
 		if(!starsBeingTaken) 
 		{
-			GameObject titles = stateUI.getButton("StarBar") as GameObject;
+			GameObject titles = stateUI.getButton("StarBar");
 			
 			
 			StarIcon[] starsGrabbed = (StarIcon[])FindObjectsOfType(typeof(StarIcon));
@@ -107,12 +107,12 @@ public class MissionState : StateBase
 		{
 			if(!titlesActivated)
 			{
-				int exitButtonDelay = 0;
+				int starsToAdd = 0;
 				if(RuntimeServices.ToBool(TempData.getItem("starstoadd")))
 				{
-					exitButtonDelay = RuntimeServices.UnboxInt32(TempData.getItem("starstoadd"));
-					if(exitButtonDelay > 0)
-						buttonDelay = 0.5f*exitButtonDelay;
+					starsToAdd = RuntimeServices.UnboxInt32(TempData.getItem("starstoadd"));
+					if(starsToAdd > 0)
+						buttonDelay = 0.5f*starsToAdd;
 					else
 						buttonDelay = 0.5f;
 				}
@@ -163,10 +163,10 @@ public class MissionState : StateBase
 					stateUI.ActivateButtonWithAnim("jackpot1");
 					stateUI.ActivateButtonWithAnim("jackpot2");
 					
-					tempButton = stateUI.getButton("jackpot1") as GameObject;
+					tempButton = stateUI.getButton("jackpot1");
 					tempButton.GetComponentInChildren<TextMesh>().text = SPJPmissions[(int)randomizedJPIndices[0]].name;
 					
-					tempButton = stateUI.getButton("jackpot2") as GameObject;
+					tempButton = stateUI.getButton("jackpot2");
 					tempButton.GetComponentInChildren<TextMesh>().text = MPJPmissions[(int)randomizedJPIndices[1]].name;
 				}
 				starsTaken = true;
@@ -180,20 +180,20 @@ public class MissionState : StateBase
 			if(addStar)
 			{
 				if(RuntimeServices.ToBool(TempData.getItem("starstoshow")))
-					castingInt = RuntimeServices.UnboxInt32(TempData.getItem("starstoshow"));
+					starsToShow = RuntimeServices.UnboxInt32(TempData.getItem("starstoshow"));
 				else
 				{
 					TempData.setItem("starstoshow",0);
-					castingInt = RuntimeServices.UnboxInt32(TempData.getItem("starstoshow"));
+					starsToShow = RuntimeServices.UnboxInt32(TempData.getItem("starstoshow"));
 				}
-				castingInt++;
+				starsToShow++;
 				
-				if(castingInt == sb.starmax)
+				if(starsToShow == sb.starmax)
 					StateManager.instance.SubmitSingleAchievement("com.melvifen.pinwar.001");
-				if(castingInt > sb.starmax)
-					castingInt = sb.starmax;
+				if(starsToShow > sb.starmax)
+					starsToShow = sb.starmax;
 				
-				TempData.setItem("starstoshow",castingInt);
+				TempData.setItem("starstoshow",starsToShow);
 				sb.CreateStars();
 				addStar = false;
 			}
@@ -501,7 +501,7 @@ public class MissionState : StateBase
 		stateUI.updateXp();
 		stateUI.updateMissionCount();
 		
-		GameObject titles = stateUI.getButton("StarBar") as GameObject;
+		GameObject titles = stateUI.getButton("StarBar");
 		titles.transform.GetChild(0).tag = "none";
 		
 		
@@ -531,24 +531,24 @@ public class MissionState : StateBase
 		{
 			if(!spawnJackpot)
 			{
-				tempButton = stateUI.getButton("type1") as GameObject;
+				tempButton = stateUI.getButton("type1");
 				tempButton.GetComponentInChildren<TextMesh>().text = SPmissions[(int)randomizedSPIndices[0]].name;
 
-				tempButton = stateUI.getButton("type2") as GameObject;
+				tempButton = stateUI.getButton("type2");
 				tempButton.GetComponentInChildren<TextMesh>().text = SPmissions[(int)randomizedSPIndices[1]].name;
 
-				tempButton = stateUI.getButton("type3") as GameObject;
+				tempButton = stateUI.getButton("type3");
 				tempButton.GetComponentInChildren<TextMesh>().text = MPmissions[(int)randomizedMPIndices[0]].name;
 
-				tempButton = stateUI.getButton("type4") as GameObject;
+				tempButton = stateUI.getButton("type4");
 				tempButton.GetComponentInChildren<TextMesh>().text = MPmissions[(int)randomizedMPIndices[1]].name;
 			}
 			else
 			{
-				tempButton = stateUI.getButton("jackpot1") as GameObject;
+				tempButton = stateUI.getButton("jackpot1");
 				tempButton.GetComponentInChildren<TextMesh>().text = SPJPmissions[(int)randomizedJPIndices[0]].name;
 
-				tempButton = stateUI.getButton("jackpot2") as GameObject;
+				tempButton = stateUI.getButton("jackpot2");
 				tempButton.GetComponentInChildren<TextMesh>().text = MPJPmissions[(int)randomizedJPIndices[1]].name;
 			}
 		}
@@ -577,11 +577,11 @@ public class MissionState : StateBase
 			overLayComponent = Camera.mainCamera.GetComponent<ScreenOverlay>();
 		
 		
-		float intemp = Mathf.Sin(Time.time*3);
-		if(intemp < 0)
-			intemp = - intemp;
+		float pulse = Mathf.Sin(Time.time*3);
+		if(pulse < 0)
+			pulse = - pulse;
 		
-		overLayComponent.intensity = 1 + intemp;
+		overLayComponent.intensity = 1 + pulse;
 	}
 	
 	public virtual void YellowScreen(bool really)
@@ -636,16 +636,16 @@ public class MissionState : StateBase
 				if(randomizeNames)
 				{
 					
-					tempButton = stateUI.getButton("type1") as GameObject;
+					tempButton = stateUI.getButton("type1");
 					tempButton.GetComponentInChildren<TextMesh>().text = randomNames[Random.Range(0,randomNames.Length)];
 
-					tempButton = stateUI.getButton("type2") as GameObject;
+					tempButton = stateUI.getButton("type2");
 					tempButton.GetComponentInChildren<TextMesh>().text = randomNames[Random.Range(0,randomNames.Length)];
 
-					tempButton = stateUI.getButton("type3") as GameObject;
+					tempButton = stateUI.getButton("type3");
 					tempButton.GetComponentInChildren<TextMesh>().text = randomNames[Random.Range(0,randomNames.Length)];
 
-					tempButton = stateUI.getButton("type4") as GameObject;
+					tempButton = stateUI.getButton("type4");
 					tempButton.GetComponentInChildren<TextMesh>().text = randomNames[Random.Range(0,randomNames.Length)];
 				}
 			}
@@ -654,16 +654,16 @@ public class MissionState : StateBase
 				newTimer = -1;
 				randomizeNames = false;
 				
-				tempButton = stateUI.getButton("type1") as GameObject;
+				tempButton = stateUI.getButton("type1");
 				tempButton.GetComponentInChildren<TextMesh>().text = SPmissions[(int)randomizedSPIndices[0]].name;
 
-				tempButton = stateUI.getButton("type2") as GameObject;
+				tempButton = stateUI.getButton("type2");
 				tempButton.GetComponentInChildren<TextMesh>().text = SPmissions[(int)randomizedSPIndices[1]].name;
 
-				tempButton = stateUI.getButton("type3") as GameObject;
+				tempButton = stateUI.getButton("type3");
 				tempButton.GetComponentInChildren<TextMesh>().text = MPmissions[(int)randomizedMPIndices[0]].name;
 
-				tempButton = stateUI.getButton("type4") as GameObject;
+				tempButton = stateUI.getButton("type4");
 				tempButton.GetComponentInChildren<TextMesh>().text = MPmissions[(int)randomizedMPIndices[1]].name;
 				
 				
@@ -699,16 +699,16 @@ public class MissionState : StateBase
 				randomizeNames = false;
 				if(!spawnJackpot)
 				{
-					tempButton = stateUI.getButton("type1") as GameObject;
+					tempButton = stateUI.getButton("type1");
 					tempButton.GetComponentInChildren<TextMesh>().text = SPmissions[(int)randomizedSPIndices[0]].name;
 
-					tempButton = stateUI.getButton("type2") as GameObject;
+					tempButton = stateUI.getButton("type2");
 					tempButton.GetComponentInChildren<TextMesh>().text = SPmissions[(int)randomizedSPIndices[1]].name;
 
-					tempButton = stateUI.getButton("type3") as GameObject;
+					tempButton = stateUI.getButton("type3");
 					tempButton.GetComponentInChildren<TextMesh>().text = MPmissions[(int)randomizedMPIndices[0]].name;
 
-					tempButton = stateUI.getButton("type4") as GameObject;
+					tempButton = stateUI.getButton("type4");
 					tempButton.GetComponentInChildren<TextMesh>().text = MPmissions[(int)randomizedMPIndices[1]].name;
 				}
 			}
@@ -822,7 +822,7 @@ public class MissionState : StateBase
 			}
 			else if (b.command.Equals("audio"))
 			{
-				GameObject titles2 = stateUI.getButton("Audio") as GameObject;
+				GameObject titles2 = stateUI.getButton("Audio");
 				titles2.GetComponentInChildren<AudioToggle>().ToggleAudio();
 			}
 		}
@@ -1034,7 +1034,7 @@ public class MissionState : StateBase
 		}
 		
 		
-		bool votesubmitted = false;
+		bool missionDone = false;
 		bool biggestOverdriveUpdatedThisGame = false;
 		
 		
@@ -1046,7 +1046,7 @@ public class MissionState : StateBase
 			
 			TempData.setItem("starstoadd",0);
 			
-			votesubmitted = true;
+			missionDone = true;
 			
 			if(GameState.instance.collectedCoins > PlayerWrapper.getStatistic(GameStatistics.BIGGEST_OVERDRIVE))
 			{
@@ -1064,12 +1064,12 @@ public class MissionState : StateBase
 			PlayerWrapper.setStatistic(GameStatistics.STARS_GOTTEN, PlayerWrapper.getStatistic(GameStatistics.STARS_GOTTEN) + newResult);
 			
 			if (newResult > 0)
-				votesubmitted = true;
+				missionDone = true;
 		}
 		
 		
 		
-		if(votesubmitted)
+		if(missionDone)
 		{
 			PlayerWrapper.setMissionsDone(PlayerWrapper.getMissionsDone() + 1);
 			
@@ -1095,18 +1095,18 @@ public class MissionState : StateBase
 				
 				if(newResult == 3)
 					StateManager.instance.SubmitSingleAchievement("com.melvifen.pinwar.010");
-				if(!votesubmitted)
+				if(!missionDone)
 					StateManager.instance.SubmitSingleAchievement("com.melvifen.pinwar.012");
 			}
 			else
 			{
 				if(newResult == 3)
 					StateManager.instance.SubmitSingleAchievement("com.melvifen.pinwar.011");
-				if(!votesubmitted)
+				if(!missionDone)
 					StateManager.instance.SubmitSingleAchievement("com.melvifen.pinwar.013");
 			}
 			
-			if(votesubmitted)
+			if(missionDone)
 			{
 				// Incremental achievements
 				StateManager.instance.IncrementAchievement("com.melvifen.pinwar.017");

@@ -50,7 +50,7 @@ public class StateManager : MonoBehaviour
 			isTablet = true;
 		}
 		
-		if ( ((((long)(Screen.width)) * ((long)(Screen.height)))) > ((long)(1500000)) )
+		if ( ((((long)(Screen.width)) * ((long)(Screen.height)))) > 1500000 )
 		{
 			isRetina = true;
 		}
@@ -62,11 +62,9 @@ public class StateManager : MonoBehaviour
 	
 	public virtual void TurnOffAllAds(  ) /* virtual public methodattributes */
 	{
-		bool ON = true;
-	
 		for (int i=0; i < adWall.Length; i++)
 		{	                
-			if ( adWall[i].active == ON )
+			if ( adWall[i].active == true )
 			{
 				((ArenaScreen)adWall[i].GetComponent( typeof(ArenaScreen) )).StartMoving( false );
 			}
@@ -112,7 +110,7 @@ public class StateManager : MonoBehaviour
 			
 			if ( editor )
 			{
-				editor.transform.localPosition = new Vector3( 0.4f, 7.8f, ((float)(0)) );
+				editor.transform.localPosition = new Vector3( 0.4f, 7.8f, 0 );
 			}
 		}
 	}
@@ -134,9 +132,7 @@ public class StateManager : MonoBehaviour
 	
 	public virtual void LoadPlayerSettings(  ) /* virtual public methodattributes */
 	{
-		bool TRUE = true;
-	
-		if ( PlayerWrapper.isFirstTime() == TRUE )
+		if ( PlayerWrapper.isFirstTime() == true )
 		{
 			if ( BasicSettings.mySettings[0] == 0 )
 			{
@@ -144,7 +140,7 @@ public class StateManager : MonoBehaviour
 				
 				TempData.setItem( "firsttime", true );
 		
-				MusicClips.instance.PlayMusic( 0 );
+				MusicClips.instance.PlayMusic( EMusicTrack.MENU );
 
 				SetState( typeof(QuickBattleState) );
 			}
@@ -270,9 +266,9 @@ public class StateManager : MonoBehaviour
 			rand2 = UnityEngine.Random.Range( -25f, 6f );
 		}
 		
-		GameObject grid = ((GameObject)(UnityEngine.Object.Instantiate( floatingGrid, new Vector3( rand1, UnityEngine.Random.Range( 0.77f, 0.95f ), rand2 ), Quaternion.identity ))) as GameObject;
+		GameObject grid = ((GameObject)(UnityEngine.Object.Instantiate( floatingGrid, new Vector3( rand1, UnityEngine.Random.Range( 0.77f, 0.95f ), rand2 ), Quaternion.identity )));
 		            
-		grid.transform.Rotate( -90, ((float)(0)), ((float)(0)) );
+		grid.transform.Rotate( -90, 0, 0 );
 		
 		float newScale = UnityEngine.Random.Range( 0.5f, 1 );
 		
@@ -282,9 +278,7 @@ public class StateManager : MonoBehaviour
 		
 		Vector3 theScaleY;
 		
-		float _tmp0;
-		
-		theScaleX.x = _tmp0 = newScale;
+		theScaleX.x = newScale;
 		
 		grid.transform.localScale = theScaleX;
 		
@@ -292,9 +286,7 @@ public class StateManager : MonoBehaviour
 		
 		theScaleY = grid.transform.localScale;
 		
-		float _tmp1;
-		
-		theScaleY.y = _tmp1 = newScaleY;
+		theScaleY.y = newScaleY;
 		
 		grid.transform.localScale = theScaleY;
 						
@@ -309,9 +301,9 @@ public class StateManager : MonoBehaviour
 		
 		float rand2 = -19;
 		
-		GameObject grid = ((GameObject)(UnityEngine.Object.Instantiate( floatingGrid, new Vector3( rand1, UnityEngine.Random.Range( 7.1f, 8 ), rand2 ), Quaternion.identity ))) as GameObject;
+		GameObject grid = ((GameObject)(UnityEngine.Object.Instantiate( floatingGrid, new Vector3( rand1, UnityEngine.Random.Range( 7.1f, 8 ), rand2 ), Quaternion.identity )));
 		            
-		grid.transform.Rotate( 103, ((float)(0)), ((float)(0)) );
+		grid.transform.Rotate( 103, 0, 0 );
 		
 		float newScale = UnityEngine.Random.Range( 0.5f, 1 );
 		
@@ -321,9 +313,7 @@ public class StateManager : MonoBehaviour
 		
 		Vector3 theScaleY;
 		
-		float _tmp2;
-		
-		theScaleX.x = _tmp2 = newScale;
+		theScaleX.x = newScale;
 		
 		grid.transform.localScale = theScaleX;
 		
@@ -331,9 +321,7 @@ public class StateManager : MonoBehaviour
 		
 		theScaleY = grid.transform.localScale;
 		
-		float _tmp3;
-		
-		theScaleY.y = _tmp3 = newScaleY;
+		theScaleY.y = newScaleY;
 		
 		grid.transform.localScale = theScaleY;
 						
@@ -341,7 +329,7 @@ public class StateManager : MonoBehaviour
         
         if ( preWarmed )
 		{
-			grid.transform.Translate( new Vector3( ((float)(0)), UnityEngine.Random.Range( ((float)(0)), ((float)(22)) ), ((float)(0)) ) );
+			grid.transform.Translate( new Vector3( 0, UnityEngine.Random.Range( 0f, 22f ), 0 ) );
 		
 		}
         
@@ -378,7 +366,7 @@ public class StateManager : MonoBehaviour
 			
 				if ( floatingGrids[i].transform.position.z < dis )
 				{
-					floatingGrids[i].transform.Translate( new Vector3( ((float)(0)), Time.deltaTime * (((floatingGrids[i].transform.localScale.x)) * 0.8f) * (-1), ((float)(0)) ) );
+					floatingGrids[i].transform.Translate( new Vector3( 0, Time.deltaTime * (((floatingGrids[i].transform.localScale.x)) * 0.8f) * (-1), 0 ) );
 				}
 				else
 				{
@@ -389,7 +377,7 @@ public class StateManager : MonoBehaviour
 				
 				if ( floatingGridsUpper[i].transform.position.z < dis )
 				{
-					floatingGridsUpper[i].transform.Translate( new Vector3( ((float)(0)), Time.deltaTime * (floatingGridsUpper[i].transform.localScale.x) * 0.8f, ((float)(0)) ) );
+					floatingGridsUpper[i].transform.Translate( new Vector3( 0, Time.deltaTime * (floatingGridsUpper[i].transform.localScale.x) * 0.8f, 0 ) );
 				}
 				else
 				{
@@ -498,7 +486,7 @@ public class StateManager : MonoBehaviour
 	
 	public virtual bool ToggleCloud(  ) /* virtual public methodattributes */
 	{
-		bool hehe = false;
+		bool cloudEnabled = false;
 	
 		if ( BasicSettings.mySettings[1] == 1 )
 		{
@@ -506,7 +494,7 @@ public class StateManager : MonoBehaviour
 			
 			P31Prefs.ForceLocal( true );
 			
-			hehe = false;
+			cloudEnabled = false;
 			
 			iCloudManager.forceLocal = true;
     	}
@@ -516,7 +504,7 @@ public class StateManager : MonoBehaviour
     		
     		 P31Prefs.ForceLocal( false );
     		 
-    		 hehe = true;
+    		 cloudEnabled = true;
     		 
     		 iCloudManager.forceLocal = false;
     	}
@@ -524,21 +512,21 @@ public class StateManager : MonoBehaviour
     	{
     		BasicSettings.mySettings[1] = 0;
     		
-    		hehe = false;
+    		cloudEnabled = false;
     		
     		iCloudManager.forceLocal = true;
     	}
     	
     	BasicSettings.Save();
     	
-    	return hehe;
+    	return cloudEnabled;
 	}
 	
 	public virtual void removeLastUI(  ) /* virtual public methodattributes */
 	{
 		if ( lastStateType != null && lastStateType != currentStateType )
 		{
-			((StateUI)((Transform)this.transform.FindChild( lastStateType.Name )).GetComponent( typeof(StateUI) )).OnDeactivate();
+			((StateUI)this.transform.FindChild( lastStateType.Name ).GetComponent( typeof(StateUI) )).OnDeactivate();
 		}
 	}
 	
@@ -546,7 +534,7 @@ public class StateManager : MonoBehaviour
 	{
 		if ( lastStateType != null && lastStateType != currentStateType )
 		{
-			((Transform)this.transform.FindChild( lastStateType.Name )).SendMessage( s, SendMessageOptions.DontRequireReceiver );
+			this.transform.FindChild( lastStateType.Name ).SendMessage( s, SendMessageOptions.DontRequireReceiver );
 		}
 	}
 	
@@ -577,9 +565,9 @@ public class StateManager : MonoBehaviour
 	}
 	
 	public virtual IEnumerator PerformanceLevelChanged(  ) {
-			TextMesh bigText = ((TextMesh)((Transform)iCloudUpdateNotifier.transform.Find( "row1" )).GetComponent( typeof(TextMesh) ));
+			TextMesh bigText = ((TextMesh)iCloudUpdateNotifier.transform.Find( "row1" ).GetComponent( typeof(TextMesh) ));
 			
-			TextMesh smallText = ((TextMesh)((Transform)iCloudUpdateNotifier.transform.Find( "row2" )).GetComponent( typeof(TextMesh) ));
+			TextMesh smallText = ((TextMesh)iCloudUpdateNotifier.transform.Find( "row2" ).GetComponent( typeof(TextMesh) ));
 			
 			if ( BasicSettings.mySettings[2] == 1 )
 			{
