@@ -193,13 +193,13 @@ public class EditorGizmo
         mirrorMode = 0;
     }
 
-    public virtual void setActions(bool p0, bool p1, bool p2, bool p3, bool p4)
+    public virtual void setActions(bool movableY, bool movableX, bool rotatable, bool removable, bool mirrorable)
     {
-        isMovableY = p0;
-        isMovableX = p1;
-        isRotatable = p2;
-        isRemovable = p3;
-        isMirrorable = p4;
+        isMovableY = movableY;
+        isMovableX = movableX;
+        isRotatable = rotatable;
+        isRemovable = removable;
+        isMirrorable = mirrorable;
     }
 
     public virtual void setMirrorMode(int mode)

@@ -432,12 +432,12 @@ public class Level : MonoBehaviour
 		Transform transform = element.element;
 		float margin = 0.01f;
 		Bounds tabletopBounds = element.level.table.renderer.bounds;
-		float gridMinx = Mathf.Clamp(transform.position.x,tabletopBounds.min.x+margin,tabletopBounds.max.x-margin);
-		float gridMinz = Mathf.Clamp(transform.position.z,tabletopBounds.min.z+margin,tabletopBounds.max.z-margin);
+		float clampedX = Mathf.Clamp(transform.position.x,tabletopBounds.min.x+margin,tabletopBounds.max.x-margin);
+		float clampedZ = Mathf.Clamp(transform.position.z,tabletopBounds.min.z+margin,tabletopBounds.max.z-margin);
 		
 		int mask = 1 << (LayerMask.NameToLayer("Table")) ;
 		RaycastHit hit = new RaycastHit();
-		Vector3 rayOrigin = new Vector3(gridMinx, 10, gridMinz);
+		Vector3 rayOrigin = new Vector3(clampedX, 10, clampedZ);
 		
 		if (Physics.Raycast(rayOrigin, -Vector3.up, out hit, Mathf.Infinity, mask))
 		{
@@ -477,7 +477,7 @@ public class Level : MonoBehaviour
 		float[] r = {1.0f,-1.0f,-1.0f,1.0f,1.0f};
 		float[] a = {0.0f,180.0f,0.0f,180.0f,0.0f};
 		
-		factorx = @object.parent.localPosition.x * x[(int)mode];
+		factorx = @object.parent.localPosition.x * x[mode];
 		Vector3 _Epos = mirrorObject.element.localPosition;
 		_Epos.x = factorx;
 		mirrorObject.element.localPosition = _Epos;
@@ -495,13 +495,13 @@ public class Level : MonoBehaviour
 		_Erot.eulerAngles = eulerRot;
 		mirrorObject.@object.localRotation = _Erot;
 			
-		GameObject nghole = null;
+		GameObject replacement = null;
 		GameObject nobj = null;
 		int k = 0;
 		int index2 = 0;
 		
-		bool bool2 = false;
-		bool bool3 = false;
+		bool ownerUnchanged = false;
+		bool isFlipper = false;
 		
 		if (mirrorObject.transform.parent.name.Contains("BallHole") || mirrorObject.transform.parent.name.Contains("Flipper"))
 		{
@@ -509,18 +509,18 @@ public class Level : MonoBehaviour
 			{
 				if ( (mirrorObject.owner == Owner.P1))
 				{
-					bool2 = true;
+					ownerUnchanged = true;
 				} else
 				{
 					mirrorObject.owner = Owner.P1;
 					if (mirrorObject.transform.parent.name.Contains("BallHole"))
 					{
-						nghole = (GameObject) Instantiate( mirrorObject.level.FindPrefab("BallHoleP1"), mirrorObject.@object.position ,mirrorObject.@object.rotation );
+						replacement = (GameObject) Instantiate( mirrorObject.level.FindPrefab("BallHoleP1"), mirrorObject.@object.position ,mirrorObject.@object.rotation );
 					}
 					else
 					{
-						nghole = (GameObject) Instantiate( mirrorObject.level.FindPrefab(@object.parent.name + "P1"), mirrorObject.@object.position ,mirrorObject.@object.rotation);
-						bool3 = true;
+						replacement = (GameObject) Instantiate( mirrorObject.level.FindPrefab(@object.parent.name + "P1"), mirrorObject.@object.position ,mirrorObject.@object.rotation);
+						isFlipper = true;
 					}
 				}
 			}
@@ -528,22 +528,22 @@ public class Level : MonoBehaviour
 			{
 				if ((mirrorObject.owner == Owner.P2))
 				{
-					bool2 = true;
+					ownerUnchanged = true;
 				} else
 				{
 					mirrorObject.owner = Owner.P2;
 					if (mirrorObject.transform.parent.name.Contains("BallHole"))
-						nghole = (GameObject) Instantiate( mirrorObject.level.FindPrefab("BallHoleP2"), mirrorObject.@object.position ,mirrorObject.@object.rotation );
+						replacement = (GameObject) Instantiate( mirrorObject.level.FindPrefab("BallHoleP2"), mirrorObject.@object.position ,mirrorObject.@object.rotation );
 					else
 					{
-						nghole = (GameObject) Instantiate( mirrorObject.level.FindPrefab(@object.parent.name + "P2"), mirrorObject.@object.position ,mirrorObject.@object.rotation);
-						bool3 = true;
+						replacement = (GameObject) Instantiate( mirrorObject.level.FindPrefab(@object.parent.name + "P2"), mirrorObject.@object.position ,mirrorObject.@object.rotation);
+						isFlipper = true;
 					}
 				}
 			}
-			if (!bool2)
+			if (!ownerUnchanged)
 			{
-				nobj = nghole.transform.FindChild("Object").gameObject;
+				nobj = replacement.transform.FindChild("Object").gameObject;
 				(((EditorElement)mirrorObject.transform.parent.GetComponentInChildren(typeof(EditorElement)))).@object = nobj.transform;
 				k = mirrorObject.transform.parent.childCount;
 				while(mirrorObject.transform.parent.FindChild("Object"))
@@ -556,9 +556,9 @@ public class Level : MonoBehaviour
 					index2++;
 				}
 				nobj.transform.parent = mirrorObject.transform.parent;
-				GameObject.Destroy(nghole);
+				GameObject.Destroy(replacement);
 					
-				if (bool3)
+				if (isFlipper)
 				{
 					((FlipperLogic)nobj.GetComponentInChildren(typeof(FlipperLogic))).OnActivate();
 				}
@@ -670,10 +670,10 @@ public class Level : MonoBehaviour
 		
 		if ((tempMat!=null)&&(newTempMat!=null))
 		{
-			Transform o = gameObject.transform.Find("table-outside").Find("griddywalls-final");
-			if (o) ((Transform)o).gameObject.renderer.material=newTempMat;
-			Transform z = gameObject.transform.Find("table-outside").Find("griddywalls-tablesurface");
-			if (z) ((Transform)z).gameObject.renderer.material=tempMat;		
+			Transform finalWalls = gameObject.transform.Find("table-outside").Find("griddywalls-final");
+			if (finalWalls) finalWalls.gameObject.renderer.material=newTempMat;
+			Transform tableSurface = gameObject.transform.Find("table-outside").Find("griddywalls-tablesurface");
+			if (tableSurface) tableSurface.gameObject.renderer.material=tempMat;		
 		}
 	}
 	
@@ -715,7 +715,7 @@ public class Level : MonoBehaviour
 		{
 			int a = 0;
 			int o = 0;
-			int x = 0;
+			int spawned = 0;
 			if (!spawntoall)
 			{
 				max = UnityEngine.Random.Range(0,max+1);
@@ -729,7 +729,7 @@ public class Level : MonoBehaviour
 						{
 							if (a == o)
 							{
-								if ( (spawner.transform.Find("Object").GetComponentInChildren(typeof(CoinSpawnLogic)) as CoinSpawnLogic).spawnCoin()) x++;
+								if ( (spawner.transform.Find("Object").GetComponentInChildren(typeof(CoinSpawnLogic)) as CoinSpawnLogic).spawnCoin()) spawned++;
 								break;
 							}
 							a++;
@@ -774,7 +774,7 @@ public class Level : MonoBehaviour
 						{
 							tempArray.Shift();
 							(spawner2.transform.Find("Object").GetComponentInChildren(typeof(CoinSpawnLogic)) as CoinSpawnLogic).spawnCoin();
-							x++;
+							spawned++;
 						}
 						spawnerIndex++;
 						
@@ -788,11 +788,11 @@ public class Level : MonoBehaviour
 					foreach (GameObject s in coinSpawners)
 					{
 						(s.transform.Find("Object").GetComponentInChildren(typeof(CoinSpawnLogic)) as CoinSpawnLogic).spawnCoin();
-						x++;				
+						spawned++;				
 					}
 				}
 			}
-			return x;
+			return spawned;
 		}
 		return 0;
 	}

@@ -47,9 +47,9 @@ public class LevelCarousel : MonoBehaviour
 	private int stepsTaken;
 	
 
-	private bool state1;
-	private bool state2;
-	private bool state3;
+	private bool templateButtonsShown;
+	private bool userButtonsShown;
+	private bool premadeButtonsShown;
 	
 	private bool levelLocked;
 	
@@ -139,7 +139,7 @@ public class LevelCarousel : MonoBehaviour
 					levelIndices = null;
 					levelIDs = null;
 									
-					f = 0;
+					levelsLoaded = 0;
 					scenesInitialized = 0;
 					stepsTaken = 0;
 					
@@ -317,7 +317,7 @@ public class LevelCarousel : MonoBehaviour
 	
 	
 	private int counter = 4;
-	private int f;
+	private int levelsLoaded;
 	private int scenesInitialized;
 	public void Update()
 	
@@ -485,7 +485,7 @@ public class LevelCarousel : MonoBehaviour
 						if ( hit.transform.tag == "Level")
 						{
 							//level at position-> load it
-							if ( !state1 && !levelLocked )
+							if ( !templateButtonsShown && !levelLocked )
 							{
 
 								if(!showingUserLevels)
@@ -549,7 +549,7 @@ public class LevelCarousel : MonoBehaviour
 		if ( currentLevelIndex == templateLevelIndex )
 		{
 				
-				if ( !state1 )
+				if ( !templateButtonsShown )
 				{
 					
 					if(editActive )
@@ -569,15 +569,15 @@ public class LevelCarousel : MonoBehaviour
 						stateUI.ActivateButtonWithAnim("Create");
 						createActive = !createActive;
 					}
-						state1 = true;
-						state2 = false;
-						state3 = false;
+						templateButtonsShown = true;
+						userButtonsShown = false;
+						premadeButtonsShown = false;
 				}
 
 		}
 		else if ( editEnabled )
 			{
-				if(!state2)
+				if(!userButtonsShown)
 				{
 					if(!editActive )
 					{
@@ -597,14 +597,14 @@ public class LevelCarousel : MonoBehaviour
 						createActive = !createActive;
 					}
 					
-					state1 = false;
-					state2 = true;
-					state3 = false;
+					templateButtonsShown = false;
+					userButtonsShown = true;
+					premadeButtonsShown = false;
 				}
 			}
 			else
 			{
-				if(!state3)
+				if(!premadeButtonsShown)
 				{
 					if(editActive )
 					{
@@ -624,9 +624,9 @@ public class LevelCarousel : MonoBehaviour
 						createActive = !createActive;
 					}
 					
-					state1 = false;
-					state2 = false;
-					state3 = true;
+					templateButtonsShown = false;
+					userButtonsShown = false;
+					premadeButtonsShown = true;
 				}
 			}
 		
@@ -693,7 +693,7 @@ public class LevelCarousel : MonoBehaviour
 		//if this there is a locked level show the price
 		if( levelLocked && i < levelIndices.Length && levelIndices[i] == 0)
 		{
-			GameObject lockObject = (stateUI.getButton("Locked") as GameObject);
+			GameObject lockObject = stateUI.getButton("Locked");
 			int priceInt = levels[i].getPrice();
 			string price  = null;
 			if(priceInt >= 3 )
@@ -788,9 +788,8 @@ public class LevelCarousel : MonoBehaviour
 		//if creating create new files...
 		if ( create )
 		{
-			var i = PlayerWrapper.getNextUniqueID();
 			
-			string uniquenumber = i+"";
+			string uniquenumber = PlayerWrapper.getNextUniqueID()+"";
 			uniquenumber = 2 + uniquenumber;
 			
 			//create a unique id for saving a new level... 
@@ -854,7 +853,7 @@ public class LevelCarousel : MonoBehaviour
 		{
 			if(i != currentItemIndex)
 			{
-				Level tLevel = levels[i] as Level;
+				Level tLevel = levels[i];
 				if(tLevel)
 					tLevel.gameObject.SetActiveRecursively(false);
 			}
@@ -953,7 +952,7 @@ public class LevelCarousel : MonoBehaviour
    		int j=0;
    		int k=0;
    		int l=0;
-   		bool locked=false;
+   		bool unlocked=false;
    		
    		//instantiate an array of the lenght diff to the unlocked levels
    		string[] lockedList = new string[levelList.Length - unlockedLevels.Length];
@@ -970,17 +969,17 @@ public class LevelCarousel : MonoBehaviour
 	   			{
 	   				if(levelList[j].Equals(unlockedLevels[l]))
 					{
-						locked = true;
+						unlocked = true;
 					}
 	   			}
 	   			
-				if(!locked)
+				if(!unlocked)
 				{
 					lockedList[k] = levelList[j];
 					k++;
 				}
 				
-				locked = false;
+				unlocked = false;
 	   		}
    		}
    		
@@ -1032,44 +1031,44 @@ public class LevelCarousel : MonoBehaviour
 
 	public void loadAndInitLevels(bool reset)
 	{
-		while(f < levels.Length)
+		while(levelsLoaded < levels.Length)
 			{
 				//assign id
-				levels[f].fileName = levelIDs[ f + ((!reset ? Mathf.Max(currentLevelIndex - 1, 0) : 0)) ];
+				levels[levelsLoaded].fileName = levelIDs[ levelsLoaded + ((!reset ? Mathf.Max(currentLevelIndex - 1, 0) : 0)) ];
 				
-				if(showingUserLevels && !levels[f].fileName.Equals("Template")){
-					int id = int.Parse(levels[f].fileName);
-					levels[f].setID(id);
+				if(showingUserLevels && !levels[levelsLoaded].fileName.Equals("Template")){
+					int id = int.Parse(levels[levelsLoaded].fileName);
+					levels[levelsLoaded].setID(id);
 				}
 				
-				if( f > 1)
-					levels[f].Load(showingUserLevels);
+				if( levelsLoaded > 1)
+					levels[levelsLoaded].Load(showingUserLevels);
 				else
 				{
 					scenesInitialized++;
-					levels[f].sceneinit = true;
-					LaI(levels[f], false, false);
+					levels[levelsLoaded].sceneinit = true;
+					LoadAndInitLevel(levels[levelsLoaded], false, false);
 				}
 				
-				if(object.Equals(lockedHash[levels[f].fileName], 1))
-					levels[f].setLocked(true);
+				if(object.Equals(lockedHash[levels[levelsLoaded].fileName], 1))
+					levels[levelsLoaded].setLocked(true);
 				else
-					levels[f].setLocked(false);
+					levels[levelsLoaded].setLocked(false);
 				
 				
 				
 				
 				//initialize proper indices
-				levelIndices[f] = f - offset;
+				levelIndices[levelsLoaded] = levelsLoaded - offset;
 				
 				
 				
-				f++;
+				levelsLoaded++;
 			
 			}
 	}
 	
-	public void LaI(Level level, bool noWakeUp, bool deactive)
+	public void LoadAndInitLevel(Level level, bool noWakeUp, bool deactive)
 	{
 		if(noWakeUp)
 			level.LoadAndInitWithOutWakeUP(showingUserLevels);

@@ -14,7 +14,7 @@ public class LevelWakeup : MonoBehaviour {
 	
 	private float startDelay = 1.5f;
 	
-	private bool myinit;
+	private bool initialized;
 	
 	private bool skipEffects;
 	public void SkipEffects()
@@ -38,12 +38,12 @@ public class LevelWakeup : MonoBehaviour {
 		beginEffects = true;
 		
 		fadingMaterial = fadingSurface.renderer.material;
-		myinit=true;
+		initialized=true;
 	}
 
 	public void Update()
 	{
-		if(!skipEffects && myinit )
+		if(!skipEffects && initialized )
 		{
 			if ( beginEffects ) BeginEffects();
 			if ( !beginEffects ) Destroy(this);

@@ -209,9 +209,7 @@ public class EditorHud : MonoBehaviour{
 		if (showSettings)
 		{
 			if(textInputActive) {
-				GameObject temp = null;
-				temp = stateUI.getButton("Name");
-				((TextMesh)temp.GetComponentInChildren(typeof(TextMesh))).text = level.levelName;
+				((TextMesh)stateUI.getButton("Name").GetComponentInChildren(typeof(TextMesh))).text = level.levelName;
 			}
 			else if(cameraStopped)
 				paintThemeList();
@@ -320,10 +318,10 @@ public class EditorHud : MonoBehaviour{
 							for(var i = 0; i < 3; ++i) {
 								if(selectedEditorElement && selectedEditorElement.mirrorObjects[i]) {
 									//Kill mirror elements
-									var temp = selectedEditorElement.mirrorObjects[i];
-									temp.mirrorMode = 0;
+									var mirror = selectedEditorElement.mirrorObjects[i];
+									mirror.mirrorMode = 0;
 									for(var j = 0; j < 3; ++j)
-										temp.mirrorObjects[j] = null;
+										mirror.mirrorObjects[j] = null;
 								}
 							}
 							Destroy(selectedElement.parent.gameObject);
@@ -336,13 +334,13 @@ public class EditorHud : MonoBehaviour{
 					}
 					
 					if(gizmo.GetMode() != GizmoModeType.NONE) {
-						var t = selectedEditorElement ? selectedEditorElement.mirrorMode : 0;
+						var mirrorMode = selectedEditorElement ? selectedEditorElement.mirrorMode : 0;
 						
 						
-						if(t == 4)
+						if(mirrorMode == 4)
 							Level.UpdateMirrorObjects(selectedEditorElement, selectedElement, level.levelTheme);
-						else if (t > 0)
-							Level.UpdateMirrorObject(selectedEditorElement.mirrorObjects[0], selectedElement, t, level.levelTheme);
+						else if (mirrorMode > 0)
+							Level.UpdateMirrorObject(selectedEditorElement.mirrorObjects[0], selectedElement, mirrorMode, level.levelTheme);
 					}
 				}
 				
@@ -427,10 +425,7 @@ public class EditorHud : MonoBehaviour{
 				stateUI.ActivateButtonWithAnim("Xp");
 				stateUI.updateXp();
 				
-				GameObject tmpObject = null;
-				
-				tmpObject = stateUI.getButton("Name");
-				((TextMesh)tmpObject.GetComponentInChildren(typeof(TextMesh))).text = level.levelName;
+				((TextMesh)stateUI.getButton("Name").GetComponentInChildren(typeof(TextMesh))).text = level.levelName;
 			}
 			else if(command.Equals("Zoom")) {
 				SfxClips.instance.PlaySfx(SoundEffect.zoomLoop);
@@ -611,46 +606,46 @@ public class EditorHud : MonoBehaviour{
 			GameObject root = element.transform.parent.gameObject;
 			
 			//Begin ===== FlipperP1/P2 ======
-			GameObject newFlipper = null;
+			GameObject replacement = null;
 			GameObject newObject = null;
-			bool incorrect = false;
-			bool flipperTable2 = false;
+			bool ownerUnchanged = false;
+			bool isFlipper = false;
 			
 			if(element.transform.parent.name.Contains("BallHole") || element.transform.parent.name.Contains("Flipper")) {
 				if(root.transform.position.z < 0) {
 					
 					if(element.owner == Owner.P1)
-						incorrect = true;
+						ownerUnchanged = true;
 					else {
 						element.owner = Owner.P1;
 						
 						if(element.transform.parent.name.Contains("BallHole"))
-							newFlipper = (GameObject)Instantiate(element.level.FindPrefab("BallHoleP1"), element.@object.position, element.@object.rotation);
+							replacement = (GameObject)Instantiate(element.level.FindPrefab("BallHoleP1"), element.@object.position, element.@object.rotation);
 						else {
-							flipperTable2 = true;
-							newFlipper = (GameObject)Instantiate(element.level.FindPrefab(element.transform.parent.name + "P1"), element.@object.position, element.@object.rotation);
+							isFlipper = true;
+							replacement = (GameObject)Instantiate(element.level.FindPrefab(element.transform.parent.name + "P1"), element.@object.position, element.@object.rotation);
 						}
 					}
 				} else {
 					
 					if(element.owner == Owner.P2)
-						incorrect = true; //Nothing needs to be changed
+						ownerUnchanged = true; //Nothing needs to be changed
 					else {
 						//id's mismatch and thus needs to be changed
 						element.owner = Owner.P2;
 						
 						if(element.transform.parent.name.Contains("BallHole"))
-							newFlipper = (GameObject)Instantiate(element.level.FindPrefab("BallHoleP2"), element.@object.position, element.@object.rotation);
+							replacement = (GameObject)Instantiate(element.level.FindPrefab("BallHoleP2"), element.@object.position, element.@object.rotation);
 						else {
-							flipperTable2 = true;
-							newFlipper = (GameObject)Instantiate(element.level.FindPrefab(element.transform.parent.name + "P2"), element.@object.position, element.@object.rotation);
+							isFlipper = true;
+							replacement = (GameObject)Instantiate(element.level.FindPrefab(element.transform.parent.name + "P2"), element.@object.position, element.@object.rotation);
 						}
 					}
 				}
 				
-				if(!incorrect) {
+				if(!ownerUnchanged) {
 					
-					GameObject newElement = newFlipper.transform.FindChild("Object").gameObject;
+					GameObject newElement = replacement.transform.FindChild("Object").gameObject;
 					
 					element.@object = newElement.transform;
 					
@@ -659,12 +654,12 @@ public class EditorHud : MonoBehaviour{
 					
 					newElement.transform.parent = root.transform;
 					
-					Destroy(newFlipper);
+					Destroy(replacement);
 					
 					selectedElement = newElement.transform;
 					
 					//Some after update actions
-					if(flipperTable2)
+					if(isFlipper)
 						((FlipperLogic)newElement.GetComponentInChildren(typeof(FlipperLogic))).OnActivate();
 					else {
 						Vector3 newPosition = newElement.transform.position;
@@ -683,35 +678,35 @@ public class EditorHud : MonoBehaviour{
 		var layerMask = 1 << LayerMask.NameToLayer("Table");
 		if(Physics.Raycast(ray, out hit, 1000, layerMask))
 		{
-			Vector3 rotation = (hit.point - element.@object.position).normalized;
-			float rad = -Mathf.Atan2(rotation.z, rotation.x) * Mathf.Rad2Deg;
+			Vector3 direction = (hit.point - element.@object.position).normalized;
+			float angle = -Mathf.Atan2(direction.z, direction.x) * Mathf.Rad2Deg;
 			
 			if(rotationTrigger)
 			{
-				rotationReference = rad;
+				rotationReference = angle;
 				rotationTrigger = false;
 			}
 			
 			if(selectedEditorElement.rotation) {
-				float cosE = element.@object.localRotation.eulerAngles.y + (rad - rotationReference);
+				float objectAngle = element.@object.localRotation.eulerAngles.y + (angle - rotationReference);
 				Quaternion euler = element.@object.localRotation;
 				Vector3 eulerAngles = euler.eulerAngles;
-				eulerAngles.y = cosE;
+				eulerAngles.y = objectAngle;
 				euler.eulerAngles = eulerAngles;
 				
 				element.@object.localRotation = euler;
 				
-				float mangler = element.gameObject.transform.localRotation.eulerAngles.y + (rad - rotationReference);
+				float elementAngle = element.gameObject.transform.localRotation.eulerAngles.y + (angle - rotationReference);
 				Quaternion trans = element.gameObject.transform.localRotation;
 				
 				Vector3 transAngles = trans.eulerAngles;
-				transAngles.y = mangler;
+				transAngles.y = elementAngle;
 				trans.eulerAngles = transAngles;
 				
 				element.gameObject.transform.localRotation = trans;
 			}
 				
-			rotationReference = rad;
+			rotationReference = angle;
 		}
 	}
 	

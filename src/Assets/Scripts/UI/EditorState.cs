@@ -36,11 +36,11 @@ public class EditorState : StateBase {
 			GameObject name = null;
 			name = stateUI.getButton("Name");
 			
-			EditorHud lvl = ((EditorHud)(transform.Find("EditorHud").GetComponent(typeof(EditorHud))));
+			EditorHud editorHud = ((EditorHud)(transform.Find("EditorHud").GetComponent(typeof(EditorHud))));
 			
 			(name.GetComponentInChildren(typeof(TextMesh)) as TextMesh).text = EditorHud.level.levelName;
-			lvl.settingsOn();
-			lvl.isNewLevel(true);
+			editorHud.settingsOn();
+			editorHud.isNewLevel(true);
 			
 			
 		} else {
