@@ -32,7 +32,7 @@ public partial class PlayerWrapper
 	public static void setLevelNotSaved(bool val)
 	{
 		P31Prefs.setBool("levelnotsaved", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -52,7 +52,7 @@ public partial class PlayerWrapper
 	private static void setNextUniqueID(float val)
 	{
 		P31Prefs.setFloat("nuid", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -70,7 +70,7 @@ public partial class PlayerWrapper
 	private static void setVersionNumber(float val)
 	{
 		P31Prefs.setFloat("gameversion", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -88,7 +88,7 @@ public partial class PlayerWrapper
 	public static void setGoldCoins(float val)
 	{
 		P31Prefs.setFloat("gold", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -106,7 +106,7 @@ public partial class PlayerWrapper
 	public static void setPlatinumCoins(float val)
 	{
 		P31Prefs.setFloat("platinum", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -124,7 +124,7 @@ public partial class PlayerWrapper
 	public static void setMoneySpent(float val)
 	{
 		P31Prefs.setFloat("moneyspent", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -142,7 +142,7 @@ public partial class PlayerWrapper
 	public static void setCurrentLevel(int level)
 	{
 		P31Prefs.setInt("currentlevel", level);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -160,7 +160,7 @@ public partial class PlayerWrapper
 	public static void setLevelProgression(int progression)
 	{
 		P31Prefs.setInt("levelprog", progression);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -178,7 +178,7 @@ public partial class PlayerWrapper
 	public static void setLevelUpStep(int val)
 	{
 		P31Prefs.setInt("levelupstep", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -196,7 +196,7 @@ public partial class PlayerWrapper
 	public static void setMissionsDone(int val)
 	{
 		P31Prefs.setInt("missionsdone", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -214,7 +214,7 @@ public partial class PlayerWrapper
 	public static void setCurrentStars(int val)
 	{
 		P31Prefs.setInt("currentstars", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -232,7 +232,7 @@ public partial class PlayerWrapper
 	public static void setPlayCredits(int val)
 	{
 		P31Prefs.setInt("playcredits", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -250,7 +250,7 @@ public partial class PlayerWrapper
 	public static void setTimeStamp(string str)
 	{
 		P31Prefs.setString("timestamp", str);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -264,7 +264,7 @@ public partial class PlayerWrapper
 	public static void setAdsRemoved(bool val)
 	{
 		P31Prefs.setBool("adsRemoved", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -278,7 +278,7 @@ public partial class PlayerWrapper
 	public static void setFirstTime(int val)
 	{
 		P31Prefs.setInt("ftime", val);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -300,7 +300,7 @@ public partial class PlayerWrapper
 	private static void setUnlockedThemes()
 	{
 		P31Prefs.setDictionary("unlockedthemes", unlockedThemes);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -324,7 +324,7 @@ public partial class PlayerWrapper
 	private static void setUnlockedLevels()
 	{
 		P31Prefs.setDictionary("unlockedlevels", unlockedLevels);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -346,7 +346,7 @@ public partial class PlayerWrapper
 	private static void setStatistics()
 	{
 		P31Prefs.setDictionary("statistics", statistics);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -372,7 +372,7 @@ public partial class PlayerWrapper
 	private static void setOptions()
 	{
 		P31Prefs.setDictionary("options", options);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -395,7 +395,7 @@ public partial class PlayerWrapper
 	public static void setMissionsPlayed()
 	{
 		P31Prefs.setDictionary("missionsplayed", missionsPlayed);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -404,7 +404,7 @@ public partial class PlayerWrapper
 	public static void setMissionsPlayed(Hashtable missionsPlayed)
 	{
 		P31Prefs.setDictionary("missionsplayed", missionsPlayed);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -432,7 +432,7 @@ public partial class PlayerWrapper
 	private static void setCustomLevels()
 	{
 		P31Prefs.setDictionary("customlevels", customLevels);
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -507,7 +507,7 @@ public partial class PlayerWrapper
 		customLevels = new Hashtable();
 		P31Prefs.setDictionary("customlevels", customLevels);
 		levelsArray = new UnityScript.Lang.Array();
-		if ((BasicSettings.mySettings)[(int)1] == 0)
+		if (BasicSettings.mySettings[1] == 0)
 		{
 			PlayerPrefs.Save();
 		}
@@ -519,11 +519,10 @@ public partial class PlayerWrapper
 		System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(path);
 		System.IO.FileInfo[] files = di.GetFiles();
 		int n = 0;
-		System.IO.FileInfo[] fs = files;
-		int reverseForLoopEnd = fs.Length;
-		while (n < reverseForLoopEnd)
+		int fileCount = files.Length;
+		while (n < fileCount)
 		{
-			System.IO.File.Delete(fs[n].ToString());
+			System.IO.File.Delete(files[n].ToString());
 			n++;
 		}
 		PlayerWrapper.saveLevelsToFiles();

@@ -77,8 +77,8 @@ public class Scoring : MonoBehaviour
 	
 	public virtual float HealthLeft()
 	{
-		float p1H = ((float)this.P1_health);
-		float p2H = ((float)this.P2_health);
+		float p1H = this.P1_health;
+		float p2H = this.P2_health;
 		float p1HL = p1H / GameState.instance.getP1Health();
 		float p2HL = 0f;
 		if (false == this.mission)
@@ -87,8 +87,7 @@ public class Scoring : MonoBehaviour
 		}
 		else
 		{
-			int health = RuntimeServices.UnboxInt32(TempData.getItem("p2health"));
-			p2HL = p2H / health;
+			p2HL = p2H / RuntimeServices.UnboxInt32(TempData.getItem("p2health"));
 		}
 		return p1HL >= p2HL ? p2HL : p1HL;
 	}
@@ -165,7 +164,7 @@ public class Scoring : MonoBehaviour
 			}
 		}
 		GameHud.instance.CheckEnergyLights(from);
-		if (1 == GameState.instance.getAI())
+		if (GameState.SOLO == GameState.instance.getAI())
 		{
 			if (PlayerType.P1 == from)
 			{
@@ -296,8 +295,7 @@ public class Scoring : MonoBehaviour
 		}
 		else
 		{
-			int health = RuntimeServices.UnboxInt32(TempData.getItem("p2health"));
-			this.P2_health = health;
+			this.P2_health = RuntimeServices.UnboxInt32(TempData.getItem("p2health"));
 		}
 		this.scoringEnabled = false == editor;
 	}

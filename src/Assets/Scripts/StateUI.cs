@@ -66,8 +66,8 @@ public class StateUI : MonoBehaviour
 	    }
 	    foreach (UIbuttoninfo button in this.buttons)
 	    {
-	        this.tempObject = UnityEngine.GameObject.Instantiate(((UnityEngine.Component)button.prefab).gameObject, this.cam.ScreenToWorldPoint(new UnityEngine.Vector3((float)UnityEngine.Screen.width * button.x, (float)UnityEngine.Screen.height * button.y, this.cam.nearClipPlane * button.z)) + button.posOffset, ((UnityEngine.Component)this.cam).transform.localRotation) as UnityEngine.GameObject;
-	        this.tempObject.transform.LookAt(((UnityEngine.Component)this.cam).transform, ((UnityEngine.Component)this.cam).transform.up);
+	        this.tempObject = UnityEngine.GameObject.Instantiate(button.prefab.gameObject, this.cam.ScreenToWorldPoint(new UnityEngine.Vector3(UnityEngine.Screen.width * button.x, UnityEngine.Screen.height * button.y, this.cam.nearClipPlane * button.z)) + button.posOffset, this.cam.transform.localRotation) as UnityEngine.GameObject;
+	        this.tempObject.transform.LookAt(this.cam.transform, this.cam.transform.up);
 	        this.tempObject.transform.localScale = button.scale;
 	        IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.tempObject.transform);
 			while (enumerator.MoveNext())
@@ -201,7 +201,6 @@ public class StateUI : MonoBehaviour
 		        this.deactivateTimer = 0.5f;
 		    }
 		}
-		UnityScript.Lang.Array res;
 		if (!this.inputDisabled)
 		{
 		    if (this.checkInput())
@@ -219,15 +218,15 @@ public class StateUI : MonoBehaviour
 		            UnityEngine.Transform transform = (UnityEngine.Transform)enumerator1.Current;
 		            if (this.inputHit)
 		            {
-		                if (this.hit.collider.Equals(((UnityEngine.Component)transform).gameObject.collider))
+		                if (this.hit.collider.Equals(transform.gameObject.collider))
 		                {
-		                    IEnumerator enumerator_children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(((UnityEngine.Component)transform).transform);
+		                    IEnumerator enumerator_children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(transform.transform);
 		                    while (enumerator_children.MoveNext())
 		                    {
 		                        UnityEngine.Transform transform_child = (UnityEngine.Transform)enumerator_children.Current;
-		                        if (((UnityEngine.Object)transform_child).name.Equals("GUIplane"))
+		                        if (transform_child.name.Equals("GUIplane"))
 		                        {
-		                            ((UnityEngine.Component)transform_child).renderer.enabled = true;
+		                            transform_child.renderer.enabled = true;
 									if(defaultButtonSound)
 										this.playButtonSound(1);
 		                        }
@@ -238,31 +237,31 @@ public class StateUI : MonoBehaviour
 		                    this.clickedButton = new RaycastHit();
 		                    UnityScript.Lang.Array arr = new UnityScript.Lang.Array();
 		                    arr.Push(this.buttons[counter]);
-		                    arr.Push(((UnityEngine.Component)transform).gameObject);
+		                    arr.Push(transform.gameObject);
 		                    return arr;
 		                    
 		                }
 		            }
 		            else
 		            {
-						if ((RuntimeServices.EqualityOperator(this.clickedButton, null) || transform == null) || (this.clickedButton.collider == null || ((UnityEngine.Component)transform).collider == null))
+						if ((RuntimeServices.EqualityOperator(this.clickedButton, null) || transform == null) || (this.clickedButton.collider == null || transform.collider == null))
 		                {
 		                    break;
 		                }
-		                if (this.clickedButton.collider.Equals(((UnityEngine.Component)transform).gameObject.collider))
+		                if (this.clickedButton.collider.Equals(transform.gameObject.collider))
 		                {
-		                    IEnumerator enumerator_children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(((UnityEngine.Component)transform).transform);
+		                    IEnumerator enumerator_children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(transform.transform);
 		                    while (enumerator_children.MoveNext())
 		                    {
 		                        UnityEngine.Transform transform_child = (UnityEngine.Transform)enumerator_children.Current;
-		                        if (((UnityEngine.Object)transform_child).name.Equals("GUIplane"))
+		                        if (transform_child.name.Equals("GUIplane"))
 		                        if (!(this.resetButtonColor))
 		                        {
-		                            ((UnityEngine.Component)transform_child).renderer.enabled = false;
+		                            transform_child.renderer.enabled = false;
 		                        }
 		                        else
 		                        {
-		                            ((UnityEngine.Component)transform_child).renderer.enabled = true;
+		                            transform_child.renderer.enabled = true;
 		                        }
 		                    }
 		                    if (this.resetButtonColor)
@@ -279,17 +278,16 @@ public class StateUI : MonoBehaviour
 		            while (enumerator2.MoveNext())
 		            {
 		                UnityEngine.Transform transform = (UnityEngine.Transform)enumerator2.Current;
-		                if (!(((UnityEngine.Component)transform).gameObject.animation.isPlaying))
+		                if (!(transform.gameObject.animation.isPlaying))
 		                {
-		                    ((UnityEngine.Component)transform).gameObject.SendMessage("Wait", SendMessageOptions.DontRequireReceiver);
+		                    transform.gameObject.SendMessage("Wait", SendMessageOptions.DontRequireReceiver);
 		                }
 		            }
 		        }
 		        this.counter++;
 		    }
 		}
-		res = null;
-		return res;
+		return null;
 	}
     #endregion
     
@@ -318,7 +316,7 @@ public class StateUI : MonoBehaviour
             {
                 if (UnityEngine.Physics.Raycast(this.ray, out this.hit))
                 {
-                    if (((UnityEngine.Component)this.hit.transform).gameObject.tag.Equals("UIButton"))
+                    if (this.hit.transform.gameObject.tag.Equals("UIButton"))
                     {
 						this.clickedButton = this.hit;
                         this.itemSelected = true;
@@ -562,30 +560,26 @@ public class StateUI : MonoBehaviour
                 ((UnityEngine.TextMesh)transformXpNmbr.GetComponent("TextMesh")).text = PlayerWrapper.getGoldCoins().ToString();
                 if (PlayerWrapper.getGoldCoins() > 100000)
                 {
-                    float d = 0.03f;
 					Vector3 l = transformXpNmbr.localScale;
-					l.x =d;
+					l.x =0.03f;
 					transformXpNmbr.localScale = l;
 
                     if (PlayerWrapper.getGoldCoins() > 10000000)
                     {
-                        float h = .02f;
 						Vector3 ma = transformXpNmbr.localScale;
-						ma.x = h;
+						ma.x = .02f;
 						transformXpNmbr.localScale = ma;
                     }
                 }
                 else if (PlayerWrapper.getGoldCoins() < 10000)
                 {
-                    float d = 0.04f;
 					Vector3 l = transformXpNmbr.localScale;
-					l.x =d;
+					l.x =0.04f;
 					transformXpNmbr.localScale = l;
                     if (PlayerWrapper.getGoldCoins() < 1000)
                     {
-                        float h = 0.05f;
 						Vector3 ma = transformXpNmbr.localScale;
-						ma.x = h;
+						ma.x = 0.05f;
 						transformXpNmbr.localScale = ma;
                     }
                 }
@@ -605,7 +599,7 @@ public class StateUI : MonoBehaviour
         UnityEngine.GameObject temp = null;
         temp = this.getButton("Title");
         int num = PlayerWrapper.getMissionsDone() + 1;
-        ((UnityEngine.TextMesh)((UnityEngine.Component)temp.transform.GetChild(0).FindChild("Count")).GetComponent("TextMesh")).text = RuntimeServices.op_Addition("Mission  ", num.ToString());
+        ((UnityEngine.TextMesh)temp.transform.GetChild(0).FindChild("Count").GetComponent("TextMesh")).text = RuntimeServices.op_Addition("Mission  ", num.ToString());
     }
     // modification methods
     public virtual Vector3 moveButton(string str, float x, float y, float z)
@@ -613,7 +607,7 @@ public class StateUI : MonoBehaviour
         UnityEngine.GameObject temp = null;
         temp = this.getButton(str);
         Vector3 res = temp.transform.position;
-        temp.transform.position = cam.ScreenToWorldPoint(new Vector3((float)UnityEngine.Screen.width * x, (float)UnityEngine.Screen.height * y, cam.nearClipPlane * z));
+        temp.transform.position = cam.ScreenToWorldPoint(new Vector3(UnityEngine.Screen.width * x, UnityEngine.Screen.height * y, cam.nearClipPlane * z));
         return res;
     }
     

@@ -277,8 +277,7 @@ public class GameHud : MonoBehaviour {
       PlayerWrapper.setStatistic(GameStatistics.GAMES_PLAYED, PlayerWrapper.getStatistic(GameStatistics.GAMES_PLAYED) + 1);
 
       if(isMission){
-        GameObject tempGO = (GameObject)(stateUI.getButton("Stars") as GameObject);
-        tempGO.SetActiveRecursively(false);
+        stateUI.getButton("Stars").SetActiveRecursively(false);
         
         stateUI.DeactivateButton("TimeProgress");
         
@@ -286,7 +285,7 @@ public class GameHud : MonoBehaviour {
       }
       else{
         PlayerWrapper.setStatistic(GameStatistics.BATTLES_PLAYED, PlayerWrapper.getStatistic(GameStatistics.BATTLES_PLAYED) + 1);
-        if(GameState.instance.getAI() == 1){
+        if(GameState.instance.getAI() == GameState.SOLO){
           PlayerWrapper.setStatistic(GameStatistics.SP_BATTLES_PLAYED, PlayerWrapper.getStatistic(GameStatistics.SP_BATTLES_PLAYED) + 1);
         }
         else{
@@ -358,7 +357,7 @@ public class GameHud : MonoBehaviour {
         
         bool wasSinglePlayer = false;
 
-        if(GameState.instance.getAI() == 1)
+        if(GameState.instance.getAI() == GameState.SOLO)
           wasSinglePlayer = true;
 
         bool didPlayerOneWin = false;
@@ -388,7 +387,7 @@ public class GameHud : MonoBehaviour {
       }
         
       int coinsGiven = RewardCoins();
-      if(GameState.instance.getAI() == 1 && P1text.Contains("lost") || P1text.Contains("Failed")){
+      if(GameState.instance.getAI() == GameState.SOLO && P1text.Contains("lost") || P1text.Contains("Failed")){
         coinsGiven = 1;
         SfxClips.instance.PlaySfx(SoundEffect.missionFailed);
       }
@@ -396,7 +395,7 @@ public class GameHud : MonoBehaviour {
         SfxClips.instance.PlaySfx(SoundEffect.missionAccomplished);
       }
       
-      if(GameState.instance.getAI() == 1 && P1text.Contains("won")){
+      if(GameState.instance.getAI() == GameState.SOLO && P1text.Contains("won")){
         PlayerWrapper.setStatistic(GameStatistics.SP_BATTLES_WON, PlayerWrapper.getStatistic(GameStatistics.SP_BATTLES_WON) + 1);
         submitScoreToLeaderboard = true;
       }
@@ -417,7 +416,7 @@ public class GameHud : MonoBehaviour {
       
       yield return new WaitForSeconds(2/mySpeedMultiplier);
 
-      if(GameState.instance.getAI() == 1){
+      if(GameState.instance.getAI() == GameState.SOLO){
         GameState.instance.SpawnCoolText(P1text, spawnColorP1);
       }
       else{
@@ -431,16 +430,16 @@ public class GameHud : MonoBehaviour {
 
       if(PlayerWrapper.getStatistic(GameStatistics.GAMES_PLAYED) >= 3 && PlayerWrapper.getPlayCredits() > 1){
 
-        int castingInt;
+        int starsToAdd;
 
         if(RuntimeServices.ToBool(TempData.getItem("starstoadd"))){
-          castingInt = RuntimeServices.UnboxInt32(TempData.getItem("starstoadd"));
+          starsToAdd = RuntimeServices.UnboxInt32(TempData.getItem("starstoadd"));
         }
         else{
-          castingInt = 0;
+          starsToAdd = 0;
         }
 
-        if(P1text.Contains("Accomplished") && castingInt == 3 || GameState.instance.getAI() == 1 && P1text.Contains("won")){
+        if(P1text.Contains("Accomplished") && starsToAdd == 3 || GameState.instance.getAI() == GameState.SOLO && P1text.Contains("won")){
           checkRateMeButton = true;
         }
       }
@@ -537,7 +536,7 @@ public class GameHud : MonoBehaviour {
       }
 
       if(isTimed && !gameOver && startTimer){
-        GameObject button = (GameObject)(stateUI.getButton("TimeProgress") as GameObject);
+        GameObject button = stateUI.getButton("TimeProgress");
         
         ProgressBarLogic progressBar = (ProgressBarLogic)button.GetComponentInChildren(typeof(ProgressBarLogic));
 
@@ -563,7 +562,7 @@ public class GameHud : MonoBehaviour {
       
       if(!Scoring.instance.jackpot && (starsToGet == null)){
         GameObject tempStarTest = null;
-        tempStarTest = ((StateUI)transform.parent.GetComponent(typeof(StateUI))).getButton("Stars") as GameObject;
+        tempStarTest = ((StateUI)transform.parent.GetComponent(typeof(StateUI))).getButton("Stars");
         starsToGet = (starbar)tempStarTest.GetComponentInChildren(typeof(starbar));
       }
 
@@ -816,9 +815,7 @@ public class GameHud : MonoBehaviour {
     }
 
   private void PaintFlipperButtons(){
-    bool temp = true;
-
-    if(GameState.instance.getAI() == 1){
+    if(GameState.instance.getAI() == GameState.SOLO){
       if(aiLeftFlipper)
         leftFlipperCounter += Time.deltaTime;
       else
@@ -874,10 +871,10 @@ public class GameHud : MonoBehaviour {
 
     if(flippers.Length > 0){
       for(int i = 0; i < flippers.Length; i++){
-        if(flippers[i] == temp && !oldFlippers[i]){
+        if(flippers[i] && !oldFlippers[i]){
           SfxClips.instance.PlaySfx(SoundEffect.flipperHold);
         }
-        else if(!flippers[i] && oldFlippers[i] == temp){
+        else if(!flippers[i] && oldFlippers[i]){
           SfxClips.instance.PlaySfx(SoundEffect.flipperRelease);
         }
       }
@@ -891,7 +888,7 @@ public class GameHud : MonoBehaviour {
         if(tap1.active){
           stateUI.DeactivateButton("Tap1");
           GameState.instance.tapOrder.Add(1);
-          if(GameState.instance.getAI() == 1){
+          if(GameState.instance.getAI() == GameState.SOLO){
             GameState.instance.tapOrder.Add(3);
           }
         }
@@ -901,7 +898,7 @@ public class GameHud : MonoBehaviour {
         if(tap2.active){
           stateUI.DeactivateButton("Tap2");
           GameState.instance.tapOrder.Add(2);
-          if(GameState.instance.getAI() == 1){
+          if(GameState.instance.getAI() == GameState.SOLO){
             GameState.instance.tapOrder.Add(4);
           }
         }
