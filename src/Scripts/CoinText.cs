@@ -101,13 +101,13 @@ public class CoinText : MonoBehaviour
 
     public virtual void PrintCoinText()
     {
-        float num = 1f;
+        float speedMultiplier = 1f;
         if (Input.GetMouseButton(0))
         {
-            num *= 2f;
+            speedMultiplier *= 2f;
         }
 
-        this.descCounter += Time.deltaTime * num;
+        this.descCounter += Time.deltaTime * speedMultiplier;
         if (this.descCounter > this.descStep)
         {
             if (this.descIndex < this.theCoinAmount)
@@ -136,13 +136,13 @@ public class CoinText : MonoBehaviour
 
     public virtual void PrintCoins()
     {
-        float num = 1f;
+        float speedMultiplier = 1f;
         if (Input.GetMouseButton(0))
         {
-            num *= 2f;
+            speedMultiplier *= 2f;
         }
 
-        this.descCounter += Time.deltaTime * num;
+        this.descCounter += Time.deltaTime * speedMultiplier;
         if (this.descCounter > this.descStep)
         {
             if (this.descIndex < this.theCoinAmount)
@@ -150,25 +150,25 @@ public class CoinText : MonoBehaviour
                 this.descCounter = 0;
                 this.descIndex++;
                 SfxClips.instance.PlaySfx(SoundEffect.pickupCollect);
-                GameObject gameObject = (GameObject)(UnityEngine.Object.Instantiate(this.coinPlane, this.currentSpot.position, this.transform.rotation));
-                gameObject.transform.Rotate(0, 180, 0);
-                gameObject.transform.parent = this.gameObject.transform;
+                GameObject coin = (GameObject)(UnityEngine.Object.Instantiate(this.coinPlane, this.currentSpot.position, this.transform.rotation));
+                coin.transform.Rotate(0, 180, 0);
+                coin.transform.parent = this.gameObject.transform;
                 this.currentSpot.Translate(this.coinSpacing, 0, 0);
                 if (this.descIndex % 10 == 0 && this.descIndex != 0)
                 {
-                    float num2 = 0;
+                    float lastRowIndent = 0;
                     if (this.theCoinAmount - this.descIndex < 10)
                     {
-                        num2 = (10 - (this.theCoinAmount - this.descIndex)) * 0.5f * this.coinSpacing;
+                        lastRowIndent = (10 - (this.theCoinAmount - this.descIndex)) * 0.5f * this.coinSpacing;
                     }
 
-                    float can = 10f * this.coinSpacing;
-                    if (can > 0)
+                    float rowReturn = 10f * this.coinSpacing;
+                    if (rowReturn > 0)
                     {
-                        can = -can;
+                        rowReturn = -rowReturn;
                     }
 
-                    this.currentSpot.Translate(new Vector3(can + num2, this.coinSpacing * -1.2f, 0));
+                    this.currentSpot.Translate(new Vector3(rowReturn + lastRowIndent, this.coinSpacing * -1.2f, 0));
                 }
 
                 if (!StateManager.instance.crappyDevice)
@@ -203,17 +203,16 @@ public class CoinText : MonoBehaviour
 
     public virtual void UpdateLevelProgression()
     {
-        int num = 10;
-        PlayerWrapper.setLevelProgression(Mathf.Min(PlayerWrapper.getLevelProgression() + num, PlayerWrapper.getLevelUpStep()));
-        GameObject gameObject = (GameObject)(UnityEngine.Object.Instantiate(this.levelBar, this.transform.position, this.transform.rotation));
-        gameObject.transform.parent = this.gameObject.transform;
-        float num2 = this.coinSpacing * 2.3f;
+        PlayerWrapper.setLevelProgression(Mathf.Min(PlayerWrapper.getLevelProgression() + 10, PlayerWrapper.getLevelUpStep()));
+        GameObject bar = (GameObject)(UnityEngine.Object.Instantiate(this.levelBar, this.transform.position, this.transform.rotation));
+        bar.transform.parent = this.gameObject.transform;
+        float barOffset = this.coinSpacing * 2.3f;
         if (GameState.instance.getAI() == 1)
         {
-            num2 = this.coinSpacing * 1f;
+            barOffset = this.coinSpacing * 1f;
         }
 
-        gameObject.transform.Translate(0, num2, 0);
+        bar.transform.Translate(0, barOffset, 0);
     }
 
     public virtual void Main()

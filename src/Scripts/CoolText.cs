@@ -124,9 +124,9 @@ public class CoolText : MonoBehaviour
             {
                 if (this.direction && !this.descriptionPlaneClone)
                 {
-                    GameObject gameObject = (GameObject)(UnityEngine.Object.Instantiate(this.descriptionPlane, this.transform.position, this.transform.rotation));
-                    this.descriptionPlaneClone = gameObject;
-                    gameObject.transform.parent = this.gameObject.transform;
+                    GameObject planeClone = (GameObject)(UnityEngine.Object.Instantiate(this.descriptionPlane, this.transform.position, this.transform.rotation));
+                    this.descriptionPlaneClone = planeClone;
+                    planeClone.transform.parent = this.gameObject.transform;
                     this.descriptionPlaneClone.transform.Rotate(-90, 0, 0);
                     ((Renderer)this.descriptionPlaneClone.GetComponent(typeof(Renderer))).material.color = this.descMaterial.color;
                 }

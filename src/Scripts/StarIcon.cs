@@ -22,7 +22,7 @@ public class StarIcon : MonoBehaviour
 	private Array starObjects = new Array();
 	private float delayCounter;
 
-	private int castingInt;
+	private int starsToAdd;
 
 	private bool goDown;
 	private Transform myDestination;
@@ -36,7 +36,7 @@ public class StarIcon : MonoBehaviour
 	public  void Settings ( int idVal  ){
 		
 		this.myID = idVal;
-		this.starObjects.Add( (this.gameObject as GameObject)  );
+		this.starObjects.Add( this.gameObject  );
 	}
 	
 	public  void Awake (){
@@ -177,8 +177,8 @@ public class StarIcon : MonoBehaviour
 				(leftStarLoc.GetComponent( typeof ( StarIcon ) ) as StarIcon).myID = 1;
 				(rightStarLoc.GetComponent( typeof ( StarIcon ) )  as StarIcon).myID = 2;
 				
-				this.starObjects.Add( (leftStarLoc as GameObject)  );
-				this.starObjects.Add( (rightStarLoc as GameObject) );
+				this.starObjects.Add( leftStarLoc  );
+				this.starObjects.Add( rightStarLoc );
 				
 				this.clonesDone = true;
 			}
@@ -199,9 +199,9 @@ public class StarIcon : MonoBehaviour
 					{
 						bool result = true;
 						
-						this.castingInt = System.Convert.ToInt32( TempData.getItem( "starstoadd" ) );
+						this.starsToAdd = System.Convert.ToInt32( TempData.getItem( "starstoadd" ) );
 						
-						if (this.atIndex > this.castingInt - 1)
+						if (this.atIndex > this.starsToAdd - 1)
 						{
 							result = false;
 							

@@ -159,9 +159,9 @@ public class LevelbarController : MonoBehaviour {
 			levelUpRenderer.transform.position = Vector3.Lerp(levelUpRenderer.transform.position, 
 			                                                  Camera.mainCamera.transform.position, 
 			                                                  Time.deltaTime*2.0f*speedMultiplier);
-			float lla = levelUpRenderer.renderer.material.color.a - Time.deltaTime*2 * speedMultiplier;
+			float fadedAlpha = levelUpRenderer.renderer.material.color.a - Time.deltaTime*2 * speedMultiplier;
 			Color ccolor = levelUpRenderer.renderer.material.color;
-			ccolor.a = lla;
+			ccolor.a = fadedAlpha;
 			levelUpRenderer.renderer.material.color = ccolor;
 
 			if (levelUpRenderer.renderer.material.color.a <= 0) {

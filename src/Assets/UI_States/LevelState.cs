@@ -139,7 +139,7 @@ public class LevelState : StateBase
 		{
 			// Handle User Mode Btn
 			button = stateUI.getButton("UserMode");
-			(button.transform.GetChild(0) as Transform).renderer.enabled = false;
+			button.transform.GetChild(0).renderer.enabled = false;
 			button.transform.GetChild(0).tag = "none";
 			foreach (Transform child in button.transform.GetChild(0)) {
 				if(child.gameObject.name.Equals("GUIplane"))
@@ -152,7 +152,7 @@ public class LevelState : StateBase
 			
 			// Handle Premade Mode Btn
 			button = stateUI.getButton("PremadeMode");
-			(button.transform.GetChild(0) as Transform).renderer.enabled = true;
+			button.transform.GetChild(0).renderer.enabled = true;
 			button.transform.GetChild(0).tag = "UIButton";
 			foreach (Transform child in button.transform.GetChild(0)) {
 				if(child.gameObject.name.Equals("GUIplane"))
@@ -167,7 +167,7 @@ public class LevelState : StateBase
 		} else {
 			// Handle User Mode Btn
 			button = stateUI.getButton("UserMode");
-			(button.transform.GetChild(0) as Transform).renderer.enabled = true;
+			button.transform.GetChild(0).renderer.enabled = true;
 			button.transform.GetChild(0).tag = "UIButton";
 			foreach (Transform child in button.transform.GetChild(0)) {
 				if(child.gameObject.name.Equals("GUIplane"))
@@ -180,7 +180,7 @@ public class LevelState : StateBase
 			
 			// Handle Premade Mode Btn
 			button = stateUI.getButton("PremadeMode");
-			(button.transform.GetChild(0) as Transform).renderer.enabled = false;
+			button.transform.GetChild(0).renderer.enabled = false;
 			button.transform.GetChild(0).tag = "none";
 			foreach (Transform child in button.transform.GetChild(0)) {
 				if(child.gameObject.name.Equals("GUIplane"))
@@ -367,8 +367,7 @@ public class LevelState : StateBase
 					stateUI.DeactivateButton("Locked");
 					levelCarousel.DeleteLevel();
 					if(levelCarousel.levelCount()>1){
-						InGameCoinLogic ingamecoin = InGameCoinLogic.GetInstance();
-						ingamecoin.refundCustomLevel();
+						InGameCoinLogic.GetInstance().refundCustomLevel();
 						
 					}
 					stateUI.updateXp();

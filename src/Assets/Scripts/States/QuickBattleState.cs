@@ -14,7 +14,7 @@ public class QuickBattleState : StateBase
 			
 		if ( !stateUI )
 		{
-			stateUI = ( ((StateUI)(gameObject.GetComponent( typeof(StateUI) ))) as StateUI );
+			stateUI = (StateUI)gameObject.GetComponent( typeof(StateUI) );
 		}
 		
 		((TargetLocator)Camera.main.GetComponent( typeof(TargetLocator) )).SetLocator( stateUI.cam.transform );
@@ -42,7 +42,7 @@ public class QuickBattleState : StateBase
 	
 		// check our UI manager for button input!
 		
-		UnityScript.Lang.Array buttonPressed = (((StateUI)(gameObject.GetComponent( typeof(StateUI) ))) as StateUI).OnUpdate();
+		UnityScript.Lang.Array buttonPressed = ((StateUI)gameObject.GetComponent( typeof(StateUI) )).OnUpdate();
 		
 		if ( buttonPressed != null )
 		{
@@ -168,7 +168,7 @@ public class QuickBattleState : StateBase
 	{
 		string levelname = RandomizeLevel();
 		
-		Level level = ((Level)(((GameObject)(UnityEngine.Object.Instantiate( levelPrefab.gameObject, GameObject.Find( "LevelCarouselLocator" ).transform.position, Quaternion.identity ))) as GameObject).GetComponent( typeof(Level) ));
+		Level level = ((Level)((GameObject)(UnityEngine.Object.Instantiate( levelPrefab.gameObject, GameObject.Find( "LevelCarouselLocator" ).transform.position, Quaternion.identity ))).GetComponent( typeof(Level) ));
 		
 		level.fileName = levelname;
 		
@@ -195,7 +195,7 @@ public class QuickBattleState : StateBase
 	public virtual string RandomizeLevel(  ) /* virtual public methodattributes */
 	{
 		// ### randomize config file set using "firsttime" data
-		LevelCarousel carousel = ((LevelCarousel)((Transform)GameObject.Find( "LevelState" ).transform.FindChild( "LevelCarousel" )).GetComponent( typeof(LevelCarousel) ));
+		LevelCarousel carousel = ((LevelCarousel)GameObject.Find( "LevelState" ).transform.FindChild( "LevelCarousel" ).GetComponent( typeof(LevelCarousel) ));
 		
 		string[] levelrandomizerList = new string[PlayerWrapper.getUnlockedLevelsLength()];
 		
@@ -215,7 +215,7 @@ public class QuickBattleState : StateBase
 		{
 			for (int i=0; i < data.Length; i++)
 			{
-				currentBattleTextFile = ((TextAsset)(data[i] as TextAsset));
+				currentBattleTextFile = data[i] as TextAsset;
 				
 				levelSplit = currentBattleTextFile.text.Split( "\n"[0] );
 				
@@ -254,7 +254,7 @@ public class QuickBattleState : StateBase
 						int id = int.Parse( split[1] );
 						if ( id > 0 && PlayerWrapper.isUnlockedLevel( id ) )
 						{
-							levelrandomizerList[howManyAdded] = ((UnityEngine.Object)currentBattleTextFile).name;
+							levelrandomizerList[howManyAdded] = currentBattleTextFile.name;
 							
 							howManyAdded++;
 							

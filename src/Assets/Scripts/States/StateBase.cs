@@ -13,7 +13,7 @@ public class StateBase : MonoBehaviour
         
 		isActive = true;
 		
-		lastSateUIremoved = false;
+		lastStateUIremoved = false;
 		
 		gameObject.SetActiveRecursively( true );
 	}
@@ -31,7 +31,7 @@ public class StateBase : MonoBehaviour
 	{
 		timer += Time.deltaTime;
 		
-		if ( ! lastSateUIremoved )
+		if ( ! lastStateUIremoved )
 		{
 			if ( !timerReset )
 			{
@@ -44,7 +44,7 @@ public class StateBase : MonoBehaviour
 			{
 				StateManager.instance.removeLastUI();
 				
-				lastSateUIremoved = true;
+				lastStateUIremoved = true;
 				
 				((StateUI)gameObject.GetComponent( typeof(StateUI) )).enableInput();
 				
@@ -65,7 +65,7 @@ public class StateBase : MonoBehaviour
 	
 	public float removeUIafterSeconds;
 	
-	private bool lastSateUIremoved;
+	private bool lastStateUIremoved;
 	
 	private float timer;
 	

@@ -75,12 +75,10 @@ public class AboutState : StateBase {
 			creditButton.transform.Rotate(new Vector3(0,0,4));
 			
 			if(creditButton.transform.rotation.eulerAngles.z > 26 && creditButton.transform.rotation.eulerAngles.z < 32){
-				var rot = 30;
-				
 				var rota = creditButton.transform.rotation;
 				var v3 = rota.eulerAngles;
 				
-				v3.z = rot;
+				v3.z = 30;
 				v3.y = 0;
 				v3.x = 0;
 				
@@ -93,11 +91,10 @@ public class AboutState : StateBase {
 			
 			
 			if(creditButton.transform.rotation.eulerAngles.z > 146 && creditButton.transform.rotation.eulerAngles.z < 152){
-				var rot2 = 150;
 				var rota2 = creditButton.transform.rotation;
 				var v32 = rota2.eulerAngles;
 				
-				v32.z = rot2;
+				v32.z = 150;
 				v32.y = 0;
 				v32.x = 0;
 				
@@ -110,11 +107,10 @@ public class AboutState : StateBase {
 			
 			if(creditButton.transform.rotation.eulerAngles.z > 266 && creditButton.transform.rotation.eulerAngles.z < 272){
 				
-				var rot3 = 270;
 				var rota3 = creditButton.transform.rotation;
 				var v33 = rota3.eulerAngles;
 				
-				v33.z = rot3;
+				v33.z = 270;
 				v33.y = 0;
 				v33.x = 0;
 				

@@ -49,8 +49,7 @@ public class PrankList {
             float size = !horizontal ? itemSize.y : itemSize.x;
             float d = !horizontal ? bounds.height : bounds.width;
             if (trigger) {
-                bool value = mouseX >= bounds.xMin && mouseX < bounds.xMax && mouseY >= bounds.yMin && mouseY < bounds.yMax;
-                this.active = value;
+                this.active = mouseX >= bounds.xMin && mouseX < bounds.xMax && mouseY >= bounds.yMin && mouseY < bounds.yMax;
                 this.lastPos = p;
                 this.trigger = false;
             } else if (active) {
@@ -71,10 +70,10 @@ public class PrankList {
     public virtual void Paint() {
         GUI.BeginGroup(bounds);
         for (int i = 0; i < items.Length; i++) {
-            Rect oib = new Rect(0, 0, itemSize.x, itemSize.y);
-            if (horizontal) oib.x = (i * (itemSize.x + itemGap)) + position; else oib.y = (i * (itemSize.y + itemGap)) + position;
-            if (scrolling) GUI.Box(oib, string.Empty, GUIStyle.none); else if (GUI.Button(oib, string.Empty, GUIStyle.none)) actions.Call(new object[]{i, items[i]});
-            paint.Call(new object[]{i, items[i], oib});
+            Rect itemBounds = new Rect(0, 0, itemSize.x, itemSize.y);
+            if (horizontal) itemBounds.x = (i * (itemSize.x + itemGap)) + position; else itemBounds.y = (i * (itemSize.y + itemGap)) + position;
+            if (scrolling) GUI.Box(itemBounds, string.Empty, GUIStyle.none); else if (GUI.Button(itemBounds, string.Empty, GUIStyle.none)) actions.Call(new object[]{i, items[i]});
+            paint.Call(new object[]{i, items[i], itemBounds});
         }
         GUI.EndGroup();
     }
