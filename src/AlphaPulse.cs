@@ -12,8 +12,7 @@ public class AlphaPulse : MonoBehaviour {
     }
 	
 	public virtual void Awake () {
-	    var temporaryMaterial = ((Renderer) this.GetComponent(typeof(Renderer))).material;
-		this.myMaterial = temporaryMaterial;
+		this.myMaterial = ((Renderer) this.GetComponent(typeof(Renderer))).material;
 		myMaterial.SetColor("_TintColor", new Color(0,0,1,0));
 	}
 	

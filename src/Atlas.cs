@@ -11,16 +11,16 @@ public class Atlas : MonoBehaviour {
 	
 	
 	public virtual void Awake () {
-		Vector2[] mesh = new Vector2[((MeshFilter) this.GetComponent(typeof(MeshFilter))).mesh.vertices.Length];
+		Vector2[] uvs = new Vector2[((MeshFilter) this.GetComponent(typeof(MeshFilter))).mesh.vertices.Length];
 		
-		mesh = ((MeshFilter) this.GetComponent(typeof(MeshFilter))).mesh.uv;
+		uvs = ((MeshFilter) this.GetComponent(typeof(MeshFilter))).mesh.uv;
 		
-		mesh[0] = new Vector2(xOffset, 1-yOffset-myHeight);
-		mesh[1] = new Vector2(myWidth+xOffset, 1-yOffset);
-		mesh[2] = new Vector2(myWidth+xOffset, 1-yOffset-myHeight);
-		mesh[3] = new Vector2(xOffset, 1-yOffset);
+		uvs[0] = new Vector2(xOffset, 1-yOffset-myHeight);
+		uvs[1] = new Vector2(myWidth+xOffset, 1-yOffset);
+		uvs[2] = new Vector2(myWidth+xOffset, 1-yOffset-myHeight);
+		uvs[3] = new Vector2(xOffset, 1-yOffset);
 		
-		((MeshFilter) this.GetComponent(typeof(MeshFilter))).mesh.uv = mesh;
+		((MeshFilter) this.GetComponent(typeof(MeshFilter))).mesh.uv = uvs;
 		Destroy(this);
 	}
 }

@@ -24,7 +24,7 @@ public class CameraTilting
 	private bool paused;
 	public virtual void Start()
 	{
-		if (!(bool)instance)
+		if (!instance)
 		{
 			instance = this;
 		}
@@ -61,12 +61,12 @@ public class CameraTilting
 		{
 			return;
 		}
-		float narrowDisplay = 0f - 1f;
+		float yOffset = 0f - 1f;
 		if (StateManager.instance.narrowScreen)
 		{
-			narrowDisplay = 0-0;
+			yOffset = 0-0;
 		}
-		float yVal = cameraLocator.position.y + narrowDisplay+ Mathf.Cos(ballPosZ);
+		float yVal = cameraLocator.position.y + yOffset+ Mathf.Cos(ballPosZ);
 		this.shaker = Mathf.Sin(shakeTimer * shakeSpeed * 3.14159f * 2f) * shakeTimer * shakeAmount;
 		if (this.goalView || GameState.ballSpawner.ballsInPlay > 1)
 		{
@@ -93,12 +93,12 @@ public class CameraTilting
 		{
 			this.goalView = true;
 		}
-		float xOffSet = 0;
+		float yOffset = 0;
 		if (StateManager.instance.narrowScreen)
 		{
-			xOffSet = +1f;
+			yOffset = +1f;
 		}
-		float yVal = cameraLocator.position.y + 0.12f+xOffSet;
+		float yVal = cameraLocator.position.y + 0.12f+yOffset;
 		if (GameState.ballSpawner.ballsInPlay < 1)
 		{
 			yVal = cameraLocator.position.y + 1.3f;

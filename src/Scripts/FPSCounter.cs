@@ -8,7 +8,7 @@ public class FPSCounter : MonoBehaviour
 
     private float timer;
 
-    private float accumTime;
+    private float fpsSum;
 
     private int frames;
 
@@ -22,15 +22,15 @@ public class FPSCounter : MonoBehaviour
     public virtual void Update()
     {
         this.timer -= UnityEngine.Time.deltaTime;
-        accumTime += UnityEngine.Time.timeScale / UnityEngine.Time.deltaTime;
+        fpsSum += UnityEngine.Time.timeScale / UnityEngine.Time.deltaTime;
         this.frames++;
         if (this.timer <= 0)
         {
-            this.text = "FPS: " + (accumTime / frames).ToString("f2");
+            this.text = "FPS: " + (fpsSum / frames).ToString("f2");
             this.text = this.text + "\nFixed: " + Time.fixedDeltaTime.ToString();
             this.text = this.text + "\ntFPS: " + Application.targetFrameRate;
             this.timer += updateInterval;
-            accumTime = 0;
+            fpsSum = 0;
             this.frames = 0;
         }
     }

@@ -53,22 +53,19 @@ public class FlipperLogic : MonoBehaviour {
 	public virtual void FixedUpdate () {
 		if (EditorHud.editorEnabled) {
 			DetectPosition ();
-			int flipperForce = -this.flipperForce * (invert ? -1 : 1);
 			JointSpring spring = rigidbody.hingeJoint.spring;
-			spring.targetPosition = flipperForce;
+			spring.targetPosition = -this.flipperForce * (invert ? -1 : 1);
 			rigidbody.hingeJoint.spring = spring;
 		} else if (GameHud.flippers [(int)position]) {
-			int flipperForce = this.flipperForce * (invert ? -1 : 1);
 			JointSpring spring = rigidbody.hingeJoint.spring;
-			spring.targetPosition = flipperForce;
+			spring.targetPosition = this.flipperForce * (invert ? -1 : 1);
 			rigidbody.hingeJoint.spring = spring;
 			if (!up) {
 				up = true;
 			}
 		} else {
-			int flipperForce = -this.flipperForce * (invert ? -1 : 1);
 			JointSpring spring = rigidbody.hingeJoint.spring;
-			spring.targetPosition = flipperForce;
+			spring.targetPosition = -this.flipperForce * (invert ? -1 : 1);
 			rigidbody.hingeJoint.spring = spring;
 			up = false;	
 		}
@@ -87,10 +84,10 @@ public class FlipperLogic : MonoBehaviour {
 		}
 		
 		// Flipper Editor animation collider rotation
-		float o = gameObject.transform.parent.parent.Find("Object").Find("Joint").rotation.eulerAngles.y;
+		float jointAngle = gameObject.transform.parent.parent.Find("Object").Find("Joint").rotation.eulerAngles.y;
 		Quaternion editorFlipper = gameObject.transform.parent.parent.Find("EditorCollision").transform.rotation;
 		Vector3 angleEditorFlipper = editorFlipper.eulerAngles;
-		angleEditorFlipper.y = o;
+		angleEditorFlipper.y = jointAngle;
 		editorFlipper.eulerAngles = angleEditorFlipper;
 		gameObject.transform.parent.parent.Find("EditorCollision").transform.rotation = editorFlipper;
 		// End Flipper Editor animation collider rotation

@@ -13,7 +13,7 @@ public class AILogic : MonoBehaviour {
 	public bool amIleft = true;
 	private float timeCollided = 0;
 
-	public virtual void SetElementRunning(bool dir) {
+	public virtual void SetElementRunning(bool running) {
 		ResetAI();
 	}
 

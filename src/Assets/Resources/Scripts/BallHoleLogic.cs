@@ -34,22 +34,22 @@ public class BallHoleLogic : MonoBehaviour {
 		if(ballspawners == null)
 			ballspawners = (BallHoleLogic[])FindObjectsOfType(typeof(BallHoleLogic));
 		else {
-			foreach (var go in ballspawners) {
-				if (go == null) {
+			foreach (var spawner in ballspawners) {
+				if (spawner == null) {
 					ballspawners = (BallHoleLogic[])FindObjectsOfType(typeof(BallHoleLogic));
 					break;	
 				}
 			}
 		}
 		if(player == PlayerType.P1) {
-			foreach (var al in ballspawners) {
-				if(al.player == player && !al.Equals(this))
-					holeP1 = al;
+			foreach (var spawner in ballspawners) {
+				if(spawner.player == player && !spawner.Equals(this))
+					holeP1 = spawner;
 			}
 		} else {
-			foreach (var al in ballspawners) {
-				if(al.player == player && !al.Equals(this))
-					holeP2 = al;
+			foreach (var spawner in ballspawners) {
+				if(spawner.player == player && !spawner.Equals(this))
+					holeP2 = spawner;
 			}
 		}
 	}
@@ -107,8 +107,8 @@ public class BallHoleLogic : MonoBehaviour {
 				if(spawnTimer <= 0) {
 					//Koska multiball esim armeijan sotilaat jäi rampin ali jumiin, tehty tarkistus
 					if(!Scoring.instance.GameIsOver()) {
-						GameObject attempt = (GameObject)Instantiate(ballPrefab, spawnPoint.position, spawnPoint.rotation);
-						attempt.rigidbody.AddForce(spawnPoint.forward * 1, ForceMode.Impulse);
+						GameObject ball = (GameObject)Instantiate(ballPrefab, spawnPoint.position, spawnPoint.rotation);
+						ball.rigidbody.AddForce(spawnPoint.forward * 1, ForceMode.Impulse);
 
 							SfxClips.instance.PlaySfx(SoundEffect.spawnBall);
 

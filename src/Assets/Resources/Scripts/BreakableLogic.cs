@@ -53,7 +53,7 @@ public class BreakableLogic : MonoBehaviour {
 				((Collider)gameObject.GetComponent(typeof(Collider))).enabled = false;
 
 				SfxClips.instance.PlaySfx(SoundEffect.breakableWallBreak);
-				GameObject attempt = (GameObject)Instantiate(particleEffect[1], transform.position, transform.rotation);
+				GameObject effect = (GameObject)Instantiate(particleEffect[1], transform.position, transform.rotation);
 
 				if( glowPlanes.Length > 0 ) //it's missing proper sanity checking, but this should count
 				{
@@ -67,7 +67,7 @@ public class BreakableLogic : MonoBehaviour {
 				brokenRenderer.enabled = true;
 
 				SfxClips.instance.PlaySfx(SoundEffect.breakableWallHit);
-				GameObject attempt = (GameObject)Instantiate(particleEffect[0], transform.position, transform.rotation);
+				GameObject effect = (GameObject)Instantiate(particleEffect[0], transform.position, transform.rotation);
 			}
 			
 		}

@@ -6,13 +6,13 @@ public class TextureShiftingTint : MonoBehaviour {
 
 	public virtual void Update() {
 		
-		float dl = Time.deltaTime * 5;
+		float lerpAmount = Time.deltaTime * 5;
 		
 		if(StateManager.instance.GetCurrentStateType() == typeof(GameState) || StateManager.instance.GetCurrentStateType() == typeof(EditorState) ) {			
-			waterObject.renderer.material.SetColor("_TintColor", Color.Lerp(waterObject.renderer.material.GetColor("_TintColor"),Color.black,  dl ) );
+			waterObject.renderer.material.SetColor("_TintColor", Color.Lerp(waterObject.renderer.material.GetColor("_TintColor"),Color.black,  lerpAmount ) );
 			
 		} else {
-			waterObject.renderer.material.SetColor("_TintColor", Color.Lerp(waterObject.renderer.material.GetColor("_TintColor"),new Color(0.5f, 0.5f, 0.5f, 0.3f),  dl ) );
+			waterObject.renderer.material.SetColor("_TintColor", Color.Lerp(waterObject.renderer.material.GetColor("_TintColor"),new Color(0.5f, 0.5f, 0.5f, 0.3f),  lerpAmount ) );
 		}
 		
 		float offsetX = Time.time * scrollSpeedx;

@@ -7,14 +7,14 @@ public class Bomb : MonoBehaviour {
 	
 	public void  OnTriggerEnter (  ){
 		
-		PlayerType pT = 0;
+		PlayerType target = 0;
 		
-		if(playerID == 0) pT = PlayerType.TOP;
-		else pT = PlayerType.BOTTOM;
+		if(playerID == 0) target = PlayerType.TOP;
+		else target = PlayerType.BOTTOM;
 		
 		
 		for(int i=0;i<healthAmount;i++)
-			Scoring.instance.TakeDamage(pT, transform.position);
+			Scoring.instance.TakeDamage(target, transform.position);
 		
 	}
 }
