@@ -310,24 +310,21 @@ public class StoreState : StateBase
             stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width  * 0.5f, Screen.height * 0.5f, stateUI.cam.nearClipPlane)), 
             stateUI.cam.transform.rotation);
 
-        var vertical_angle = 90;
         Quaternion rotation1 = errorTextInstance.transform.rotation;
         Vector3 eulerRotation1 = rotation1.eulerAngles;
-        eulerRotation1.x = vertical_angle;
+        eulerRotation1.x = 90;
         rotation1.eulerAngles = eulerRotation1;
         errorTextInstance.transform.rotation = rotation1;
         
-        var horizotal_angle = 0;
         Quaternion rotation2 = errorTextInstance.transform.rotation;
         Vector3 eulerRotation2 = rotation2.eulerAngles;
-        eulerRotation2.y = horizotal_angle;
+        eulerRotation2.y = 0;
         rotation2.eulerAngles = eulerRotation2;
         errorTextInstance.transform.rotation = rotation2;
         
-        var zoffset = 0;
         Quaternion rotation3 = errorTextInstance.transform.rotation;
         Vector3 eulerRotation3 = rotation3.eulerAngles;
-        eulerRotation3.z = zoffset;
+        eulerRotation3.z = 0;
         rotation3.eulerAngles = eulerRotation3;
         errorTextInstance.transform.rotation = rotation3;
         
@@ -345,24 +342,21 @@ public class StoreState : StateBase
             stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width  * 0.5f, Screen.height * 0.5f, stateUI.cam.nearClipPlane)), 
             stateUI.cam.transform.rotation);
         
-        var vertical_angle = 90;
         Quaternion rotation1 = errorTextInstance.transform.rotation;
         Vector3 eulerRotation1 = rotation1.eulerAngles;
-        eulerRotation1.x = vertical_angle;
+        eulerRotation1.x = 90;
         rotation1.eulerAngles = eulerRotation1;
         errorTextInstance.transform.rotation = rotation1;
         
-        var horizotal_angle = 0;
         Quaternion rotation2 = errorTextInstance.transform.rotation;
         Vector3 eulerRotation2 = rotation2.eulerAngles;
-        eulerRotation2.y = horizotal_angle;
+        eulerRotation2.y = 0;
         rotation2.eulerAngles = eulerRotation2;
         errorTextInstance.transform.rotation = rotation2;
 
-        var zoffset = 0;
         Quaternion rotation3 = errorTextInstance.transform.rotation;
         Vector3 eulerRotation3 = rotation3.eulerAngles;
-        eulerRotation3.z = zoffset;
+        eulerRotation3.z = 0;
         rotation3.eulerAngles = eulerRotation3;
         errorTextInstance.transform.rotation = rotation3;
 
@@ -389,24 +383,21 @@ public class StoreState : StateBase
             stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width  * 0.5f, Screen.height * 0.5f, stateUI.cam.nearClipPlane)), 
             stateUI.cam.transform.rotation);
 
-        var vertical_angle = 90;
         Quaternion rotation1 = waitTextInstance.transform.rotation;
         Vector3 eulerRotation1 = rotation1.eulerAngles;
-        eulerRotation1.x = vertical_angle;
+        eulerRotation1.x = 90;
         rotation1.eulerAngles = eulerRotation1;
         waitTextInstance.transform.rotation = rotation1;
         
-        var horizotal_angle = 0;
         Quaternion rotation2 = waitTextInstance.transform.rotation;
         Vector3 eulerRotation2 = rotation2.eulerAngles;
-        eulerRotation2.y = horizotal_angle;
+        eulerRotation2.y = 0;
         rotation2.eulerAngles = eulerRotation2;
         waitTextInstance.transform.rotation = rotation2;
         
-        var zoffset = 0;
         Quaternion rotation3 = waitTextInstance.transform.rotation;
         Vector3 eulerRotation3 = rotation3.eulerAngles;
-        eulerRotation3.z = zoffset;
+        eulerRotation3.z = 0;
         rotation3.eulerAngles = eulerRotation3;
         waitTextInstance.transform.rotation = rotation3;
         
@@ -424,24 +415,21 @@ public class StoreState : StateBase
             stateUI.cam.ScreenToWorldPoint(new Vector3(Screen.width  * 0.5f, Screen.height * 0.5f, stateUI.cam.nearClipPlane)), 
             stateUI.cam.transform.rotation);
 
-        var vertical_angle = 90;
         Quaternion rotation1 = waitTextInstance.transform.rotation;
         Vector3 eulerRotation1 = rotation1.eulerAngles;
-        eulerRotation1.x = vertical_angle;
+        eulerRotation1.x = 90;
         rotation1.eulerAngles = eulerRotation1;
         waitTextInstance.transform.rotation = rotation1;
         
-        var horizotal_angle = 0;
         Quaternion rotation2 = waitTextInstance.transform.rotation;
         Vector3 eulerRotation2 = rotation2.eulerAngles;
-        eulerRotation2.y = horizotal_angle;
+        eulerRotation2.y = 0;
         rotation2.eulerAngles = eulerRotation2;
         waitTextInstance.transform.rotation = rotation2;
         
-        var zoffset = 0;
         Quaternion rotation3 = waitTextInstance.transform.rotation;
         Vector3 eulerRotation3 = rotation3.eulerAngles;
-        eulerRotation3.z = zoffset;
+        eulerRotation3.z = 0;
         rotation3.eulerAngles = eulerRotation3;
         waitTextInstance.transform.rotation = rotation3;
         

@@ -207,7 +207,7 @@ public class CoinText : MonoBehaviour
         GameObject bar = (GameObject)(UnityEngine.Object.Instantiate(this.levelBar, this.transform.position, this.transform.rotation));
         bar.transform.parent = this.gameObject.transform;
         float barOffset = this.coinSpacing * 2.3f;
-        if (GameState.instance.getAI() == 1)
+        if (GameState.instance.getAI() == GameState.SOLO)
         {
             barOffset = this.coinSpacing * 1f;
         }

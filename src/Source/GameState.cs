@@ -464,8 +464,8 @@ public class GameState : StateBase
     
     public virtual void ShowBlackPlane(bool val)
     {
-        FadeAway FA = (FadeAway) blackPlane.GetComponent(typeof(FadeAway));
-        FA.FadeOutLamps(val);
+        FadeAway fadeAway = (FadeAway) blackPlane.GetComponent(typeof(FadeAway));
+        fadeAway.FadeOutLamps(val);
     }
     
     public virtual void FadeTheLamps(bool fDirection)

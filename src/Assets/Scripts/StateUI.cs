@@ -220,7 +220,7 @@ public class StateUI : MonoBehaviour
 		            {
 		                if (this.hit.collider.Equals(transform.gameObject.collider))
 		                {
-		                    IEnumerator enumerator_children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(transform.transform);
+		                    IEnumerator enumerator_children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(transform);
 		                    while (enumerator_children.MoveNext())
 		                    {
 		                        UnityEngine.Transform transform_child = (UnityEngine.Transform)enumerator_children.Current;
@@ -250,7 +250,7 @@ public class StateUI : MonoBehaviour
 		                }
 		                if (this.clickedButton.collider.Equals(transform.gameObject.collider))
 		                {
-		                    IEnumerator enumerator_children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(transform.transform);
+		                    IEnumerator enumerator_children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(transform);
 		                    while (enumerator_children.MoveNext())
 		                    {
 		                        UnityEngine.Transform transform_child = (UnityEngine.Transform)enumerator_children.Current;

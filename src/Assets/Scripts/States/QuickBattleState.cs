@@ -90,7 +90,7 @@ public class QuickBattleState : StateBase
 		}
 	}
 	
-	public virtual void RandomizeLevelSettings(  ) /* virtual public methodattributes */
+	public virtual void RandomizeLevelSettings(  )
 	{
 		if ( object.Equals( TempData.getItem( "firsttime" ), true ) )
 		{
@@ -159,12 +159,12 @@ public class QuickBattleState : StateBase
 		}
 	}
 	
-	public virtual void Reset(  ) /* virtual public methodattributes */
+	public virtual void Reset(  )
 	{
 		UnityEngine.Object.Destroy( levelGameObject );
 	}
 	
-	public virtual void SetUpAndStartLevel(  ) /* virtual public methodattributes */
+	public virtual void SetUpAndStartLevel(  )
 	{
 		string levelname = RandomizeLevel();
 		
@@ -192,7 +192,7 @@ public class QuickBattleState : StateBase
 		StateManager.instance.SetState( typeof(GameState), initializer );
 	}
 	
-	public virtual string RandomizeLevel(  ) /* virtual public methodattributes */
+	public virtual string RandomizeLevel(  )
 	{
 		// ### randomize config file set using "firsttime" data
 		LevelCarousel carousel = ((LevelCarousel)GameObject.Find( "LevelState" ).transform.FindChild( "LevelCarousel" ).GetComponent( typeof(LevelCarousel) ));
@@ -284,7 +284,7 @@ public class QuickBattleState : StateBase
 		return deployLevel;
 	}
 	
-	public QuickBattleState() /* public constructor */
+	public QuickBattleState()
 	{
 	}
 	

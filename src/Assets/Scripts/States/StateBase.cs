@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public class StateBase : MonoBehaviour
 {
-	public virtual void OnActivate( object param ) /* virtual public methodattributes */
+	public virtual void OnActivate( object param )
 	{
 		if ( ! (removeUIafterSeconds > 0) )
 		{
@@ -18,7 +18,7 @@ public class StateBase : MonoBehaviour
 		gameObject.SetActiveRecursively( true );
 	}
 	
-	public virtual void OnDeactivate(  ) /* virtual public methodattributes */
+	public virtual void OnDeactivate(  )
 	{
 		isActive = false;
         
@@ -27,7 +27,7 @@ public class StateBase : MonoBehaviour
 		gameObject.active = true;
 	}
 	
-	public virtual void OnUpdate(  ) /* virtual public methodattributes */
+	public virtual void OnUpdate(  )
 	{
 		timer += Time.deltaTime;
 		
@@ -57,7 +57,7 @@ public class StateBase : MonoBehaviour
 		}
 	}
 	
-	public StateBase() /* public constructor */
+	public StateBase()
 	{
 	}
 	

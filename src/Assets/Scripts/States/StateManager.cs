@@ -12,7 +12,7 @@ public class StateManager : MonoBehaviour
 	[NonSerialized]
 	public static string gameCenterNick = string.Empty;
 	
-	public virtual void Awake(  ) /* virtual public methodattributes */
+	public virtual void Awake(  )
 	{
 		if ( ! instance )
 		{
@@ -60,7 +60,7 @@ public class StateManager : MonoBehaviour
 		movecams.correctRatio();
 	}
 	
-	public virtual void TurnOffAllAds(  ) /* virtual public methodattributes */
+	public virtual void TurnOffAllAds(  )
 	{
 		for (int i=0; i < adWall.Length; i++)
 		{	                
@@ -71,7 +71,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void SwitchAds( int ID, bool onoroff ) /* virtual public methodattributes */
+	public virtual void SwitchAds( int ID, bool onoroff )
 	{
 		if ( onoroff == true )
 		{
@@ -83,7 +83,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void SwitchGrids( int ID, bool onoroff ) /* virtual public methodattributes */
+	public virtual void SwitchGrids( int ID, bool onoroff )
 	{
 		if ( gridGroup[ID] && gridGroup[ID].active != onoroff )
 		{
@@ -91,7 +91,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void InitStateManager(  ) /* virtual public methodattributes */
+	public virtual void InitStateManager(  )
 	{
 		// create floating grids
 		
@@ -115,7 +115,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void Start(  ) /* virtual public methodattributes */
+	public virtual void Start(  )
 	{
 		if ( crappyDevice == true )
 		{
@@ -130,7 +130,7 @@ public class StateManager : MonoBehaviour
 		
 	}
 	
-	public virtual void LoadPlayerSettings(  ) /* virtual public methodattributes */
+	public virtual void LoadPlayerSettings(  )
 	{
 		if ( PlayerWrapper.isFirstTime() == true )
 		{
@@ -249,12 +249,12 @@ public class StateManager : MonoBehaviour
 	    	androidAchievement["com.melvifen.pinwar.030"] = "YOUR_ACHIEVEMENT_ID_030";
 	}
 	
-	public virtual void SetBillingSupported( bool isIt ) /* virtual public methodattributes */
+	public virtual void SetBillingSupported( bool isIt )
 	{
 		IABillingSupported = isIt;
 	}
 	
-	public virtual GameObject AddGrid( bool preWarmed ) /* virtual public methodattributes */
+	public virtual GameObject AddGrid( bool preWarmed )
 	{
 		
 		float rand1 = UnityEngine.Random.Range( -22.5f, -4.6f );
@@ -295,7 +295,7 @@ public class StateManager : MonoBehaviour
 		return grid;
 	}
 	
-	public virtual GameObject AddGridUpper( bool preWarmed ) /* virtual public methodattributes */
+	public virtual GameObject AddGridUpper( bool preWarmed )
 	{
 		float rand1 = UnityEngine.Random.Range( -22.5f, -4.6f );
 		
@@ -336,12 +336,12 @@ public class StateManager : MonoBehaviour
 		return grid;
 	}
 	
-	public virtual void LogFlurry( string gottenLogevent, bool isTimed ) /* virtual public methodattributes */
+	public virtual void LogFlurry( string gottenLogevent, bool isTimed )
 	{
 		FlurryAndroid.logEvent( gottenLogevent, isTimed );
 	}
 	
-	public virtual void Update(  ) /* virtual public methodattributes */
+	public virtual void Update(  )
 	{
 		if ( currentState != null )
 		{
@@ -389,7 +389,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void SetLastState(  ) /* virtual public methodattributes */
+	public virtual void SetLastState(  )
 	{
 		if ( (lastStateType == typeof( LevelState )) != false )
 		{
@@ -415,7 +415,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void SetState( Type stateType, object param ) /* virtual public methodattributes */
+	public virtual void SetState( Type stateType, object param )
 	{
 		if ( currentState != null )
 		{
@@ -457,22 +457,22 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void SetState( Type stateType ) /* virtual public methodattributes */
+	public virtual void SetState( Type stateType )
 	{
 		SetState( stateType, null );
 	}
 	
-	public virtual StateBase GetCurrentState(  ) /* virtual public methodattributes */
+	public virtual StateBase GetCurrentState(  )
 	{
 		return currentState;
 	}
 	
-	public virtual Type GetCurrentStateType(  ) /* virtual public methodattributes */
+	public virtual Type GetCurrentStateType(  )
 	{
 		return currentStateType;
 	}
 	
-	public virtual void ToggleSound(  ) /* virtual public methodattributes */
+	public virtual void ToggleSound(  )
 	{
 		if ( AudioListener.volume == 1 )
 		{
@@ -484,7 +484,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual bool ToggleCloud(  ) /* virtual public methodattributes */
+	public virtual bool ToggleCloud(  )
 	{
 		bool cloudEnabled = false;
 	
@@ -522,7 +522,7 @@ public class StateManager : MonoBehaviour
     	return cloudEnabled;
 	}
 	
-	public virtual void removeLastUI(  ) /* virtual public methodattributes */
+	public virtual void removeLastUI(  )
 	{
 		if ( lastStateType != null && lastStateType != currentStateType )
 		{
@@ -530,7 +530,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void sendMessageTolast( string s ) /* virtual public methodattributes */
+	public virtual void sendMessageTolast( string s )
 	{
 		if ( lastStateType != null && lastStateType != currentStateType )
 		{
@@ -538,17 +538,17 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void lastLevelSelection( bool wasPremade ) /* virtual public methodattributes */
+	public virtual void lastLevelSelection( bool wasPremade )
 	{
 		lastLevelSelectionWasPremade = wasPremade;
 	}
 	
-	public virtual bool wasLastLevelStatePremade(  ) /* virtual public methodattributes */
+	public virtual bool wasLastLevelStatePremade(  )
 	{
 		return lastLevelSelectionWasPremade;
 	}
 	
-	public virtual void updateStateXp(  ) /* virtual public methodattributes */
+	public virtual void updateStateXp(  )
 	{
 		if ( currentState != null )
 		{
@@ -556,7 +556,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void iCloudWasUpdatedCustomText( string customText ) /* virtual public methodattributes */
+	public virtual void iCloudWasUpdatedCustomText( string customText )
 	{
 	}
 		
@@ -603,12 +603,12 @@ public class StateManager : MonoBehaviour
 			yield break;
 	}
 	
-	public virtual void IncrementAchievement( string achievementID ) /* virtual public methodattributes */
+	public virtual void IncrementAchievement( string achievementID )
 	{
 		IncrementAchievement( achievementID, 1 );
 	}
 	
-	public virtual void IncrementAchievement( string achievementID, int steps ) /* virtual public methodattributes */
+	public virtual void IncrementAchievement( string achievementID, int steps )
 	{
 		if ( androidAchievement[achievementID] != null && !object.Equals( androidAchievement[achievementID], string.Empty ) && PlayGameServices.isSignedIn() )
 		{
@@ -618,7 +618,7 @@ public class StateManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void SubmitSingleAchievement( string achievementID ) /* virtual public methodattributes */
+	public virtual void SubmitSingleAchievement( string achievementID )
 	{
 		StartCoroutine_Auto( SubmitSingleAchievement( achievementID, 100f ) );
 	}
@@ -639,11 +639,11 @@ public class StateManager : MonoBehaviour
 			yield break;
 	}
 	
-	public virtual void Main(  ) /* method attributes */
+	public virtual void Main(  )
 	{
 	}
 
-	public StateManager() /* public constructor */
+	public StateManager()
 	{
 		maxGrids = 40;
 		

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Indexes of MusicClips.tracks (the scripts also pass 0 for the menu and 1 for the battle).
+// Indexes of MusicClips.tracks.
 public enum MusicTracks {
 	menu = 0,
 	battle = 1,
