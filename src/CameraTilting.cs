@@ -61,10 +61,10 @@ public class CameraTilting
 		{
 			return;
 		}
-		float yOffset = 0f - 1f;
+		float yOffset = -1f;
 		if (StateManager.instance.narrowScreen)
 		{
-			yOffset = 0-0;
+			yOffset = 0;
 		}
 		float yVal = cameraLocator.position.y + yOffset+ Mathf.Cos(ballPosZ);
 		this.shaker = Mathf.Sin(shakeTimer * shakeSpeed * 3.14159f * 2f) * shakeTimer * shakeAmount;
@@ -96,7 +96,7 @@ public class CameraTilting
 		float yOffset = 0;
 		if (StateManager.instance.narrowScreen)
 		{
-			yOffset = +1f;
+			yOffset = 1f;
 		}
 		float yVal = cameraLocator.position.y + 0.12f+yOffset;
 		if (GameState.ballSpawner.ballsInPlay < 1)

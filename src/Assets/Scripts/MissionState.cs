@@ -306,8 +306,8 @@ public class MissionState : StateBase
 				randomizedJPIndices.Clear();
 				counter = 0;
 				
-				bool security = false;
-				bool security2 = true;
+				bool lowestAllSameName = false;
+				bool sameNameCheckPending = true;
 				string compString = null;
 				while(!randomizingDone)
 				{
@@ -315,7 +315,7 @@ public class MissionState : StateBase
 		
 					if(!randomSP)
 					{
-						if(security)
+						if(lowestAllSameName)
 						{
 							
 							tempInt = Random.Range(0,SPmissions.Length);
@@ -328,8 +328,8 @@ public class MissionState : StateBase
 								randomSP = true;
 								
 								
-								security2 = true;
-								security = false;
+								sameNameCheckPending = true;
+								lowestAllSameName = false;
 							}
 							
 							
@@ -347,10 +347,10 @@ public class MissionState : StateBase
 								
 								
 								randomSP = true;					
-								security2 = true;
+								sameNameCheckPending = true;
 								
 							}
-							else if(security2)
+							else if(sameNameCheckPending)
 							{
 									
 								compString = SPmissions[(int)lowestSPIndices[0]].name;
@@ -359,15 +359,15 @@ public class MissionState : StateBase
 									
 									if(!compString.Equals(SPmissions[(int)lowestSPIndices[icount]].name))
 									{
-										security = false;
+										lowestAllSameName = false;
 										break;
 									}
 									else
 									{
-										security = true;
+										lowestAllSameName = true;
 									}
 								}
-								security2 = false;
+								sameNameCheckPending = false;
 							}
 						}
 						continue;
@@ -375,7 +375,7 @@ public class MissionState : StateBase
 					
 					if(!randomMP)
 					{
-						if(security)
+						if(lowestAllSameName)
 						{
 							tempInt = Random.Range(0,MPmissions.Length);
 							if(MPmissions[tempInt].name != MPmissions[(int)lowestMPIndices[rand2]].name)
@@ -385,8 +385,8 @@ public class MissionState : StateBase
 								randomizedMPIndices.Unshift(lowestMPIndices[rand2]);
 								
 								randomMP = true;
-								security2 = true;
-								security = false;
+								sameNameCheckPending = true;
+								lowestAllSameName = false;
 							}
 							
 						}
@@ -402,10 +402,10 @@ public class MissionState : StateBase
 								randomizedMPIndices.Add(lowestMPIndices[tempInt]);
 								
 								randomMP = true;
-								security2 = true;
+								sameNameCheckPending = true;
 								
 							}
-							else if(security2)
+							else if(sameNameCheckPending)
 							{
 								
 								
@@ -415,16 +415,16 @@ public class MissionState : StateBase
 									
 									if(!compString.Equals(MPmissions[(int)lowestMPIndices[icount1]].name))
 									{
-										security = false;
+										lowestAllSameName = false;
 										break;
 									}
 									else
 									{
-										security = true;
+										lowestAllSameName = true;
 									}
 								}
 								
-								security2 = false;
+								sameNameCheckPending = false;
 							}
 						}
 						continue;
@@ -1079,15 +1079,15 @@ public class MissionState : StateBase
 				PlayerWrapper.setStatistic(GameStatistics.MP_MISSIONS_DONE, PlayerWrapper.getStatistic(GameStatistics.MP_MISSIONS_DONE) + 1);
 		}
 		
-		long mdone = PlayerWrapper.getMissionsDone();
-		long mgott = PlayerWrapper.getStatistic(GameStatistics.STARS_GOTTEN);
-		long mover = PlayerWrapper.getStatistic(GameStatistics.BIGGEST_OVERDRIVE);
+		long missionsDone = PlayerWrapper.getMissionsDone();
+		long starsGotten = PlayerWrapper.getStatistic(GameStatistics.STARS_GOTTEN);
+		long biggestOverdrive = PlayerWrapper.getStatistic(GameStatistics.BIGGEST_OVERDRIVE);
 		
 		
 		if(PlayGameServices.isSignedIn())
 		{
-			PlayGameServices.submitScore(missionsDoneLeaderboardID,mdone);
-			PlayGameServices.submitScore(medalsGottenLeaderboardID,mgott);
+			PlayGameServices.submitScore(missionsDoneLeaderboardID,missionsDone);
+			PlayGameServices.submitScore(medalsGottenLeaderboardID,starsGotten);
 			
 			
 			if(playedSingle)
@@ -1115,7 +1115,7 @@ public class MissionState : StateBase
 			}
 			
 			if(biggestOverdriveUpdatedThisGame)
-				PlayGameServices.submitScore(biggestOverdriveLeaderboardID,mover);
+				PlayGameServices.submitScore(biggestOverdriveLeaderboardID,biggestOverdrive);
 				
 				
 			

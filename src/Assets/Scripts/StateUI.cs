@@ -560,27 +560,27 @@ public class StateUI : MonoBehaviour
                 ((UnityEngine.TextMesh)transformXpNmbr.GetComponent("TextMesh")).text = PlayerWrapper.getGoldCoins().ToString();
                 if (PlayerWrapper.getGoldCoins() > 100000)
                 {
-					Vector3 l = transformXpNmbr.localScale;
-					l.x =0.03f;
-					transformXpNmbr.localScale = l;
+					Vector3 scale = transformXpNmbr.localScale;
+					scale.x =0.03f;
+					transformXpNmbr.localScale = scale;
 
                     if (PlayerWrapper.getGoldCoins() > 10000000)
                     {
-						Vector3 ma = transformXpNmbr.localScale;
-						ma.x = .02f;
-						transformXpNmbr.localScale = ma;
+						Vector3 adjustedScale = transformXpNmbr.localScale;
+						adjustedScale.x = .02f;
+						transformXpNmbr.localScale = adjustedScale;
                     }
                 }
                 else if (PlayerWrapper.getGoldCoins() < 10000)
                 {
-					Vector3 l = transformXpNmbr.localScale;
-					l.x =0.04f;
-					transformXpNmbr.localScale = l;
+					Vector3 scale = transformXpNmbr.localScale;
+					scale.x =0.04f;
+					transformXpNmbr.localScale = scale;
                     if (PlayerWrapper.getGoldCoins() < 1000)
                     {
-						Vector3 ma = transformXpNmbr.localScale;
-						ma.x = 0.05f;
-						transformXpNmbr.localScale = ma;
+						Vector3 adjustedScale = transformXpNmbr.localScale;
+						adjustedScale.x = 0.05f;
+						transformXpNmbr.localScale = adjustedScale;
                     }
                 }
             }
