@@ -106,11 +106,11 @@ public class QuickBattleState : StateBase
 		{
 			if ( StateManager.instance.crappyDevice == true )
 			{
-				TempData.setItem( "multiballs", Mathf.CeilToInt( UnityEngine.Random.Range( ((float)(0)), ((float)(3)) ) ) );
+				TempData.setItem( "multiballs", Mathf.CeilToInt( UnityEngine.Random.Range( 0f, 3f ) ) );
 			}
 			else
 			{
-				TempData.setItem( "multiballs", Mathf.CeilToInt( UnityEngine.Random.Range( ((float)(0)), ((float)(5)) ) ) );
+				TempData.setItem( "multiballs", Mathf.CeilToInt( UnityEngine.Random.Range( 0f, 5f ) ) );
 			}
 			
 			
